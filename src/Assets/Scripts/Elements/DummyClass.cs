@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Scenes.Elements
+{
+    public class DummyClass : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Models.Chassis
+{
+    public class ChassisNextLevel
+    {
+        public int Value { get; set; }
+        public ChassisNextLevelStat State { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Models.Person.Driver
+{
+    public class ContractBonus
+    {
+        public BonusType Type { get; set; }
+
+        public int Value { get; set; }
+    }
+}

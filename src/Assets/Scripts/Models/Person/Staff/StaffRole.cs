@@ -1,0 +1,11 @@
+using Cache;
+
+namespace Models.Person.Staff
+{
+    public class StaffRole
+    {
+        public int Id { get; set; }
+
+        public string LangCode { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Cache;
+
+namespace Models.Person.Staff
+{
+    public class StaffTrait
+    {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+    }
+}

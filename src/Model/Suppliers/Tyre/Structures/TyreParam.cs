@@ -1,0 +1,7 @@
+namespace Models.Suppliers.Tyre
+{
+    public class TyreParam
+    {
+        public ParameterValue Performance { get; set; }
+        public ParameterValue WearResistance { get; set; }
+    }}

@@ -1,0 +1,16 @@
+using Cache;
+using Models.Suppliers.Brakes;
+using Models.Person.Staff;
+using Models.Team;
+using UnityEngine;
+
+namespace Models.Car
+{
+    public class CarGearbox : ICache
+    {
+        public int Id { get; set; }
+        public int ProjectId { get; set; }
+        public int CarId { get; set; }
+        public int Condition { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Models.Person.Driver;
+
+namespace Models.Suppliers.Gearbox
+{
+    public class GearboxContract
+    {
+        public int Id { get; set; }
+        public int ComponentId { get; set; }
+        public int TeamId { get; set; }
+        public int YearStart { get; set; }
+        public int YearEnd { get; set; }
+        public bool Active { get; set; }
+        public int Salary { get; set; }
+        public int Sponsorship { get; set; }
+        public int SpareCount = 12;
+        public ContractType Type { get; set; }
+    }
+}

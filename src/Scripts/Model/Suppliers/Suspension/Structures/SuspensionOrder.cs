@@ -1,0 +1,15 @@
+using System;
+
+namespace Models.Suppliers.Suspension
+{
+    public class SuspensionOrder
+    {
+        public int Id { get; set; }
+        public int TeamId { get; set; }
+        public int CarProjectId { get; set; }
+        public int UpgradeId { get; set; }
+        public Brakes.OrderTypes Type { get; set; }
+        public int Cost { get; set; }
+        public bool IsCompleted { get; set; }
+    }
+}

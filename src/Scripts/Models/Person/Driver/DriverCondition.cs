@@ -1,0 +1,7 @@
+namespace Models.Person.Driver
+{
+    public class DriverCondition
+    {
+        
+    }
+}

@@ -1,0 +1,93 @@
+using System.Linq;
+using System.Collections.Generic;
+using ExtUI;
+using Models.Team;
+using Models.Suppliers.Hydraulics;
+using Helpers;
+
+namespace MemoryValidations.MemoryValidators
+{
+    public class HydraulicsValidatorResult : IBaseValidatorResult
+    {
+        public int TeamId { get; set; }
+        public List<int> HydraulicsIds { get; set; }
+        public int Year { get; set; }
+        public bool NoContracts { get; set; }
+        public bool MultipleContracts { get; set; }
+        public string Message()
+        {
+            if (MultipleContracts)
+            {
+                DisplayTeam team = new DisplayTeam(TeamId);
+                string hydraulicsSupplierList = string.Join(", ", HydraulicsIds.Select(item => new DisplayHydraulicsCompany(item).Name));
+                return LangHelper.GetPhrase("HydraulicsContractValidator", "HydraulicsContractsValidatorMultipleContractsResult")
+                    .Format(new() { { "TeamName", team.Name }, { "CompanyList", hydraulicsSupplierList }, { "Year", Year } });
+            }
+            else if (NoContracts)
+            {
+                DisplayTeam team = new DisplayTeam(TeamId);
+                return LangHelper.GetPhrase("HydraulicsContractValidator", "HydraulicsContractsValidatorNoContractsResult")
+                    .Format(new() { { "TeamName", team.Name }, { "Year", Year } });
+            }
+
+            throw new System.ArgumentException();
+        }
+    }
+
+    public class HydraulicsContractsValidator : BaseValidator
+    {
+        private static Memory Memory => App.memory;
+        public override List<IBaseValidatorResult> Validate()
+        {
+            List<DisplayHydraulicsContract> displayedContracts = Memory.HydraulicsContracts.Select(item => new DisplayHydraulicsContract(item.Id)).ToList();
+            Dictionary<int, Dictionary<int, List<int>>> result =
+                Memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item => item.Championship?.Playable == true).ToDictionary(item => item.Id, _ => new Dictionary<int, List<int>>());
+
+            foreach (DisplayHydraulicsContract contract in displayedContracts)
+            {
+                int teamId = contract.Team.Id;
+                int companyId = contract.Company.Id;
+
+                for (int i = contract.YearStart; i <= contract.YearEnd; i++)
+                {
+                    if (result.ContainsKey(teamId))
+                    {
+                        result[teamId].TryAdd(i, new List<int>());
+                        result[teamId][i].Add(companyId);
+                    }
+                }
+            }
+
+            var checkYears = Enumerable.Range(Memory.Date.Year, 1).ToList();
+            List<IBaseValidatorResult> errorResults = new List<IBaseValidatorResult>();
+            foreach (var (teamId, serieYearCompanyIds) in result)
+            {
+                var checkedYears = serieYearCompanyIds.Count > 0 ? serieYearCompanyIds : new Dictionary<int, List<int>>();
+
+                foreach (int checkedYear in checkYears.Where(checkedYear => !checkedYears.ContainsKey(checkedYear)))
+                {
+                    checkedYears.Add(checkedYear, new List<int>());
+                }
+
+                foreach (var (year, companyIds) in checkedYears)
+                {
+                    int count = companyIds.Count;
+
+                    if (count > 1 || count == 0)
+                    {
+                        errorResults.Add(new HydraulicsValidatorResult()
+                        {
+                            TeamId = teamId,
+                            HydraulicsIds = companyIds,
+                            Year = year,
+                            NoContracts = companyIds.Count == 0,
+                            MultipleContracts = companyIds.Count > 1,
+                        });
+                    }
+                }
+            }
+
+            return errorResults;
+        }
+    }
+}
