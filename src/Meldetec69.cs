@@ -211,7 +211,7 @@ namespace Models.Person.Driver.DriverTalent
             var team2 = contract2?.Team;
             var type2 = team2?.Championship;
 
-            if ((type?.Id != 1 || contract?.DriverRole != DriverRole.Main) && (type2?.Id != 1 || contract2?.DriverRole != DriverRole.Main)) return 0;
+            if ((type?.Id != 1 || contract?.DriverRole != DriverRole.FirstDriver) && (type2?.Id != 1 || contract2?.DriverRole != DriverRole.FirstDriver)) return 0;
 
             CanBeUsed = false;
 

@@ -26,7 +26,7 @@ namespace Helpers {
 
       App.Languages = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
       
-      foreach (var lang in CommonSettings.LanguageSetting.Languages) {
+      foreach (var lang in GameSettings.CommonSettings.LanguageSetting.Languages) {
         if (App.ForVK && lang.First != "ru-RU" ) {
           continue;
         }
@@ -61,7 +61,7 @@ namespace Helpers {
       var langSetting = App.Settings.LanguageSetting;
       var tempSetting = App.Settings.TemperatureSetting;
 
-      if (langSetting.CurrentLanguage == "en-EN" && tempSetting.CurrentTemperature == UnitsSettings.TemperatureSetting.TemperatureType.Fahrenheit) {
+      if (langSetting.CurrentLanguage == "en-EN" && tempSetting.CurrentTemperature == GameSettings.UnitsSettings.TemperatureSetting.TemperatureType.Fahrenheit) {
         return Regex.Replace(value, Pattern, match =>  $"{match.Groups[1].Value}y{match.Groups[3].Value}");
       }
 
@@ -77,11 +77,11 @@ namespace Helpers {
       return ReplaceTire(phrases[item]);
     }
 
-    public static string GetPhrase(string section, string item) {
+    public static string GetPhrase(this string section, string item) {
       return GetPhrase(App.Settings.LanguageSetting.CurrentLanguage, section, item);
     }
     
-    internal static void TranslateUIToolkitText(VisualElement root) { 
+    internal static void TranslateUIToolkitText(this VisualElement root) { 
       var labels = root.Query<Label>();
       labels.ForEach(e => {
        if (e.bindingPath != null) {

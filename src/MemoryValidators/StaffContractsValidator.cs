@@ -63,8 +63,6 @@ public class StaffContractsValidator : BaseValidator
         {
             foreach (var (staffRoleId, checkedYears) in yearStaffRoles)
             {
-                if (checkedYears.Count <= 0)
-                    checkedYears = new Dictionary<int, List<int>>();
                 
                 foreach (int year in years.Where(checkedYear => !checkedYears.ContainsKey(checkedYear)))
                 {

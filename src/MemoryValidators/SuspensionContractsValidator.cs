@@ -81,8 +81,6 @@ public class SuspensionContractsValidator : BaseValidator
 
         foreach (var (teamId, checkedYears) in teamYearSupplier)
         {
-            if (checkedYears.Count <= 0)
-                checkedYears = new Dictionary<int, List<int>>();
             foreach (var year in years.Where(checkedYear => !checkedYears.ContainsKey(checkedYear)))
             {
                 checkedYears.Add(year, new List<int>());

@@ -3,7 +3,6 @@ using Helpers;
 using Models;
 using Models.Suppliers.Brakes;
 using Models.Team;
-using MVCSharp.Cache;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using Models;
 using Models.Person.Driver;
 using Models.Team;
 using Models.Weekend;
-using MVCSharp.Cache;
 using System;
 using System.Collections.Generic;
 using System.Linq;

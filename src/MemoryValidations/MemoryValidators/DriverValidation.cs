@@ -1,6 +1,6 @@
+using ExtUI;
 using Helpers;
 using Models.Person.Driver;
-using MVCSharp.Cache;
 using System.Collections.Generic;
 using System.Linq;
 

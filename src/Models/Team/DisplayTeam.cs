@@ -1,4 +1,3 @@
-using Articles;
 using Cache;
 using ExtUI;
 using Helpers;
@@ -6,7 +5,6 @@ using Helpers.Save;
 using Models.AeroComponent;
 using Models.Bank;
 using Models.Building;
-using Models.DriverSponsor;
 using Models.Car;
 using Models.Chassis;
 using Models.Finance;

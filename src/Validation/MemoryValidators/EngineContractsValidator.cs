@@ -4,6 +4,7 @@ using ExtUI;
 using Models.Team;
 using Models.Suppliers.Engine;
 using Helpers;
+using Models;
 
 namespace MemoryValidations.MemoryValidators
 {

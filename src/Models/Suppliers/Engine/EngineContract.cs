@@ -37,7 +37,7 @@ namespace Models.Suppliers.Engine
         public int SpareCount { get => Obj.SpareCount;
             set => Obj.SpareCount = value;
         }
-        public int Salary => Type == ContractType.Main ? Obj.Salary : 0;
+        public int Salary => Type == ContractType.Client ? Obj.Salary : 0;
         public int Sponsorship => Company.Sponsorship;
         public ContractType Type => Obj.Type;
 

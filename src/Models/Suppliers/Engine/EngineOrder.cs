@@ -1,7 +1,6 @@
 using System.Linq;
 using ExtUI;
 using Models.Car;
-using Models.Suppliers.Aero;
 using Models.Team;
 
 namespace Models.Suppliers.Engine

@@ -1,5 +1,6 @@
 using Cache;
 using Helpers;
+using Models.Suppliers.Brakes;
 
 namespace Models.Suppliers.Tyre
 {

@@ -25,7 +25,7 @@ namespace Cache
         {
         }
 
-        public static Func<int, T> Add<T>(string key, IEnumerable<object> collection) where T : ICache
+        public static Func<int, T> Add<T>(string key, IEnumerable<T> collection) where T : class, ICache
         {
             if (!Instance.registry.ContainsKey(key))
             {

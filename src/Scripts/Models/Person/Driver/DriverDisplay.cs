@@ -6,8 +6,6 @@ using GeneratorOfFace;
 using Helpers;
 using Helpers.Save;
 using ExtUI;
-using Menus.Summary;
-using Menus.Team;
 using Models.Person.Driver.DriverTalent;
 using Models.Team;
 using Models.Weekend;

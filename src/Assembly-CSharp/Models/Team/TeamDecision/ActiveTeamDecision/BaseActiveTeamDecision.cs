@@ -67,7 +67,7 @@ namespace Models.Team.TeamDecision.ActiveTeamDecision
 
             var team = new DisplayTeam(TeamId, null);
 
-            var racesQuery = team.Championship.Events.Where(item => item.Type == EventType.Race && item.Date >= StartDate);
+            var racesQuery = team.Championship.Events.Where(item => item.Type == Models.Weekend.RaceEventType.Race && item.Date >= StartDate);
             var takeRaces = item.Duration.Value;
             var race = racesQuery.Take(takeRaces).LastOrDefault();
 

@@ -1,4 +1,3 @@
-using Chronos;
 using ExtUI;
 using HtmlAgilityPack;
 using Models;

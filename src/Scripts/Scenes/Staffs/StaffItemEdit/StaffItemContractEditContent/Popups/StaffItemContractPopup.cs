@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Chronos;
 using ExtUI;
 using Helpers;
 using Models;

@@ -1,0 +1,6 @@
+namespace Assets.Models.News
+{
+    public class ArticleText
+    {
+    }
+}

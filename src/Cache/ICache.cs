@@ -1,0 +1,7 @@
+namespace Cache
+{
+    public interface ICache
+    {
+        int Id { get; }
+    }
+}

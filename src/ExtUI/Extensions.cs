@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Models.Person.Driver;
+using Models.Team;
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace ExtUI
+{
+    public static class JsonExtensions
+    {
+        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+        };
+
+        public static string SerializeObject(this object o) => JsonConvert.SerializeObject(o, Settings);
+
+        public static T DeserializeObject<T>(this string s) => JsonConvert.DeserializeObject<T>(s, Settings);
+
+        public static T Clone<T>(this T o) =>
+            o == null ? o : (T)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(o, Settings), o.GetType(), Settings);
+    }
+
+    public static class NumExtensions
+    {
+        public static bool IsBetween(this int value, int start, int end, bool inclusive = true) =>
+            inclusive ? value >= start && value <= end : value > start && value < end;
+
+        public static int MinMax(this int value, int min, int max) => Math.Max(min, Math.Min(max, value));
+
+        public static int ToRound(this double value, int step) => Convert.ToInt32(Math.Round(value / step)) * step;
+    }
+
+    public static class DateExtensions
+    {
+        public static int GetWeekOfYear(this DateTime date) =>
+            Math.Min(Date.WeekCount, CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(date, CalendarWeekRule.FirstDay, DayOfWeek.Monday));
+
+        public static DateTime Birthday(this DateTime start, int age) => start.AddYears(-age);
+    }
+
+    public static class StringExtensions
+    {
+        public static string Format(this string template, Dictionary<string, object> values) =>
+            Regex.Replace(template, @"\{(\w+)\}", match => values.TryGetValue(match.Groups[1].Value, out var value) ? $"{value}" : match.Value);
+
+        public static string LineBreaks(this string value) => value?.Replace("\\n", "\n");
+    }
+
+    public static class ObjectExtensions
+    {
+        /// <summary>Adds an item with the next free Id and returns that Id.</summary>
+        public static int AddWithAutoId<T>(this List<T> list, T item)
+        {
+            PropertyInfo property = typeof(T).GetProperty("Id");
+            int id = list.Select(element => (int)property.GetValue(element)).DefaultIfEmpty(0).Max() + 1;
+            property.SetValue(item, id);
+            list.Add(item);
+            return id;
+        }
+
+        public static object GetValue(this object o, string property) =>
+            o.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
+    }
+
+    public static class StandingsExtensions
+    {
+        public static List<DisplayDriverChampionship> Order(this List<DisplayDriverChampionship> list) =>
+            list.OrderByDescending(item => item.PlacePointsOld).ToList();
+
+        public static List<DisplayTeamChampionship> Order(this List<DisplayTeamChampionship> list) =>
+            list.OrderByDescending(item => item.Points.Values.Sum()).ToList();
+    }
+
+    public static class TransformExtensions
+    {
+        public static T FindComponentByName<T>(this Transform transform, string regex) where T : Component =>
+            transform.FindComponentsByName<T>(regex).FirstOrDefault();
+
+        public static List<T> FindComponentsByName<T>(this Transform transform, string regex) where T : Component =>
+            transform.Cast<Transform>()
+                .SelectMany(child => new[] { child.GetComponent<T>() }.Concat(child.FindComponentsByName<T>(regex)))
+                .Where(item => item != null && Regex.IsMatch(item.name, $"^{regex}$")).Distinct().ToList();
+
+        public static void TrySetActive(this Transform transform, bool active)
+        {
+            if (transform != null) transform.gameObject.SetActive(active);
+        }
+
+        public static T AddComponent<T>(this Component component) where T : Component => component.gameObject.AddComponent<T>();
+    }
+}

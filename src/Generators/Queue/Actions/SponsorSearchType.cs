@@ -1,0 +1,4 @@
+namespace Generators.Queue.Actions
+{
+    public enum SponsorSearchType { CurrentSeason, NextSeason, TwoSeason }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Members of Unity's .NET Standard 2.1 profile that .NET Framework 4.8 lacks and these scripts call:
+/// the deconstruction of a KeyValuePair and Dictionary.TryAdd.
+/// </summary>
+public static class NetStandardExtensions
+{
+    public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)
+    {
+        key = pair.Key;
+        value = pair.Value;
+    }
+
+    public static bool TryAdd<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue value)
+    {
+        if (dictionary.ContainsKey(key)) return false;
+        dictionary.Add(key, value);
+        return true;
+    }
+}

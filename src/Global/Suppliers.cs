@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public enum SupplierType { Engine, Tyre, Brakes, Hydraulics, Gearbox, Suspension, Parts }
+
+/// <summary>A component supplier company, as stored in the database.</summary>
+public interface ISupplier
+{
+    int Id { get; set; }
+    string Name { get; set; }
+    int Finance { get; set; }
+}
+
+/// <summary>A component supplier as the screens show and edit it.</summary>
+public interface IDisplaySupplier
+{
+    int Id { get; }
+    string Name { get; set; }
+    int Finance { get; set; }
+    IDisplaySupplierProject CurrentProject { get; }
+    Texture Logo();
+    void SetLogo(Texture2D texture);
+}
+
+public interface IDisplaySupplierProject
+{
+    int Quality { get; set; }
+    int Reliability { get; set; }
+}

@@ -1,0 +1,4 @@
+namespace Helpers
+{
+    public enum LogoType { Hl }
+}

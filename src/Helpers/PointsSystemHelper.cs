@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace Helpers
+{
+    public class PointsSystemHelper
+    {
+        /// <summary>Points by finishing position, and for the best lap.</summary>
+        public class PointsHelper
+        {
+            public Dictionary<string, int> Positions { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, int> Bestlap { get; set; } = new Dictionary<string, int>();
+        }
+    }
+}

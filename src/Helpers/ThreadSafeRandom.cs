@@ -1,0 +1,19 @@
+using System;
+using System.Threading;
+
+namespace Helpers
+{
+    /// <summary>A Random that can be shared by threads: each thread draws from its own generator.</summary>
+    public class ThreadSafeRandom : Random
+    {
+        private static int seed = Environment.TickCount;
+        private readonly ThreadLocal<Random> random = new ThreadLocal<Random>(() => new Random(Interlocked.Increment(ref seed)));
+
+        public override int Next() => random.Value.Next();
+        public override int Next(int maxValue) => random.Value.Next(maxValue);
+        public override int Next(int minValue, int maxValue) => random.Value.Next(minValue, maxValue);
+        public override double NextDouble() => random.Value.NextDouble();
+        public override void NextBytes(byte[] buffer) => random.Value.NextBytes(buffer);
+        protected override double Sample() => random.Value.NextDouble();
+    }
+}

@@ -1,0 +1,7 @@
+namespace MemoryValidations.MemoryValidators
+{
+    public interface IBaseValidatorResult
+    {
+        string Message();
+    }
+}

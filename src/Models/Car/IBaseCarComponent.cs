@@ -1,0 +1,7 @@
+namespace Models.Car
+{
+    public interface IBaseCarComponent
+    {
+        int Condition { get; }
+    }
+}

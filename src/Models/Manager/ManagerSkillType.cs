@@ -1,0 +1,4 @@
+namespace Models.Manager
+{
+    public enum ManagerSkillType { Negotiation, Management, Finance, Marketing }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using Helpers;
+using UnityEngine;
+using UnityEngine.UIElements;
+
+namespace Scenes.LeftMenu
+{
+    /// <summary>The left menu: one button per screen; the chosen screen opens in the content element.</summary>
+    public class LeftMenu
+    {
+        public enum Screens
+        {
+            Tracks,
+        }
+
+        private readonly Func<string, string> translate = item => "LeftMenu".GetPhrase(item);
+
+        private VisualTreeAsset _templatePrefab;
+        private static string Template => "LeftMenu/left-menu";
+        private VisualTreeAsset TemplatePrefab => _templatePrefab ?? (_templatePrefab = Resources.Load<VisualTreeAsset>(Template));
+
+        /// <summary>The database as it was before an edit; a list screen puts it back on Cancel.</summary>
+        public static Memory CurrentMemory { get; set; }
+
+        private VisualElement Root { get; }
+        private VisualElement Content { get; }
+
+        public LeftMenu(VisualElement root)
+        {
+            Root = root;
+            TemplateContainer panel = TemplatePrefab.CloneTree();
+            Content = panel.Q<VisualElement>("content");
+            VisualElement buttons = panel.Q<VisualElement>("left-menu-buttons");
+
+            foreach (Screens screen in Enum.GetValues(typeof(Screens)).Cast<Screens>())
+            {
+                var button = new Button { name = $"{screen}Button", text = translate($"{screen}") };
+                button.clicked += () => Open(screen);
+                buttons.Add(button);
+            }
+
+            root.Add(panel);
+        }
+
+        /// <summary>Opens a screen; its Save and Cancel bring its list back.</summary>
+        public void Open(Screens screen)
+        {
+            CurrentMemory = null;
+            Content.Clear();
+            switch (screen)
+            {
+                case Screens.Tracks:
+                    var tracks = new Tracks.Tracks(Root, Content);
+                    tracks.SaveClicked += () => Open(screen);
+                    tracks.CancelClicked += () => Open(screen);
+                    break;
+            }
+        }
+    }
+}

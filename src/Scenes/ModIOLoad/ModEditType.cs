@@ -1,0 +1,4 @@
+namespace Scenes.ModIOLoad
+{
+    public enum ModEditType { }
+}

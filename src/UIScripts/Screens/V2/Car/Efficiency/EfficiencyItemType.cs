@@ -1,0 +1,4 @@
+namespace UIScripts.Screens.V2.Car.Efficiency
+{
+    public enum EfficiencyItemType { }
+}

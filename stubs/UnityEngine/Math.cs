@@ -1,0 +1,192 @@
+// Stand-in for the Unity engine (UnityEngine): Vector2, Vector3, Quaternion, Rect, RectOffset, Color and ColorUtility.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Vector2
+    {
+        public float x;
+        public float y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+    }
+
+    public struct Vector3
+    {
+        public float x;
+        public float y;
+        public float z;
+
+        public Vector3(float x, float y, float z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+    }
+
+    public struct Quaternion
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Quaternion(float x, float y, float z, float w)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+            this.w = w;
+        }
+
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+    }
+
+    public struct Rect
+    {
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float x { get; set; }
+
+        public float y { get; set; }
+
+        public float width { get; set; }
+
+        public float height { get; set; }
+    }
+
+    /// <summary>Left, right, top and bottom offsets.</summary>
+    public class RectOffset
+    {
+        public RectOffset()
+        {
+        }
+
+        public RectOffset(int left, int right, int top, int bottom)
+        {
+            this.left = left;
+            this.right = right;
+            this.top = top;
+            this.bottom = bottom;
+        }
+
+        public int left { get; set; }
+
+        public int right { get; set; }
+
+        public int top { get; set; }
+
+        public int bottom { get; set; }
+    }
+
+    /// <summary>An RGBA colour of floats 0..1.</summary>
+    public struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
+        {
+        }
+
+        public static Color white => new Color(1, 1, 1, 1);
+        public static Color black => new Color(0, 0, 0, 1);
+        public static Color clear => new Color(0, 0, 0, 0);
+        public static Color red => new Color(1, 0, 0, 1);
+        public static Color green => new Color(0, 1, 0, 1);
+        public static Color blue => new Color(0, 0, 1, 1);
+        public static Color yellow => new Color(1, 0.921568632f, 0.0156862754f, 1);
+        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
+        public static Color grey => gray;
+
+        /// <summary>Equal when the components differ by almost nothing, as in Unity.</summary>
+        public static bool operator ==(Color lhs, Color rhs)
+        {
+            float dr = lhs.r - rhs.r, dg = lhs.g - rhs.g, db = lhs.b - rhs.b, da = lhs.a - rhs.a;
+            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+        }
+
+        public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
+
+        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+
+        public override bool Equals(object other) => other is Color color && Equals(color);
+
+        public override int GetHashCode() => (r, g, b, a).GetHashCode();
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+    }
+
+    /// <summary>Conversions between colours and HTML strings.</summary>
+    public static class ColorUtility
+    {
+        private static readonly Dictionary<string, string> Names = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "red", "FF0000" }, { "cyan", "00FFFF" }, { "blue", "0000FF" }, { "darkblue", "0000A0" },
+            { "lightblue", "ADD8E6" }, { "purple", "800080" }, { "yellow", "FFFF00" }, { "lime", "00FF00" },
+            { "fuchsia", "FF00FF" }, { "white", "FFFFFF" }, { "silver", "C0C0C0" }, { "grey", "808080" },
+            { "black", "000000" }, { "orange", "FFA500" }, { "brown", "A52A2A" }, { "maroon", "800000" },
+            { "green", "008000" }, { "olive", "808000" }, { "navy", "000080" }, { "teal", "008080" },
+            { "aqua", "00FFFF" }, { "magenta", "FF00FF" },
+        };
+
+        /// <summary>Reads "#RGB", "#RGBA", "#RRGGBB", "#RRGGBBAA" or a colour name (red, white, ...).</summary>
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = default;
+            if (string.IsNullOrEmpty(htmlString)) return false;
+
+            string hex;
+            if (htmlString[0] == '#') hex = htmlString.Substring(1);
+            else if (!Names.TryGetValue(htmlString, out hex)) return false;
+
+            if (hex.Length == 3 || hex.Length == 4)
+            {
+                var longHex = "";
+                foreach (var digit in hex) longHex += new string(digit, 2);
+                hex = longHex;
+            }
+
+            if (hex.Length == 6) hex += "FF";
+            if (hex.Length != 8 || !uint.TryParse(hex, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out var value)) return false;
+
+            color = new Color((value >> 24 & 0xFF) / 255f, (value >> 16 & 0xFF) / 255f, (value >> 8 & 0xFF) / 255f, (value & 0xFF) / 255f);
+            return true;
+        }
+
+        /// <summary>"RRGGBB" in upper case.</summary>
+        public static string ToHtmlStringRGB(Color color) => $"{ToByte(color.r):X2}{ToByte(color.g):X2}{ToByte(color.b):X2}";
+
+        /// <summary>"RRGGBBAA" in upper case.</summary>
+        public static string ToHtmlStringRGBA(Color color) => ToHtmlStringRGB(color) + $"{ToByte(color.a):X2}";
+
+        private static byte ToByte(float value) => (byte)Math.Round(Math.Max(0f, Math.Min(1f, value)) * 255f, MidpointRounding.ToEven);
+    }
+}

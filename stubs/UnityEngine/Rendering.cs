@@ -1,0 +1,108 @@
+// Stand-in for the Unity engine (UnityEngine): Shader, Material, MeshRenderer, colliders and AudioSource, as plain state.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>Shader property ids: one stable id per property name.</summary>
+    public class Shader : Object
+    {
+        private static readonly Dictionary<string, int> Ids = new Dictionary<string, int>();
+
+        public static int PropertyToID(string name)
+        {
+            lock (Ids)
+            {
+                if (!Ids.TryGetValue(name, out var id)) Ids[name] = id = Ids.Count + 1;
+                return id;
+            }
+        }
+    }
+
+    /// <summary>Keeps the colours and textures set on it.</summary>
+    public class Material : Object
+    {
+        private Dictionary<int, Color> colors = new Dictionary<int, Color>();
+        private Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            colors = new Dictionary<int, Color>(source.colors);
+            textures = new Dictionary<int, Texture>(source.textures);
+            name = source.name;
+        }
+
+        public Shader shader { get; set; }
+
+        public Color color
+        {
+            get => GetColor("_Color");
+            set => SetColor("_Color", value);
+        }
+
+        public Texture mainTexture
+        {
+            get => GetTexture("_MainTex");
+            set => SetTexture("_MainTex", value);
+        }
+
+        public void SetColor(int nameID, Color value) => colors[nameID] = value;
+
+        public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
+
+        public Color GetColor(int nameID) => colors.TryGetValue(nameID, out var value) ? value : default;
+
+        public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
+
+        public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
+
+        public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
+
+        public Texture GetTexture(int nameID) => textures.TryGetValue(nameID, out var value) ? value : null;
+
+        public Texture GetTexture(string name) => GetTexture(Shader.PropertyToID(name));
+
+        internal override Object CloneObject() => new Material(this);
+    }
+
+    /// <summary>Draws a mesh with its materials (no drawing here).</summary>
+    public class MeshRenderer : Component
+    {
+        private Material[] materialList = new Material[0];
+
+        public Material material
+        {
+            get => materialList.Length > 0 ? materialList[0] : null;
+            set
+            {
+                if (materialList.Length == 0) materialList = new Material[1];
+                materialList[0] = value;
+            }
+        }
+
+        /// <summary>A copy of the array, as in Unity; assign it back to change it.</summary>
+        public Material[] materials
+        {
+            get => (Material[])materialList.Clone();
+            set => materialList = (Material[])(value ?? new Material[0]).Clone();
+        }
+    }
+
+    public class MeshCollider : Component
+    {
+    }
+
+    public class BoxCollider : Component
+    {
+    }
+
+    public class AudioSource : Component
+    {
+        public float volume { get; set; } = 1f;
+    }
+}

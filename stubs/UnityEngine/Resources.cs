@@ -1,0 +1,191 @@
+// Stand-in for the Unity engine (UnityEngine): Resources, ResourceRequest and TextAsset, read from files under a resources root.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine.UIElements;
+
+namespace UnityEngine
+{
+    /// <summary>Loads assets from the files under <see cref="Root"/>. A path has no extension; the file's
+    /// extension gives the asset: .uxml a VisualTreeAsset, .xml/.json/.txt/.bytes a TextAsset,
+    /// .png/.jpg/.jpeg a Texture2D (or a Sprite of it). A missing asset gives null.</summary>
+    public static class Resources
+    {
+        private const string DefaultFolder = "src/Assets/Resources";
+
+        private static readonly Dictionary<string, Object> Cache = new Dictionary<string, Object>();
+
+        private static string root;
+
+        /// <summary>The resources folder: the environment variable UNITY_RESOURCES if set, else the folder
+        /// src/Assets/Resources found by walking up from the current directory or from this assembly's directory.</summary>
+        public static string Root
+        {
+            get => root ?? (root = DefaultRoot());
+            set
+            {
+                root = value;
+                Cache.Clear();
+            }
+        }
+
+        public static Object Load(string path) => Load<Object>(path);
+
+        public static T Load<T>(string path) where T : Object
+        {
+            foreach (var file in FindFiles(path))
+            {
+                if (LoadFile(file, typeof(T)) is T asset) return asset;
+            }
+
+            return null;
+        }
+
+        /// <summary>Loads at once; the request is done when returned.</summary>
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object =>
+            new ResourceRequest { asset = Load<T>(path), isDone = true };
+
+        private static string DefaultRoot()
+        {
+            var variable = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
+            if (!string.IsNullOrEmpty(variable)) return variable;
+
+            var starts = new[] { Directory.GetCurrentDirectory(), Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) };
+            foreach (var start in starts.Where(item => !string.IsNullOrEmpty(item)))
+            {
+                for (var directory = new DirectoryInfo(start); directory != null; directory = directory.Parent)
+                {
+                    var candidate = Path.Combine(directory.FullName, DefaultFolder);
+                    if (Directory.Exists(candidate)) return candidate;
+                }
+            }
+
+            return null;
+        }
+
+        // The files named by a resources path, whatever their extension; the case of the names does not matter.
+        private static IEnumerable<string> FindFiles(string path)
+        {
+            if (Root == null || string.IsNullOrEmpty(path)) return Enumerable.Empty<string>();
+            var parts = path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return Enumerable.Empty<string>();
+
+            var directory = Root;
+            foreach (var part in parts.Take(parts.Length - 1))
+            {
+                directory = FindEntry(Directory.Exists(directory) ? Directory.GetDirectories(directory) : new string[0], part, Path.GetFileName);
+                if (directory == null) return Enumerable.Empty<string>();
+            }
+
+            var name = parts.Last();
+            var files = Directory.GetFiles(directory).Where(item => !item.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)).ToList();
+            var exact = files.Where(item => Path.GetFileNameWithoutExtension(item) == name).ToList();
+            return exact.Any()
+                ? exact
+                : files.Where(item => string.Equals(Path.GetFileNameWithoutExtension(item), name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static string FindEntry(IEnumerable<string> entries, string name, Func<string, string> nameOf)
+        {
+            var list = entries.ToList();
+            return list.FirstOrDefault(item => nameOf(item) == name) ??
+                   list.FirstOrDefault(item => string.Equals(nameOf(item), name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        // The asset held by a file, in the form asked for (a Sprite or a Texture2D for an image).
+        private static Object LoadFile(string file, Type type)
+        {
+            var extension = Path.GetExtension(file).ToLowerInvariant();
+            bool isImage = extension == ".png" || extension == ".jpg" || extension == ".jpeg";
+            bool wantsSprite = isImage && type.IsAssignableFrom(typeof(Sprite)) && !type.IsAssignableFrom(typeof(Texture2D));
+            var key = file + (wantsSprite ? "|sprite" : "");
+            if (Cache.TryGetValue(key, out var cached) && cached != null) return cached;
+
+            var name = Path.GetFileNameWithoutExtension(file);
+            Object asset;
+            switch (extension)
+            {
+                case ".uxml":
+                    asset = VisualTreeAsset.Parse(File.ReadAllText(file), file);
+                    break;
+                case ".xml":
+                case ".json":
+                case ".txt":
+                case ".bytes":
+                    asset = new TextAsset(File.ReadAllBytes(file));
+                    break;
+                case ".png":
+                case ".jpg":
+                case ".jpeg":
+                    if (!wantsSprite)
+                    {
+                        asset = LoadTexture(file);
+                        break;
+                    }
+
+                    var texture = (Texture2D)LoadFile(file, typeof(Texture2D));
+                    asset = texture == null ? null : CreateSprite(texture);
+                    break;
+                default:
+                    asset = null;
+                    break;
+            }
+
+            if (asset == null) return null;
+            asset.name = name;
+            Cache[key] = asset;
+            return asset;
+        }
+
+        private static Texture2D LoadTexture(string file)
+        {
+            var texture = new Texture2D(2, 2);
+            if (texture.LoadImage(File.ReadAllBytes(file))) return texture;
+            Debug.LogError($"Resources: {file} is not a readable image.");
+            return null;
+        }
+
+        private static Sprite CreateSprite(Texture2D texture) =>
+            Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+    }
+
+    /// <summary>The request of Resources.LoadAsync; <see cref="asset"/> is set when it is done.</summary>
+    public class ResourceRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    /// <summary>A text file of the resources.</summary>
+    public class TextAsset : Object
+    {
+        private readonly byte[] data;
+
+        public TextAsset(string text)
+        {
+            data = Encoding.UTF8.GetBytes(text ?? "");
+        }
+
+        internal TextAsset(byte[] bytes)
+        {
+            data = bytes;
+        }
+
+        public byte[] bytes => (byte[])data.Clone();
+
+        public string text
+        {
+            get
+            {
+                using (var reader = new StreamReader(new MemoryStream(data), Encoding.UTF8, true))
+                {
+                    return reader.ReadToEnd();
+                }
+            }
+        }
+
+        public override string ToString() => text;
+    }
+}

@@ -1,0 +1,277 @@
+// Stand-in for the Unity engine (UnityEngine.UIElements): inline styles and their values; they are held, not computed.
+using System;
+using System.Globalization;
+
+namespace UnityEngine.UIElements
+{
+    public enum StyleKeyword
+    {
+        Undefined,
+        Null,
+        Auto,
+        None,
+        Initial,
+    }
+
+    public enum DisplayStyle
+    {
+        Flex,
+        None,
+    }
+
+    public enum Visibility
+    {
+        Visible,
+        Hidden,
+    }
+
+    public enum Position
+    {
+        Relative,
+        Absolute,
+    }
+
+    public enum Align
+    {
+        Auto,
+        FlexStart,
+        Center,
+        FlexEnd,
+        Stretch,
+    }
+
+    public enum Justify
+    {
+        FlexStart,
+        Center,
+        FlexEnd,
+        SpaceBetween,
+        SpaceAround,
+    }
+
+    public enum LengthUnit
+    {
+        Pixel,
+        Percent,
+    }
+
+    /// <summary>A length in pixels or percent.</summary>
+    public struct Length
+    {
+        public Length(float value) : this(value, LengthUnit.Pixel)
+        {
+        }
+
+        public Length(float value, LengthUnit unit)
+        {
+            this.value = value;
+            this.unit = unit;
+        }
+
+        public float value { get; set; }
+
+        public LengthUnit unit { get; set; }
+
+        public static implicit operator Length(float value) => new Length(value);
+
+        public override string ToString() => value.ToString(CultureInfo.InvariantCulture) + (unit == LengthUnit.Percent ? "%" : "px");
+    }
+
+    public struct StyleLength
+    {
+        public StyleLength(Length v)
+        {
+            value = v;
+            keyword = StyleKeyword.Undefined;
+        }
+
+        public StyleLength(StyleKeyword keyword)
+        {
+            value = default;
+            this.keyword = keyword;
+        }
+
+        public Length value { get; set; }
+
+        public StyleKeyword keyword { get; set; }
+
+        public static implicit operator StyleLength(Length v) => new StyleLength(v);
+
+        public static implicit operator StyleLength(float v) => new StyleLength(v);
+
+        public static implicit operator StyleLength(StyleKeyword keyword) => new StyleLength(keyword);
+    }
+
+    public struct StyleFloat
+    {
+        public StyleFloat(float v)
+        {
+            value = v;
+            keyword = StyleKeyword.Undefined;
+        }
+
+        public StyleFloat(StyleKeyword keyword)
+        {
+            value = 0;
+            this.keyword = keyword;
+        }
+
+        public float value { get; set; }
+
+        public StyleKeyword keyword { get; set; }
+
+        public static implicit operator StyleFloat(float v) => new StyleFloat(v);
+
+        public static implicit operator StyleFloat(StyleKeyword keyword) => new StyleFloat(keyword);
+    }
+
+    public struct StyleColor
+    {
+        public StyleColor(Color v)
+        {
+            value = v;
+            keyword = StyleKeyword.Undefined;
+        }
+
+        public StyleColor(StyleKeyword keyword)
+        {
+            value = default;
+            this.keyword = keyword;
+        }
+
+        public Color value { get; set; }
+
+        public StyleKeyword keyword { get; set; }
+
+        public static implicit operator StyleColor(Color v) => new StyleColor(v);
+
+        public static implicit operator StyleColor(StyleKeyword keyword) => new StyleColor(keyword);
+    }
+
+    public struct StyleEnum<T> : IEquatable<StyleEnum<T>> where T : struct, IConvertible
+    {
+        public StyleEnum(T v)
+        {
+            value = v;
+            keyword = StyleKeyword.Undefined;
+        }
+
+        public StyleEnum(StyleKeyword keyword)
+        {
+            value = default;
+            this.keyword = keyword;
+        }
+
+        public T value { get; set; }
+
+        public StyleKeyword keyword { get; set; }
+
+        public static implicit operator StyleEnum<T>(T v) => new StyleEnum<T>(v);
+
+        public static implicit operator StyleEnum<T>(StyleKeyword keyword) => new StyleEnum<T>(keyword);
+
+        public static bool operator ==(StyleEnum<T> lhs, StyleEnum<T> rhs) => lhs.Equals(rhs);
+
+        public static bool operator !=(StyleEnum<T> lhs, StyleEnum<T> rhs) => !lhs.Equals(rhs);
+
+        public bool Equals(StyleEnum<T> other) => keyword == other.keyword && value.Equals(other.value);
+
+        public override bool Equals(object obj) => obj is StyleEnum<T> other && Equals(other);
+
+        public override int GetHashCode() => (value, keyword).GetHashCode();
+    }
+
+    /// <summary>A background picture: a texture or a sprite.</summary>
+    public struct Background
+    {
+        public Texture2D texture { get; set; }
+
+        public Sprite sprite { get; set; }
+
+        public static Background FromTexture2D(Texture2D t) => new Background { texture = t };
+
+        public static Background FromSprite(Sprite s) => new Background { sprite = s };
+    }
+
+    public struct StyleBackground
+    {
+        public StyleBackground(Background v)
+        {
+            value = v;
+            keyword = StyleKeyword.Undefined;
+        }
+
+        public StyleBackground(Texture2D v) : this(Background.FromTexture2D(v))
+        {
+        }
+
+        public StyleBackground(Sprite v) : this(Background.FromSprite(v))
+        {
+        }
+
+        public StyleBackground(StyleKeyword keyword)
+        {
+            value = default;
+            this.keyword = keyword;
+        }
+
+        public Background value { get; set; }
+
+        public StyleKeyword keyword { get; set; }
+
+        public static implicit operator StyleBackground(Background v) => new StyleBackground(v);
+
+        public static implicit operator StyleBackground(Texture2D v) => new StyleBackground(v);
+
+        public static implicit operator StyleBackground(StyleKeyword keyword) => new StyleBackground(keyword);
+    }
+
+    /// <summary>The style properties set on an element; an unset property holds StyleKeyword.Null.</summary>
+    public interface IStyle
+    {
+        StyleEnum<DisplayStyle> display { get; set; }
+        StyleEnum<Visibility> visibility { get; set; }
+        StyleEnum<Position> position { get; set; }
+        StyleEnum<Align> alignItems { get; set; }
+        StyleEnum<Justify> justifyContent { get; set; }
+        StyleLength width { get; set; }
+        StyleLength height { get; set; }
+        StyleFloat flexGrow { get; set; }
+        StyleColor color { get; set; }
+        StyleColor backgroundColor { get; set; }
+        StyleBackground backgroundImage { get; set; }
+        StyleLength fontSize { get; set; }
+        StyleLength marginLeft { get; set; }
+        StyleLength marginTop { get; set; }
+        StyleLength marginRight { get; set; }
+        StyleLength marginBottom { get; set; }
+        StyleLength paddingLeft { get; set; }
+        StyleLength paddingTop { get; set; }
+        StyleLength paddingRight { get; set; }
+        StyleLength paddingBottom { get; set; }
+    }
+
+    internal sealed class InlineStyle : IStyle
+    {
+        public StyleEnum<DisplayStyle> display { get; set; } = StyleKeyword.Null;
+        public StyleEnum<Visibility> visibility { get; set; } = StyleKeyword.Null;
+        public StyleEnum<Position> position { get; set; } = StyleKeyword.Null;
+        public StyleEnum<Align> alignItems { get; set; } = StyleKeyword.Null;
+        public StyleEnum<Justify> justifyContent { get; set; } = StyleKeyword.Null;
+        public StyleLength width { get; set; } = StyleKeyword.Null;
+        public StyleLength height { get; set; } = StyleKeyword.Null;
+        public StyleFloat flexGrow { get; set; } = StyleKeyword.Null;
+        public StyleColor color { get; set; } = StyleKeyword.Null;
+        public StyleColor backgroundColor { get; set; } = StyleKeyword.Null;
+        public StyleBackground backgroundImage { get; set; } = StyleKeyword.Null;
+        public StyleLength fontSize { get; set; } = StyleKeyword.Null;
+        public StyleLength marginLeft { get; set; } = StyleKeyword.Null;
+        public StyleLength marginTop { get; set; } = StyleKeyword.Null;
+        public StyleLength marginRight { get; set; } = StyleKeyword.Null;
+        public StyleLength marginBottom { get; set; } = StyleKeyword.Null;
+        public StyleLength paddingLeft { get; set; } = StyleKeyword.Null;
+        public StyleLength paddingTop { get; set; } = StyleKeyword.Null;
+        public StyleLength paddingRight { get; set; } = StyleKeyword.Null;
+        public StyleLength paddingBottom { get; set; } = StyleKeyword.Null;
+    }
+}

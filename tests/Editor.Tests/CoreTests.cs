@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExtUI;
+using MemoryValidations;
+using MemoryValidations.MemoryValidators;
+using Helpers;
+using Models;
+using Models.Person.Driver;
+using Models.Suppliers.Engine;
+using Models.Team;
+using Models.Weekend;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Editor.Tests
+{
+    public class CoreTests
+    {
+        /// <summary>A database of one team in one championship, with a driver, an engine supplier and a contract.</summary>
+        private static Memory Database(bool playable)
+        {
+            var memory = new Memory { Date = new Date { Year = 2024, Week = 10 } };
+            memory.Championships.Add(new Championship { Id = 1, Name = "Formula", Playable = playable, DriversOnTrackPerTeam = 0 });
+            memory.AllTeams.Add(new Team { Id = 1, Reputation = new Reputation { Changes = { [new Date { Year = 2023, Week = 5 }] = 1.5 } } });
+            memory.TeamChampionships.Add(new TeamChampionship { Id = 1, TeamId = 1, ChampId = 1, Year = 2024 });
+            memory.Drivers.Add(new Driver { Id = 1, Name = "Ada", Birthday = new DateTime(1994, 3, 1) });
+            memory.DriverContracts.Add(new DriverContract { Id = 1, DriverId = 1, TeamId = 1, Active = true, YearStart = 2024, YearEnd = 2025, DriverRole = DriverRole.FirstDriver });
+            memory.EngineCompanies.Add(new EngineCompany { Id = 1, Name = "Motor" });
+            memory.EngineContracts.Add(new EngineContract { Id = 1, ComponentId = 1, TeamId = 1, YearStart = 2024, YearEnd = 2024, Active = true });
+            memory.Conditions["Contract"] = new ConditionGroup
+            {
+                ["Component"] = new ConditionValues { Terms = { ["Duration"] = new ConditionValue { Value = 3 } } }
+            };
+            return memory;
+        }
+
+        [Fact]
+        public void CloneGivesAnEqualDatabaseThatSharesNoObject()
+        {
+            App.memory = Database(true);
+
+            Memory copy = App.memory.Clone();
+
+            Assert.Equal(App.memory.SerializeObject(), copy.SerializeObject());
+            Assert.NotSame(App.memory.AllTeams[0], copy.AllTeams[0]);
+            Assert.NotSame(App.memory.AllTeams[0].Reputation, copy.AllTeams[0].Reputation);
+            Assert.NotSame(App.memory.DriverContracts[0], copy.DriverContracts[0]);
+            Assert.NotSame(App.memory.Conditions["Contract"], copy.Conditions["Contract"]);
+            Assert.Equal(1.5, copy.AllTeams[0].Reputation.Changes[new Date { Year = 2023, Week = 5 }]);
+            Assert.Equal(3, (double)copy.Conditions["Contract"]["Component"][ConditionType.Terms]["Duration"]);
+        }
+
+        [Fact]
+        public void CacheFindsAnEntityByIdAndTheNewOneAfterTheDatabaseIsReplaced()
+        {
+            App.memory = new Memory { Tracks = { new Track { Id = 4, Country = "Italy" }, new Track { Id = 7, Country = "Spain" } } };
+            Assert.Equal("Spain", new DisplayTrack(7).Country);
+
+            App.memory = new Memory { Tracks = { new Track { Id = 7, Country = "Japan" } } };
+            Assert.Equal("Japan", new DisplayTrack(7).Country);
+        }
+
+        [Fact]
+        public void DateArithmeticComparisonAndJson()
+        {
+            var date = new Date { Year = 2024, Week = 52 };
+
+            Assert.Equal(new Date { Year = 2025, Week = 1 }, date.AddWeeks(1));
+            Assert.Equal(new Date { Year = 2023, Week = 52 }, date.AddYears(-1));
+            Assert.Equal(new Date { Year = 2024, Week = 50 }, date - 2);
+            Assert.True(date > new Date { Year = 2024, Week = 51 });
+            Assert.True(date.IsBetween(new Date { Year = 2024, Week = 1 }, date, true));
+            Assert.False(date.IsBetween(new Date { Year = 2024, Week = 1 }, date, false));
+            Date parsed = date.ToString();
+            Assert.Equal(date, parsed);
+            Date none = null;
+            Assert.True(none == null);
+            Assert.False(date == null);
+        }
+
+        [Fact]
+        public void ValidationReportsTwoEngineSuppliersAndAYoungDriver()
+        {
+            App.memory = Database(true);
+            App.memory.EngineCompanies.Add(new EngineCompany { Id = 2, Name = "Power" });
+            App.memory.EngineContracts.Add(new EngineContract { Id = 2, ComponentId = 2, TeamId = 1, YearStart = 2023, YearEnd = 2025, Active = true });
+            App.memory.Drivers.Add(new Driver { Id = 2, Name = "Kid", Birthday = new DateTime(2010, 1, 1) });
+
+            List<List<IBaseValidatorResult>> results = new MemoryValidation().ValidatorResults();
+
+            var engine = Assert.IsType<EngineValidatorResult>(Assert.Single(results[6]));
+            Assert.True(engine.MultipleContracts);
+            Assert.Equal(new[] { 1, 2 }, engine.EnginesIds.OrderBy(id => id));
+            Assert.Equal(2, Assert.IsType<DriverValidatorResult>(Assert.Single(results[3])).DriverId);
+            Assert.Contains("Kid", results[3][0].Message());
+        }
+
+        [Fact]
+        public void ValidationReportsNothingForAValidDatabase()
+        {
+            App.memory = Database(false);
+
+            Assert.All(new MemoryValidation().ValidatorResults(), Assert.Empty);
+            Assert.True(new MemoryValidation().IsValid());
+        }
+
+        [Fact]
+        public void GetPhraseGivesThePhraseOrItsMarkers()
+        {
+            Assert.Equal("Fuel consumption", "Tracks".GetPhrase("FuelConsumption"));
+            Assert.Equal("#LANG_S_ERR#", "NoSuchSection".GetPhrase("FuelConsumption"));
+            Assert.Equal("#LANG_ERR# (NoSuchItem)", "Tracks".GetPhrase("NoSuchItem"));
+        }
+    }
+}
