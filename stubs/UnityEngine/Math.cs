@@ -5,6 +5,11 @@ using System.Globalization;
 
 namespace UnityEngine
 {
+    public static class Mathf
+    {
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+    }
+
     public struct Vector2
     {
         public float x;

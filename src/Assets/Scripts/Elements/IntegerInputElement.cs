@@ -23,7 +23,7 @@ namespace Scenes.Elements
             IntegerField.AddToClassList("change-name-text-input");
             Action changeAction =  () =>
             {
-                Value = Math.Clamp(Value, MinValue, MaxValue);
+                Value = Mathf.Clamp(Value, MinValue, MaxValue);
                 ValueChange?.Invoke(Value);
             };
 
@@ -51,7 +51,7 @@ namespace Scenes.Elements
         public int Value { 
             get => IntegerField.value;
             set { 
-                IntegerField.value = Math.Clamp(value, MinValue, MaxValue);
+                IntegerField.value = Mathf.Clamp(value, MinValue, MaxValue);
                 if (IntegerField.value != value) ValueChange?.Invoke(Value);
             }
         }

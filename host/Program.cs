@@ -1,0 +1,136 @@
+// The example host: it does Unity's part for the editor's scene and stands in for the screen and the mouse on the console.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Scenes.LeftMenu;
+using UnityEngine;
+using UnityEngine.UIElements;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        UIDocument document = Launch(args.FirstOrDefault());
+
+        Console.WriteLine("Commands: click NAME, set NAME VALUE, quit (NAME#N: the N-th element of that name).");
+        while (true)
+        {
+            Print(document.rootVisualElement);
+            Console.Write("> ");
+            string line = Console.In.ReadLine();
+            if (line == null || line.Trim() == "quit") return;
+            try
+            {
+                Run(document.rootVisualElement, line.Trim());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine($"error: {e}");
+            }
+            Coroutines.RunUntilIdle();
+        }
+    }
+
+    /// <summary>Loads the editor's scene as Unity does: its script gets Awake, OnEnable and Start, and its coroutines run.</summary>
+    public static UIDocument Launch(string databaseFile)
+    {
+        LeftMenuScene.DatabaseFile = databaseFile;
+
+        var scene = new GameObject("LeftMenu");
+        var document = scene.AddComponent<UIDocument>();
+        var script = scene.AddComponent<LeftMenuScene>();
+        foreach (var message in new[] { "Awake", "OnEnable", "Start" })
+        {
+            var method = typeof(LeftMenuScene).GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (method?.Invoke(script, null) is IEnumerator coroutine) script.StartCoroutine(coroutine);
+        }
+        Coroutines.RunUntilIdle();
+        return document;
+    }
+
+    private static void Run(VisualElement root, string line)
+    {
+        string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length < 2)
+        {
+            Console.WriteLine("unknown command");
+            return;
+        }
+
+        var element = Visible(root).Select(item => item.element).FirstOrDefault(item => Address(root, item) == parts[1]);
+        if (element == null)
+        {
+            Console.WriteLine($"no visible element {parts[1]}");
+            return;
+        }
+
+        string value = parts.Length > 2 ? parts[2] : "";
+        switch (parts[0])
+        {
+            case "click" when element is Button button:
+                button.Click();
+                break;
+            case "click":
+                element.SendEvent(new ClickEvent { target = element });
+                break;
+            case "set" when element is TextField field:
+                field.value = value;
+                break;
+            case "set" when element is BaseField<int> field:
+                field.value = int.Parse(value);
+                break;
+            case "set" when element is BaseField<bool> field:
+                field.value = bool.Parse(value);
+                break;
+            case "set" when element is DropdownField field:
+                field.value = value;
+                break;
+            default:
+                Console.WriteLine($"cannot {parts[0]} {parts[1]}");
+                break;
+        }
+    }
+
+    /// <summary>The visible elements in document order, with their depth.</summary>
+    private static IEnumerable<(VisualElement element, int depth)> Visible(VisualElement element, int depth = 0)
+    {
+        if (element.style.display == DisplayStyle.None || element.ClassListContains("hide__display") || !element.visible) yield break;
+        yield return (element, depth);
+        foreach (var child in element.Children().SelectMany(child => Visible(child, depth + 1)))
+            yield return child;
+    }
+
+    /// <summary>An element's name, with #N when other visible elements before it have the same name.</summary>
+    private static string Address(VisualElement root, VisualElement element)
+    {
+        if (string.IsNullOrEmpty(element.name)) return null;
+        var same = Visible(root).Select(item => item.element).Where(item => item.name == element.name).ToList();
+        return same.Count == 1 ? element.name : $"{element.name}#{same.IndexOf(element) + 1}";
+    }
+
+    private static void Print(VisualElement root)
+    {
+        Console.WriteLine("----");
+        foreach (var (element, depth) in Visible(root))
+        {
+            string details = Details(element);
+            if (string.IsNullOrEmpty(element.name) && details == "") continue;
+            string enabled = element.enabledInHierarchy ? "" : " (disabled)";
+            Console.WriteLine($"{new string(' ', depth)}{element.GetType().Name} {Address(root, element)}{details}{enabled}");
+        }
+    }
+
+    private static string Details(VisualElement element) => element switch
+    {
+        DropdownField field => $" {field.label}: \"{field.value}\" of [{string.Join(", ", field.choices ?? new List<string>())}]",
+        BaseField<string> field => $" {field.label}: \"{field.value}\"",
+        SliderInt field => $" {field.label}: {field.value} ({field.lowValue}..{field.highValue})",
+        BaseField<int> field => $" {field.label}: {field.value}",
+        BaseField<bool> field => $" {field.label}: {field.value}",
+        TextElement text when !string.IsNullOrEmpty(text.text) => $" \"{text.text}\"",
+        Image image when image.image != null => $" image {image.image.width}x{image.image.height}",
+        _ => ""
+    };
+}
