@@ -122,14 +122,9 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color black => new Color(0, 0, 0, 1);
-        public static Color clear => new Color(0, 0, 0, 0);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
-        public static Color yellow => new Color(1, 0.921568632f, 0.0156862754f, 1);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color grey => gray;
 
         /// <summary>Equal when the components differ by almost nothing, as in Unity.</summary>
         public static bool operator ==(Color lhs, Color rhs)
@@ -190,7 +185,6 @@ namespace UnityEngine
         public static string ToHtmlStringRGB(Color color) => $"{ToByte(color.r):X2}{ToByte(color.g):X2}{ToByte(color.b):X2}";
 
         /// <summary>"RRGGBBAA" in upper case.</summary>
-        public static string ToHtmlStringRGBA(Color color) => ToHtmlStringRGB(color) + $"{ToByte(color.a):X2}";
 
         private static byte ToByte(float value) => (byte)Math.Round(Math.Max(0f, Math.Min(1f, value)) * 255f, MidpointRounding.ToEven);
     }

@@ -46,7 +46,6 @@ namespace Scenes.LeftMenu
         /// <summary>Opens a screen; its Save and Cancel bring its list back.</summary>
         public void Open(Screens screen)
         {
-            CurrentMemory = null;
             Content.Clear();
             switch (screen)
             {

@@ -312,7 +312,7 @@ namespace UnityEngine.UIElements
     }
 
     /// <summary>A list of rows: setting <see cref="itemsSource"/>, <see cref="makeItem"/> or <see cref="bindItem"/>,
-    /// <see cref="Rebuild"/> and <see cref="RefreshItems"/> remove the rows and build one for each item
+    /// <see cref="RefreshItems"/> removes the rows and builds one for each item
     /// (makeItem, added, then bindItem(row, index)). All rows are built: there is no virtualization.</summary>
     public class ListView : VisualElement
     {
@@ -359,7 +359,6 @@ namespace UnityEngine.UIElements
 
         public float fixedItemHeight { get; set; } = 22;
 
-        public void Rebuild() => RefreshItems();
 
         public void RefreshItems()
         {

@@ -43,7 +43,6 @@ namespace UnityEngine.UIElements
 
         public T Last() => Matches().LastOrDefault();
 
-        public T AtIndex(int index) => Matches().Skip(index).FirstOrDefault();
 
         public List<T> ToList() => Matches().ToList();
 

@@ -102,29 +102,6 @@ namespace UnityEngine.UIElements
         public static implicit operator StyleLength(StyleKeyword keyword) => new StyleLength(keyword);
     }
 
-    public struct StyleFloat
-    {
-        public StyleFloat(float v)
-        {
-            value = v;
-            keyword = StyleKeyword.Undefined;
-        }
-
-        public StyleFloat(StyleKeyword keyword)
-        {
-            value = 0;
-            this.keyword = keyword;
-        }
-
-        public float value { get; set; }
-
-        public StyleKeyword keyword { get; set; }
-
-        public static implicit operator StyleFloat(float v) => new StyleFloat(v);
-
-        public static implicit operator StyleFloat(StyleKeyword keyword) => new StyleFloat(keyword);
-    }
-
     public struct StyleColor
     {
         public StyleColor(Color v)
@@ -181,51 +158,6 @@ namespace UnityEngine.UIElements
         public override int GetHashCode() => (value, keyword).GetHashCode();
     }
 
-    /// <summary>A background picture: a texture or a sprite.</summary>
-    public struct Background
-    {
-        public Texture2D texture { get; set; }
-
-        public Sprite sprite { get; set; }
-
-        public static Background FromTexture2D(Texture2D t) => new Background { texture = t };
-
-        public static Background FromSprite(Sprite s) => new Background { sprite = s };
-    }
-
-    public struct StyleBackground
-    {
-        public StyleBackground(Background v)
-        {
-            value = v;
-            keyword = StyleKeyword.Undefined;
-        }
-
-        public StyleBackground(Texture2D v) : this(Background.FromTexture2D(v))
-        {
-        }
-
-        public StyleBackground(Sprite v) : this(Background.FromSprite(v))
-        {
-        }
-
-        public StyleBackground(StyleKeyword keyword)
-        {
-            value = default;
-            this.keyword = keyword;
-        }
-
-        public Background value { get; set; }
-
-        public StyleKeyword keyword { get; set; }
-
-        public static implicit operator StyleBackground(Background v) => new StyleBackground(v);
-
-        public static implicit operator StyleBackground(Texture2D v) => new StyleBackground(v);
-
-        public static implicit operator StyleBackground(StyleKeyword keyword) => new StyleBackground(keyword);
-    }
-
     /// <summary>The style properties set on an element; an unset property holds StyleKeyword.Null.</summary>
     public interface IStyle
     {
@@ -236,10 +168,8 @@ namespace UnityEngine.UIElements
         StyleEnum<Justify> justifyContent { get; set; }
         StyleLength width { get; set; }
         StyleLength height { get; set; }
-        StyleFloat flexGrow { get; set; }
         StyleColor color { get; set; }
         StyleColor backgroundColor { get; set; }
-        StyleBackground backgroundImage { get; set; }
         StyleLength fontSize { get; set; }
         StyleLength marginLeft { get; set; }
         StyleLength marginTop { get; set; }
@@ -260,10 +190,8 @@ namespace UnityEngine.UIElements
         public StyleEnum<Justify> justifyContent { get; set; } = StyleKeyword.Null;
         public StyleLength width { get; set; } = StyleKeyword.Null;
         public StyleLength height { get; set; } = StyleKeyword.Null;
-        public StyleFloat flexGrow { get; set; } = StyleKeyword.Null;
         public StyleColor color { get; set; } = StyleKeyword.Null;
         public StyleColor backgroundColor { get; set; } = StyleKeyword.Null;
-        public StyleBackground backgroundImage { get; set; } = StyleKeyword.Null;
         public StyleLength fontSize { get; set; } = StyleKeyword.Null;
         public StyleLength marginLeft { get; set; } = StyleKeyword.Null;
         public StyleLength marginTop { get; set; } = StyleKeyword.Null;

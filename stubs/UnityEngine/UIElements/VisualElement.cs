@@ -105,7 +105,6 @@ namespace UnityEngine.UIElements
             else RemoveFromClassList(className);
         }
 
-        public IEnumerable<string> GetClasses() => classes.ToList();
 
         /// <summary>Sends the event to this element: down from the root (TrickleDown callbacks), at this
         /// element, then up again if it bubbles. A ClickEvent is dropped when the element is disabled.</summary>
