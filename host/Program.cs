@@ -59,7 +59,7 @@ public static class Program
             return;
         }
 
-        var element = Visible(root).Select(item => item.element).FirstOrDefault(item => Address(root, item) == parts[1]);
+        var element = Visible(root).FirstOrDefault(item => item.address == parts[1]).element;
         if (element == null)
         {
             Console.WriteLine($"no visible element {parts[1]}");
@@ -93,32 +93,35 @@ public static class Program
         }
     }
 
-    /// <summary>The visible elements in document order, with their depth.</summary>
-    private static IEnumerable<(VisualElement element, int depth)> Visible(VisualElement element, int depth = 0)
+    /// <summary>The visible elements in document order, with their depth and address: the name, with #N when
+    /// other visible elements have the same name.</summary>
+    private static List<(VisualElement element, int depth, string address)> Visible(VisualElement root)
+    {
+        var elements = Shown(root, 0).ToList();
+        var names = elements.Where(item => !string.IsNullOrEmpty(item.element.name)).GroupBy(item => item.element.name)
+            .ToDictionary(group => group.Key, group => group.Select(item => item.element).ToList());
+        return elements.Select(item => (item.element, item.depth, string.IsNullOrEmpty(item.element.name) ? null
+            : names[item.element.name].Count == 1 ? item.element.name
+            : $"{item.element.name}#{names[item.element.name].IndexOf(item.element) + 1}")).ToList();
+    }
+
+    private static IEnumerable<(VisualElement element, int depth)> Shown(VisualElement element, int depth)
     {
         if (element.style.display == DisplayStyle.None || element.ClassListContains("hide__display") || !element.visible) yield break;
         yield return (element, depth);
-        foreach (var child in element.Children().SelectMany(child => Visible(child, depth + 1)))
+        foreach (var child in element.Children().SelectMany(child => Shown(child, depth + 1)))
             yield return child;
-    }
-
-    /// <summary>An element's name, with #N when other visible elements before it have the same name.</summary>
-    private static string Address(VisualElement root, VisualElement element)
-    {
-        if (string.IsNullOrEmpty(element.name)) return null;
-        var same = Visible(root).Select(item => item.element).Where(item => item.name == element.name).ToList();
-        return same.Count == 1 ? element.name : $"{element.name}#{same.IndexOf(element) + 1}";
     }
 
     private static void Print(VisualElement root)
     {
         Console.WriteLine("----");
-        foreach (var (element, depth) in Visible(root))
+        foreach (var (element, depth, address) in Visible(root))
         {
             string details = Details(element);
-            if (string.IsNullOrEmpty(element.name) && details == "") continue;
+            if (address == null && details == "") continue;
             string enabled = element.enabledInHierarchy ? "" : " (disabled)";
-            Console.WriteLine($"{new string(' ', depth)}{element.GetType().Name} {Address(root, element)}{details}{enabled}");
+            Console.WriteLine($"{new string(' ', depth)}{element.GetType().Name} {address}{details}{enabled}");
         }
     }
 

@@ -25,7 +25,7 @@ namespace ExtUI
         public static T DeserializeObject<T>(this string s) => JsonConvert.DeserializeObject<T>(s, Settings);
 
         public static T Clone<T>(this T o) =>
-            o == null ? o : (T)JsonConvert.DeserializeObject(JsonConvert.SerializeObject(o, Settings), o.GetType(), Settings);
+            o == null ? o : (T)JsonConvert.DeserializeObject(o.SerializeObject(), o.GetType(), Settings);
     }
 
     public static class NumExtensions
@@ -33,7 +33,7 @@ namespace ExtUI
         public static bool IsBetween(this int value, int start, int end, bool inclusive = true) =>
             inclusive ? value >= start && value <= end : value > start && value < end;
 
-        public static int MinMax(this int value, int min, int max) => Math.Max(min, Math.Min(max, value));
+        public static int MinMax(this int value, int min, int max) => Mathf.Clamp(value, min, max);
 
         public static int ToRound(this double value, int step) => Convert.ToInt32(Math.Round(value / step)) * step;
     }
