@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Tyres,
             Tracks,
         }
 
@@ -49,6 +50,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Tyres:
+                    var tyres = new Tyres.Tyres(Root, Content);
+                    tyres.SaveClicked += () => Open(screen);
+                    tyres.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Tracks:
                     var tracks = new Tracks.Tracks(Root, Content);
                     tracks.SaveClicked += () => Open(screen);

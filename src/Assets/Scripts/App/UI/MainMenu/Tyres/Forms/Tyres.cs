@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Helpers;
 using ExtUI;
-using ExtUI.Entity;
+using Models;
 using Scenes.Elements;
 using Scenes.LeftMenu;
 using Scenes.Tyres.TyreItemEdit;
