@@ -83,6 +83,9 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) => !(x == y);
 
+        /// <summary>True while the object exists, as in Unity.</summary>
+        public static implicit operator bool(Object exists) => exists != null;
+
         public override bool Equals(object other) => other is Object obj ? this == obj : other == null && destroyed;
 
         public override int GetHashCode() => base.GetHashCode();

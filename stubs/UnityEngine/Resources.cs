@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Resources, ResourceRequest and TextAsset, read from files under a resources root.
+// Stand-in for the Unity engine (UnityEngine): Resources (Load, LoadAsync, UnloadUnusedAssets), ResourceRequest and TextAsset, read from files under a resources root.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +47,9 @@ namespace UnityEngine
         /// <summary>Loads at once; the request is done when returned.</summary>
         public static ResourceRequest LoadAsync<T>(string path) where T : Object =>
             new ResourceRequest { asset = Load<T>(path), isDone = true };
+
+        /// <summary>Nothing is unloaded here: the assets stay cached; the operation is done when returned.</summary>
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
 
         private static string DefaultRoot()
         {

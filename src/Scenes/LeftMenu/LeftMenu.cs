@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Sponsors,
             Tracks,
         }
 
@@ -49,6 +50,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Sponsors:
+                    var sponsors = new Sponsors.Sponsors(Root, Content);
+                    sponsors.SaveClicked += () => Open(screen);
+                    sponsors.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Tracks:
                     var tracks = new Tracks.Tracks(Root, Content);
                     tracks.SaveClicked += () => Open(screen);
