@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Sponsors,
             Tyres,
             Tracks,
         }
@@ -50,6 +51,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Sponsors:
+                    var sponsors = new Sponsors.Sponsors(Root, Content);
+                    sponsors.SaveClicked += () => Open(screen);
+                    sponsors.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Tyres:
                     var tyres = new Tyres.Tyres(Root, Content);
                     tyres.SaveClicked += () => Open(screen);
