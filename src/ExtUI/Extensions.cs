@@ -68,6 +68,9 @@ namespace ExtUI
 
         public static object GetValue(this object o, string property) =>
             o.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
+
+        public static void SetValue(this object o, string property, object value) =>
+            o.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance)?.SetValue(o, value);
     }
 
     public static class StandingsExtensions

@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Suppliers,
             Tracks,
         }
 
@@ -49,6 +50,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Suppliers:
+                    var suppliers = new Suppliers.Suppliers(Root, Content);
+                    suppliers.SaveClicked += () => Open(screen);
+                    suppliers.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Tracks:
                     var tracks = new Tracks.Tracks(Root, Content);
                     tracks.SaveClicked += () => Open(screen);

@@ -110,7 +110,7 @@ namespace Scenes.Suppliers.SupplierItemEdit
             SupplierTypeElement.AddValues(Enum
                 .GetValues(typeof(SupplierType))
                 .Cast<SupplierType>()
-                .Where(item => item != SupplierType.Parts && item != SupplierType.Tyre)
+                .Where(item => item != SupplierType.Parts && item != SupplierType.Tyre && item != SupplierType.Engine)
                 .Select(item => new Tuple<SupplierType, string>(
                     item,
                     $"{item}"))
