@@ -12,6 +12,7 @@ namespace Scenes.LeftMenu
         public enum Screens
         {
             Sponsors,
+            Suppliers,
             Tyres,
             Tracks,
         }
@@ -55,6 +56,11 @@ namespace Scenes.LeftMenu
                     var sponsors = new Sponsors.Sponsors(Root, Content);
                     sponsors.SaveClicked += () => Open(screen);
                     sponsors.CancelClicked += () => Open(screen);
+                    break;
+                case Screens.Suppliers:
+                    var suppliers = new Suppliers.Suppliers(Root, Content);
+                    suppliers.SaveClicked += () => Open(screen);
+                    suppliers.CancelClicked += () => Open(screen);
                     break;
                 case Screens.Tyres:
                     var tyres = new Tyres.Tyres(Root, Content);
