@@ -52,6 +52,9 @@ namespace ExtUI
             Regex.Replace(template, @"\{(\w+)\}", match => values.TryGetValue(match.Groups[1].Value, out var value) ? $"{value}" : match.Value);
 
         public static string LineBreaks(this string value) => value?.Replace("\\n", "\n");
+
+        /// <summary>The phrase found for a key, with its line breaks (the Engines screens' form).</summary>
+        public static string LineBreaks(this string key, string phrase) => phrase.LineBreaks();
     }
 
     public static class ObjectExtensions

@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Engines,
             Tracks,
         }
 
@@ -49,6 +50,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Engines:
+                    var engines = new Engines.Engines(Root, Content);
+                    engines.SaveClicked += () => Open(screen);
+                    engines.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Tracks:
                     var tracks = new Tracks.Tracks(Root, Content);
                     tracks.SaveClicked += () => Open(screen);

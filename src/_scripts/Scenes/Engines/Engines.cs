@@ -119,7 +119,7 @@ namespace Scenes.Engines
                 {
                     var popup = new ActionPopupElement(mainScreenContentContainer)
                     {
-                        Message = translate($"{Elements.RemoveEngine}").Format(new Dictionary<String, Object>(){{"Name", engine.Name}}),
+                        Message = translate($"{Elements.RemoveEngine}").Format(new Dictionary<String, object>(){{"Name", engine.Name}}),
                         SaveButtonText = translate($"{Elements.SaveButton}"),
                         CancelButtonText = translate($"{Elements.CancelButton}")
                     };

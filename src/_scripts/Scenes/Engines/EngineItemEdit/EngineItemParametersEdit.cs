@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
+using ExtUI;
 using Helpers;
 using Models;
 using Models.Suppliers.Engine;
-using Scenes.Drivers.DriverItemEdit;
 using Scenes.Elements;
 using UnityEngine;
 using UnityEngine.UIElements;
