@@ -12,6 +12,7 @@ namespace Scenes.LeftMenu
         public enum Screens
         {
             Sponsors,
+            Engines,
             Suppliers,
             Tyres,
             Tracks,
@@ -56,6 +57,11 @@ namespace Scenes.LeftMenu
                     var sponsors = new Sponsors.Sponsors(Root, Content);
                     sponsors.SaveClicked += () => Open(screen);
                     sponsors.CancelClicked += () => Open(screen);
+                    break;
+                case Screens.Engines:
+                    var engines = new Engines.Engines(Root, Content);
+                    engines.SaveClicked += () => Open(screen);
+                    engines.CancelClicked += () => Open(screen);
                     break;
                 case Screens.Suppliers:
                     var suppliers = new Suppliers.Suppliers(Root, Content);
