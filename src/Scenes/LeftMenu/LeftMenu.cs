@@ -12,6 +12,7 @@ namespace Scenes.LeftMenu
         public enum Screens
         {
             Tracks,
+            GameSettings,
         }
 
         private readonly Func<string, string> translate = item => "LeftMenu".GetPhrase(item);
@@ -53,6 +54,11 @@ namespace Scenes.LeftMenu
                     var tracks = new Tracks.Tracks(Root, Content);
                     tracks.SaveClicked += () => Open(screen);
                     tracks.CancelClicked += () => Open(screen);
+                    break;
+                case Screens.GameSettings:
+                    var gameSettings = new GameSettings.GameSettings(Root, Content);
+                    gameSettings.SaveClicked += () => Open(screen);
+                    gameSettings.CancelClicked += () => Open(screen);
                     break;
             }
         }

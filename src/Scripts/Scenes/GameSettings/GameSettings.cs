@@ -29,8 +29,8 @@ namespace Scenes.GameSettings
 
             GameSettingsItemEdit.GameSettingsItemEdit gameSettingsItemEdit = new(root, element);
 
-            gameSettingsItemEdit.CancelClicked += CancelClicked;
-            gameSettingsItemEdit.SaveClicked += SaveClicked;
+            gameSettingsItemEdit.CancelClicked += () => CancelClicked?.Invoke();
+            gameSettingsItemEdit.SaveClicked += () => SaveClicked?.Invoke();
         }
 
         private void CancelEvent()

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Extensions;
 using ExtUI;
 using Helpers;
 using Models;
