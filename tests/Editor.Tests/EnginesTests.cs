@@ -1,21 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ExtUI;
 using Models;
 using Models.Suppliers.Engine;
-using SFB;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Xunit;
 
 namespace Editor.Tests
 {
-    public class EnginesTests : IDisposable
+    public class EnginesTests : ScreenTests
     {
-        private readonly string databaseFile = Path.GetTempFileName();
-        private readonly VisualElement root;
 
         /// <summary>Starts the editor on a database of three engine companies, two with contracts, and opens Engines from the left menu.</summary>
         public EnginesTests()
@@ -30,15 +26,8 @@ namespace Editor.Tests
             }
             memory.EngineContracts.Add(new EngineContract { Id = 1, ComponentId = 3, TeamId = 1, YearStart = 2024, YearEnd = 2025, Active = true });
             memory.EngineContracts.Add(new EngineContract { Id = 2, ComponentId = 1, TeamId = 2, YearStart = 2024, YearEnd = 2025, Active = true });
-            File.WriteAllText(databaseFile, memory.SerializeObject());
-
-            root = Program.Launch(databaseFile).rootVisualElement;
-            Q<Button>("EnginesButton").Click();
+            Open(memory, "Engines");
         }
-
-        public void Dispose() => File.Delete(databaseFile);
-
-        private T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
 
         private string[] Names => root.Query<Label>("line-engines-list-value-1").ToList().Select(label => label.text).ToArray();
 
@@ -47,12 +36,6 @@ namespace Editor.Tests
             Q<Button>("pick-color-button", line).Click();
             Q<TextField>("color-input").value = color;
             Q<Button>(button).Click();
-        }
-
-        private void UploadLogo()
-        {
-            StandaloneFileBrowser.Input = new StringReader(Path.Combine(Resources.Root, "Media/Tracks/ITA.png") + Environment.NewLine);
-            Q<Button>("UploadButton").Click();
         }
 
         [Fact]
@@ -87,7 +70,7 @@ namespace Editor.Tests
             Q<SliderInt>("skill-slider", 0).value = 9;
             PickColor(0, "#FFD700");
             PickColor(3, "#0050A0");
-            UploadLogo();
+            Upload();
             Q<SliderInt>("skill-slider", 2).value = 10;
             Q<Button>("SaveButton").Click();
 
@@ -108,7 +91,7 @@ namespace Editor.Tests
             Assert.Equal("The name cannot be empty", Q<Label>("input-error-label", 0).text);
             Assert.Contains(root.Query<Label>().ToList(), label => label.text == "You need to upload a logo");
 
-            UploadLogo();
+            Upload();
             Q<TextField>("text-input").value = "";
             Q<Button>("SaveButton").Click();
 

@@ -16,10 +16,8 @@ using Xunit;
 
 namespace Editor.Tests
 {
-    public class GameSettingsTests : IDisposable
+    public class GameSettingsTests : ScreenTests
     {
-        private readonly string databaseFile = Path.GetTempFileName();
-        private readonly VisualElement root;
 
         /// <summary>Starts the editor on the default database with contracts over 2022..2026 and opens Game settings from the left menu.</summary>
         public GameSettingsTests()
@@ -36,15 +34,8 @@ namespace Editor.Tests
             memory.RaceEvents.Add(new Models.RaceEvent.RaceEvent { Id = 1, ChampionshipId = 1, Date = new Date { Year = 2024, Week = 10 } });
             memory.DriverStats.AddRange(new[] { 2022, 2023, 2024 }.Select(year => new DriverStat { Id = year, DriverId = 1, Year = year }));
             memory.Drivers.Add(new Driver { Id = 1, Reputation = new Reputation { Changes = { { new Date { Year = 2022, Week = 5 }, 12.5 }, { new Date { Year = 2024, Week = 3 }, 7.5 } } } });
-            File.WriteAllText(databaseFile, memory.SerializeObject());
-
-            root = Program.Launch(databaseFile).rootVisualElement;
-            Q<Button>("GameSettingsButton").Click();
+            Open(memory, "GameSettings");
         }
-
-        public void Dispose() => File.Delete(databaseFile);
-
-        private T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
 
         private void Save()
         {

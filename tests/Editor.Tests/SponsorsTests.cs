@@ -1,19 +1,15 @@
 using System;
-using System.IO;
 using System.Linq;
 using ExtUI;
 using Models.Sponsor;
-using SFB;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Xunit;
 
 namespace Editor.Tests
 {
-    public class SponsorsTests : IDisposable
+    public class SponsorsTests : ScreenTests
     {
-        private readonly string databaseFile = Path.GetTempFileName();
-        private readonly VisualElement root;
 
         /// <summary>Starts the editor on a database of three sponsors, two of them under contract, and opens Sponsors.</summary>
         public SponsorsTests()
@@ -25,25 +21,12 @@ namespace Editor.Tests
             memory.SponsorContracts.Add(new SponsorContract { Id = 1, SponsorId = 2, TeamId = 1, YearStart = 2024, YearEnd = 2025, Active = true });
             memory.SponsorContracts.Add(new SponsorContract { Id = 2, SponsorId = 3, TeamId = 1, YearStart = 2024, YearEnd = 2024, Active = true });
             memory.SponsorContracts.Add(new SponsorContract { Id = 3, SponsorId = 2, TeamId = 2, YearStart = 2024, YearEnd = 2026, Active = true });
-            File.WriteAllText(databaseFile, memory.SerializeObject());
-
-            root = Program.Launch(databaseFile).rootVisualElement;
-            Q<Button>("SponsorsButton").Click();
+            Open(memory, "Sponsors");
         }
-
-        public void Dispose() => File.Delete(databaseFile);
-
-        private T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
 
         private string[] Names => root.Query<Label>("line-suppliers-list-value-1").ToList().Select(label => label.text).ToArray();
 
         private string[] Errors => root.Query<Label>().ToList().Where(label => label.ClassListContains("error-element-label_active") || label.ClassListContains("input-error-label_active")).Select(label => label.text).ToArray();
-
-        private void Upload(int logo)
-        {
-            StandaloneFileBrowser.Input = new StringReader(Path.Combine(Resources.Root, "Media/Tracks/ITA.png") + Environment.NewLine);
-            Q<Button>("select-file-button", logo).Click();
-        }
 
         [Fact]
         public void ListShowsEverySponsorAndSearchFiltersByName()
@@ -75,8 +58,8 @@ namespace Editor.Tests
 
             Q<TextField>("text-input").value = "Rolex SA";
             Q<SliderInt>("skill-slider").value = 4;
-            Upload(0);
-            Upload(1);
+            Upload("select-file-button", 0);
+            Upload("select-file-button", 1);
             Q<Button>("SaveButton").Click();
 
             Assert.Equal(("Rolex SA", 4, 8), (App.memory.Sponsors[2].Name, App.memory.Sponsors[2].Finance, App.memory.Sponsors[2].Reputation));
@@ -119,9 +102,9 @@ namespace Editor.Tests
             Q<Button>("SaveButton").Click();
             Assert.Equal(new[] { "You need to upload a logo", "You need to upload a logo" }, Errors);
 
-            Upload(0);
+            Upload("select-file-button", 0);
             Assert.Equal(new[] { "You need to upload a logo" }, Errors);
-            Upload(1);
+            Upload("select-file-button", 1);
             Q<TextField>("text-input").value = " ";
             Q<Button>("SaveButton").Click();
             Assert.Equal(new[] { "The name cannot be empty" }, Errors);

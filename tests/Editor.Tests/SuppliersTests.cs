@@ -1,23 +1,18 @@
 using System;
-using System.IO;
 using System.Linq;
 using ExtUI;
 using Models.Suppliers.Brakes;
 using Models.Suppliers.Gearbox;
 using Models.Suppliers.Hydraulics;
 using Models.Suppliers.Suspension;
-using SFB;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Xunit;
 
 namespace Editor.Tests
 {
-    public class SuppliersTests : IDisposable
+    public class SuppliersTests : ScreenTests
     {
-        private readonly string databaseFile = Path.GetTempFileName();
-        private readonly string logoFile = Path.Combine(Resources.Root, "Media/Tracks/ITA.png");
-        private readonly VisualElement root;
 
         /// <summary>Starts the editor on a database with suppliers of each type and opens Suppliers from the left menu.</summary>
         public SuppliersTests()
@@ -37,23 +32,10 @@ namespace Editor.Tests
             memory.BrakesCompanies.Add(new BrakesCompany { Id = 1, Name = "Brembo", Finance = 8 });
             memory.BrakesProjects.Add(new BrakesProject { Id = 1, CompanyId = 1, Quality = 9, Reliability = 7 });
             memory.BrakesContracts.Add(new BrakesContract { Id = 1, ComponentId = 1, TeamId = 1, YearStart = 2024, YearEnd = 2026, Active = true, Salary = 80 });
-            File.WriteAllText(databaseFile, memory.SerializeObject());
-
-            root = Program.Launch(databaseFile).rootVisualElement;
-            Q<Button>("SuppliersButton").Click();
+            Open(memory, "Suppliers");
         }
-
-        public void Dispose() => File.Delete(databaseFile);
-
-        private T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
 
         private string[] Column(int column) => root.Query<Label>($"line-suppliers-list-value-{column}").ToList().Select(label => label.text).ToArray();
-
-        private void UploadLogo()
-        {
-            StandaloneFileBrowser.Input = new StringReader(logoFile + Environment.NewLine);
-            Q<Button>("UploadButton").Click();
-        }
 
         [Fact]
         public void ListShowsEverySupplierWithTypeAndParametersAndSearchFiltersByName()
@@ -86,7 +68,7 @@ namespace Editor.Tests
         public void EditAndSaveWritesTheGeneralTabAndTheParameters()
         {
             Q<Button>("EditButton", 4).Click();
-            UploadLogo();
+            Upload();
             Q<TextField>("text-input").value = "Brembo SpA";
             Q<SliderInt>("skill-slider", 0).value = 3;
             Q<Button>("tab-header", 1).Click();
@@ -152,7 +134,7 @@ namespace Editor.Tests
         public void ChangingTheTypeMovesTheCompanyItsProjectLogoAndActiveContracts()
         {
             Q<Button>("EditButton", 3).Click();
-            UploadLogo();
+            Upload();
             Q<DropdownField>("dropdown").value = "Hydraulics";
             Q<Button>("SaveButton").Click();
 

@@ -1,19 +1,15 @@
 using System;
-using System.IO;
 using System.Linq;
 using ExtUI;
 using Models.Weekend;
-using SFB;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Xunit;
 
 namespace Editor.Tests
 {
-    public class TracksTests : IDisposable
+    public class TracksTests : ScreenTests
     {
-        private readonly string databaseFile = Path.GetTempFileName();
-        private readonly VisualElement root;
 
         /// <summary>Starts the editor on a database of three tracks and opens Tracks from the left menu.</summary>
         public TracksTests()
@@ -22,15 +18,8 @@ namespace Editor.Tests
             memory.Tracks.Add(new Track { Id = 1, Shortcode = "ITA", Country = "Italy", OvertakeDifficulty = 4, TyreWear = 6, RainPossibility = 20, FuelConsumption = 7, SlowCorners = 3, FastCorners = 3, Straights = 4 });
             memory.Tracks.Add(new Track { Id = 2, Shortcode = "GBR", Country = "Great Britain", OvertakeDifficulty = 5, TyreWear = 7, RainPossibility = 45, FuelConsumption = 6, SlowCorners = 2, FastCorners = 5, Straights = 3 });
             memory.Tracks.Add(new Track { Id = 3, Shortcode = "JPN", Country = "Japan", OvertakeDifficulty = 8, TyreWear = 5, RainPossibility = 35, FuelConsumption = 5, SlowCorners = 4, FastCorners = 4, Straights = 2 });
-            File.WriteAllText(databaseFile, memory.SerializeObject());
-
-            root = Program.Launch(databaseFile).rootVisualElement;
-            Q<Button>("TracksButton").Click();
+            Open(memory, "Tracks");
         }
-
-        public void Dispose() => File.Delete(databaseFile);
-
-        private T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
 
         private string[] Countries => root.Query<Label>("line-tracks-list-value-1").ToList().Select(label => label.text).ToArray();
 
@@ -62,10 +51,6 @@ namespace Editor.Tests
         [Fact]
         public void EditAndSaveWritesTheTrackAndItsPreview()
         {
-            string image = Path.GetTempFileName();
-            var upload = new Texture2D(2, 2);
-            upload.LoadImage(File.ReadAllBytes(Path.Combine(Resources.Root, "Media/Tracks/ITA.png")));
-            File.WriteAllBytes(image, upload.EncodeToPNG());
             Edit(1);
 
             Q<TextField>("text-input").value = "Silverstone";
@@ -73,8 +58,7 @@ namespace Editor.Tests
             Q<IntegerField>("text-input").value = 60;
             SetCorners(2, 4, 4);
             Assert.Equal("10", Q<Label>("line-value").text);
-            StandaloneFileBrowser.Input = new StringReader(image + Environment.NewLine);
-            Q<Button>("UploadButton").Click();
+            Upload();
             Q<Button>("SaveButton").Click();
             Coroutines.RunUntilIdle();
 
@@ -82,7 +66,6 @@ namespace Editor.Tests
             Assert.Equal(("Silverstone", 9.0, 60, 2, 4, 4), (track.Country, track.OvertakeDifficulty, track.RainPossibility, track.SlowCorners, track.FastCorners, track.Straights));
             Assert.NotNull(App.runtime.Resources.Tracks.Single(item => item.ExternalId == 2).Texture);
             Assert.Equal(new[] { "Italy", "Silverstone", "Japan" }, Countries);
-            File.Delete(image);
         }
 
         [Fact]

@@ -1,21 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ExtUI;
 using Models;
 using Models.Suppliers.Tyre;
-using SFB;
 using UnityEngine;
 using UnityEngine.UIElements;
 using Xunit;
 
 namespace Editor.Tests
 {
-    public class TyresTests : IDisposable
+    public class TyresTests : ScreenTests
     {
-        private readonly string databaseFile = Path.GetTempFileName();
-        private readonly VisualElement root;
 
         private static TyreProject Project(int id, int performance, int wearResistance) => new TyreProject
         {
@@ -38,15 +34,8 @@ namespace Editor.Tests
             memory.TyreProjects.AddRange(new[] { Project(1, 6, 5), Project(2, 4, 8), Project(3, 3, 3) });
             memory.TyreContracts.Add(new TyreContract { Id = 1, TyreId = 2, TeamId = 1, YearStart = 2024, YearEnd = 2025, Active = true });
             memory.TyreContracts.Add(new TyreContract { Id = 2, TyreId = 3, TeamId = 2, YearStart = 2024, YearEnd = 2024, Active = true });
-            File.WriteAllText(databaseFile, memory.SerializeObject());
-
-            root = Program.Launch(databaseFile).rootVisualElement;
-            Q<Button>("TyresButton").Click();
+            Open(memory, "Tyres");
         }
-
-        public void Dispose() => File.Delete(databaseFile);
-
-        private T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
 
         private string[] Names => root.Query<Label>("line-tyres-list-value-1").ToList().Select(label => label.text).ToArray();
 
@@ -76,14 +65,11 @@ namespace Editor.Tests
         [Fact]
         public void EditAndSaveWritesNameFinanceLogoAndParameters()
         {
-            string image = Path.GetTempFileName();
-            File.Copy(Path.Combine(Resources.Root, "Media/Tracks/ITA.png"), image, true);
             Q<Button>("EditButton", 1).Click();
 
             Q<TextField>("text-input").value = "Potenza";
             Q<SliderInt>("skill-slider").value = 9;
-            StandaloneFileBrowser.Input = new StringReader(image + Environment.NewLine);
-            Q<Button>("UploadButton").Click();
+            Upload();
             Q<SliderInt>("skill-slider", 3).value = 10;
             Q<SliderInt>("skill-slider", 4).value = 2;
             Q<Button>("SaveButton").Click();
@@ -94,7 +80,6 @@ namespace Editor.Tests
             TyreParam soft = App.memory.TyreProjects[1].Parameters["Soft"];
             Assert.Equal((10, 2, 4), ((int)soft.Performance, (int)soft.WearResistance, (int)App.memory.TyreProjects[1].Parameters["Hard"].Performance));
             Assert.Equal(new[] { "Pirelli", "Potenza", "Michelin" }, Names);
-            File.Delete(image);
         }
 
         [Fact]
