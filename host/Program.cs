@@ -1,4 +1,5 @@
-// The example host: it does Unity's part for the editor's scene and stands in for the screen and the mouse on the console.
+// The example host: it does Unity's part for the editor's scene and stands in for the screen and the mouse on the console
+// (with --face-redactor, for the face redactor's scene: FaceRedactorScene).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,12 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        if (args.FirstOrDefault() == "--face-redactor")
+        {
+            FaceRedactorScene.Run();
+            return;
+        }
+
         UIDocument document = Launch(args.FirstOrDefault());
 
         Console.WriteLine("Commands: click NAME, set NAME VALUE, quit (NAME#N: the N-th element of that name).");

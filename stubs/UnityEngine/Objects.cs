@@ -123,9 +123,11 @@ namespace UnityEngine
             if (!value) Coroutines.Prune();
         }
 
-        public T AddComponent<T>() where T : Component
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
         {
-            var component = (T)Activator.CreateInstance(typeof(T), true);
+            var component = (Component)Activator.CreateInstance(componentType, true);
             Attach(component);
             Register(component);
             return component;
