@@ -17,6 +17,7 @@ namespace Scenes.LeftMenu
             Tyres,
             Tracks,
             GameSettings,
+            ModIOSave,
         }
 
         private readonly Func<string, string> translate = item => "LeftMenu".GetPhrase(item);
@@ -83,6 +84,11 @@ namespace Scenes.LeftMenu
                     var gameSettings = new GameSettings.GameSettings(Root, Content);
                     gameSettings.SaveClicked += () => Open(screen);
                     gameSettings.CancelClicked += () => Open(screen);
+                    break;
+                case Screens.ModIOSave:
+                    var modIOSave = new ModIOSave.ModIOSave(Root, Content);
+                    modIOSave.SaveClicked += () => Open(screen);
+                    modIOSave.CancelClicked += () => Open(screen);
                     break;
             }
         }

@@ -14,7 +14,7 @@ namespace Scenes.LeftMenu
     /// </summary>
     public class LeftMenuScene : MonoBehaviour
     {
-        /// <summary>A database in the save format (Memory as JSON); the default database when none is given.</summary>
+        /// <summary>A database in the save format (<see cref="SaveFile"/>) or Memory as JSON; the default database when none is given.</summary>
         public static string DatabaseFile { get; set; }
 
         private static string DefaultDatabase => "Database/default";
@@ -35,8 +35,9 @@ namespace Scenes.LeftMenu
             string database = DatabaseFile != null
                 ? File.ReadAllText(DatabaseFile)
                 : Resources.Load<TextAsset>(DefaultDatabase).text;
-            App.memory = database.DeserializeObject<Memory>();
-            App.runtime.Resources = new SavingResources();
+            SaveFile save = database.DeserializeObject<SaveFile>();
+            App.memory = save.Memory ?? database.DeserializeObject<Memory>();
+            App.runtime.Resources = save.Resources ?? new SavingResources();
 
             Menu = new LeftMenu(GetComponent<UIDocument>().rootVisualElement);
         }
