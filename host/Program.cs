@@ -81,6 +81,9 @@ public static class Program
             case "set" when element is BaseField<int> field:
                 field.value = int.Parse(value);
                 break;
+            case "set" when element is BaseField<double> field:
+                field.value = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+                break;
             case "set" when element is BaseField<bool> field:
                 field.value = bool.Parse(value);
                 break;
@@ -131,6 +134,7 @@ public static class Program
         BaseField<string> field => $" {field.label}: \"{field.value}\"",
         SliderInt field => $" {field.label}: {field.value} ({field.lowValue}..{field.highValue})",
         BaseField<int> field => $" {field.label}: {field.value}",
+        BaseField<double> field => $" {field.label}: {field.value}",
         BaseField<bool> field => $" {field.label}: {field.value}",
         TextElement text when !string.IsNullOrEmpty(text.text) => $" \"{text.text}\"",
         Image image when image.image != null => $" image {image.image.width}x{image.image.height}",

@@ -62,12 +62,15 @@ namespace ExtUI
         /// <summary>Adds an item with the next free Id and returns that Id.</summary>
         public static int AddWithAutoId<T>(this List<T> list, T item)
         {
-            PropertyInfo property = typeof(T).GetProperty("Id");
-            int id = list.Select(element => (int)property.GetValue(element)).DefaultIfEmpty(0).Max() + 1;
-            property.SetValue(item, id);
+            int id = list.GetId();
+            typeof(T).GetProperty("Id").SetValue(item, id);
             list.Add(item);
             return id;
         }
+
+        /// <summary>The Id that AddWithAutoId gives the next item.</summary>
+        public static int GetId<T>(this List<T> list) =>
+            list.Select(element => (int)typeof(T).GetProperty("Id").GetValue(element)).DefaultIfEmpty(0).Max() + 1;
 
         public static object GetValue(this object o, string property) =>
             o.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);

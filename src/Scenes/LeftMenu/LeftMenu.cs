@@ -16,6 +16,7 @@ namespace Scenes.LeftMenu
             Suppliers,
             Tyres,
             Tracks,
+            Championships,
             GameSettings,
         }
 
@@ -78,6 +79,11 @@ namespace Scenes.LeftMenu
                     var tracks = new Tracks.Tracks(Root, Content);
                     tracks.SaveClicked += () => Open(screen);
                     tracks.CancelClicked += () => Open(screen);
+                    break;
+                case Screens.Championships:
+                    var championships = new Championships.Championships(Root, Content);
+                    championships.SaveClicked += () => Open(screen);
+                    championships.CancelClicked += () => Open(screen);
                     break;
                 case Screens.GameSettings:
                     var gameSettings = new GameSettings.GameSettings(Root, Content);

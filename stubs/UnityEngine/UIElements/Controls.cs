@@ -141,13 +141,27 @@ namespace UnityEngine.UIElements
     {
     }
 
+    public class DoubleField : TextInputBaseField<double>
+    {
+    }
+
     public class Toggle : BaseField<bool>
     {
     }
 
-    /// <summary>A toggle drawn as a radio button (no grouping here).</summary>
+    /// <summary>A toggle drawn as a radio button. A click checks it and unchecks the other radio buttons
+    /// of its tree (Unity groups the radio buttons that have no group box by their panel).</summary>
     public class RadioButton : BaseField<bool>
     {
+        public RadioButton()
+        {
+            RegisterCallback<ClickEvent>(_ =>
+            {
+                var top = this as VisualElement;
+                while (top.parent != null) top = top.parent;
+                foreach (var radio in top.Query<RadioButton>().ToList()) radio.value = radio == this;
+            });
+        }
     }
 
     /// <summary>A choice among <see cref="choices"/>; <see cref="index"/> is the value's place in them (-1 if none).</summary>

@@ -87,6 +87,8 @@ namespace UnityEngine.UIElements
 
         public IEnumerable<VisualElement> Children() => Content.children.ToList();
 
+        public int IndexOf(VisualElement element) => Content.children.IndexOf(element);
+
         /// <summary>Takes the element out of its parent.</summary>
         public void RemoveFromHierarchy() => parent?.HierarchyRemove(this);
 
