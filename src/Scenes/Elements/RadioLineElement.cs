@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UIElements;
+
+namespace Scenes.Elements
+{
+    /// <summary>A label and a radio button; selecting it deselects the other radio lines of its container.</summary>
+    public class RadioLineElement
+    {
+        private VisualTreeAsset templatePrefab;
+        private static string Template { get => "Elements/Line/line-label-radio"; }
+        private VisualTreeAsset TemplatePrefab
+        {
+            get => templatePrefab ?? (templatePrefab = Resources.Load<VisualTreeAsset>(Template));
+        }
+
+        private VisualElement Panel { get; set; }
+        private RadioButton Radio { get; set; }
+
+        /// <summary>Raised with true when the line is selected, with false when another one is.</summary>
+        public Action<bool> Selected { get; set; }
+
+        public RadioLineElement(VisualElement container, string name)
+        {
+            Panel = TemplatePrefab.CloneTree();
+            Panel.Q<Label>("line-label-input-value").text = name;
+            Radio = Panel.Q<RadioButton>("radio");
+            Radio.RegisterValueChangedCallback(evt =>
+            {
+                if (evt.newValue)
+                    container.Query<RadioButton>("radio").ToList().Where(item => item != Radio).ToList().ForEach(item => item.value = false);
+                Selected?.Invoke(evt.newValue);
+            });
+            container.Add(Panel);
+        }
+    }
+}
