@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Members of Unity's .NET Standard 2.1 profile that .NET Framework 4.8 lacks and these scripts call:
-/// the deconstruction of a KeyValuePair and Dictionary.TryAdd.
+/// the deconstruction of a KeyValuePair, Dictionary.TryAdd and GetValueOrDefault.
 /// </summary>
 public static class NetStandardExtensions
 {
@@ -18,4 +18,7 @@ public static class NetStandardExtensions
         dictionary.Add(key, value);
         return true;
     }
+
+    public static TValue GetValueOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue) =>
+        dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 }

@@ -7,7 +7,6 @@ using Scenes.Drivers.DriverItemEdit.DriverItemExternalStatsEditContent;
 using Scenes.Drivers.DriverItemEdit.DriverItemExternalStatsEditContent.Popups;
 using Scenes.Elements;
 using UnityEngine.UIElements;
-using CollectionExtensions = System.Collections.Generic.CollectionExtensions;
 
 namespace Scenes.Drivers.DriverItemEdit
 {

@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Drivers,
             Sponsors,
             Engines,
             Suppliers,
@@ -54,6 +55,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Drivers:
+                    var drivers = new Drivers.Drivers(Root, Content);
+                    drivers.SaveClicked += () => Open(screen);
+                    drivers.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Sponsors:
                     var sponsors = new Sponsors.Sponsors(Root, Content);
                     sponsors.SaveClicked += () => Open(screen);

@@ -2,7 +2,7 @@ namespace Models.Person.Driver
 {
     public enum DriverRole { FirstDriver, EqualDriver, SecondDriver, ReserveDriver }
 
-    public enum BonusType { }
+    public enum BonusType { Win, Podium, PolePosition, Points, Championship }
 
     public enum OfferStatus { }
 

@@ -116,6 +116,7 @@ namespace Scenes.Drivers.DriverItemEdit.DriverItemContractsEditContent.Popups
             }
             
             Panel.AddToClassList("hide__display");
+            RemoveCallbacks();
 
             SaveButtonClicked?.Invoke(SelectedId.Value);
             
