@@ -28,12 +28,12 @@ namespace Scenes.Drivers.DriverItemEdit
             Driver = driver;
             Panel = TemplatePrefab.CloneTree();
 
-            var content = Panel.Q<VisualElement>("tab-driver-statistics-content");
+            var content = Panel.Q<VisualElement>("tab-driver-stats-content");
             UpdateStats(content);
 
             Panel.Q<Button>("AddButton").RegisterCallback<ClickEvent>(_ =>
             {
-                var popup = new DriverItemStatPopup(root, Panel.Q<VisualElement>("popup-window__stat"), Driver);
+                var popup = new DriverItemStatPopup(root, Panel.Q<VisualElement>("popup-window__driver-stat"), Driver);
                 popup.SaveButtonClicked += stat =>
                 {
                     App.memory.DriverStats.AddWithAutoId(stat);
