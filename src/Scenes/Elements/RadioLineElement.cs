@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UIElements;
 
@@ -29,7 +28,7 @@ namespace Scenes.Elements
             Radio.RegisterValueChangedCallback(evt =>
             {
                 if (evt.newValue)
-                    container.Query<RadioButton>("radio").ToList().Where(item => item != Radio).ToList().ForEach(item => item.value = false);
+                    container.Query<RadioButton>("radio").ForEach(item => item.value = item == Radio);
                 Selected?.Invoke(evt.newValue);
             });
             container.Add(Panel);
