@@ -23,12 +23,13 @@ namespace Scenes.Elements
 
         public Action ValueChange { get; set; }
 
-        public DropdownElement(VisualElement container)
+        public DropdownElement(VisualElement container, VisualElement panel = null)
         {
-            Panel = TemplatePrefab.CloneTree();
+            Panel = panel ?? TemplatePrefab.CloneTree();
             Dropdown = Panel.Q<DropdownField>("dropdown");
             Dropdown.RegisterValueChangedCallback(_ => ValueChange?.Invoke());
-            container.Add(Panel);
+            if (panel == null)
+                container.Add(Panel);
         }
 
         public void AddValues(List<Tuple<T, string>> values)
@@ -45,6 +46,11 @@ namespace Scenes.Elements
                 return item == null ? default : item.Item1;
             }
             set => Dropdown.value = Values.FirstOrDefault(item => Equals(item.Item1, value))?.Item2;
+        }
+
+        public void SetValueWithoutNotify(string text)
+        {
+            Dropdown.SetValueWithoutNotify(text);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UIElements;
 
@@ -16,40 +15,36 @@ namespace Scenes.Elements
             get => templatePrefab ?? (templatePrefab = Resources.Load<VisualTreeAsset>(Template));
         }
 
-        private List<Tuple<T, string>> Values { get; set; } = new List<Tuple<T, string>>();
-
         private VisualElement Panel { get; set; }
         private Label Label { get; set; }
-        private DropdownField Dropdown { get; set; }
+        private DropdownElement<T> Dropdown { get; set; }
         private Label ErrorLabel { get; set; }
 
-        public Action ValueChange { get; set; }
+        public Action ValueChange
+        {
+            get => Dropdown.ValueChange;
+            set => Dropdown.ValueChange = value;
+        }
 
         public DropdownLineElement(VisualElement container, string name)
         {
             Panel = TemplatePrefab.CloneTree();
             Label = Panel.Q<Label>("line-label-input-value");
             Label.text = name;
-            Dropdown = Panel.Q<DropdownField>("dropdown");
-            Dropdown.RegisterValueChangedCallback(_ => ValueChange?.Invoke());
+            Dropdown = new DropdownElement<T>(container, Panel);
             ErrorLabel = Panel.Q<Label>("input-error-label");
             container.Add(Panel);
         }
 
         public void AddValues(List<Tuple<T, string>> values)
         {
-            Values = values;
-            Dropdown.choices = Values.Select(item => item.Item2).ToList();
+            Dropdown.AddValues(values);
         }
 
         public T Value
         {
-            get
-            {
-                var item = Values.FirstOrDefault(value => value.Item2 == Dropdown.value);
-                return item == null ? default : item.Item1;
-            }
-            set => Dropdown.value = Values.FirstOrDefault(item => Equals(item.Item1, value))?.Item2;
+            get => Dropdown.Value;
+            set => Dropdown.Value = value;
         }
 
         public void SetValueWithoutNotify(string text)
