@@ -88,6 +88,17 @@ namespace ExtUI
             list.OrderByDescending(item => item.Points.Values.Sum()).ToList();
     }
 
+    public static class TextureExtensions
+    {
+        /// <summary>The texture with all its pixels clear.</summary>
+        public static Texture2D Transparent(this Texture2D texture)
+        {
+            texture.SetPixels(new Color[texture.width * texture.height]);
+            texture.Apply();
+            return texture;
+        }
+    }
+
     public static class TransformExtensions
     {
         public static T FindComponentByName<T>(this Transform transform, string regex) where T : Component =>

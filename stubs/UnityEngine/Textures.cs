@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Texture, Texture2D, Sprite, ScaleMode and ImageConversion; an image is kept as its encoded bytes.
+// Stand-in for the Unity engine (UnityEngine): Texture, Texture2D (SetPixels, Apply), Sprite, ScaleMode and ImageConversion; an image is kept as its encoded bytes.
 using System;
 using System.IO;
 using System.Linq;
@@ -30,6 +30,14 @@ namespace UnityEngine
 
         /// <summary>The PNG or JPEG bytes last loaded, or null.</summary>
         internal byte[] EncodedData { get; set; }
+
+        /// <summary>No pixels are kept here: the texture becomes the blank (transparent) picture of its size.</summary>
+        public void SetPixels(Color[] colors) => EncodedData = null;
+
+        /// <summary>Unity uploads the pixels to the graphics card; nothing to do here.</summary>
+        public void Apply()
+        {
+        }
     }
 
     /// <summary>A picture made of a part of a texture.</summary>

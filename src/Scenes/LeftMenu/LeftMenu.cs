@@ -12,6 +12,7 @@ namespace Scenes.LeftMenu
         public enum Screens
         {
             Drivers,
+            Staffs,
             Sponsors,
             Engines,
             Suppliers,
@@ -61,6 +62,11 @@ namespace Scenes.LeftMenu
                     var drivers = new Drivers.Drivers(Root, Content);
                     drivers.SaveClicked += () => Open(screen);
                     drivers.CancelClicked += () => Open(screen);
+                    break;
+                case Screens.Staffs:
+                    var staffs = new Staffs.Staffs(Root, Content);
+                    staffs.SaveClicked += () => Open(screen);
+                    staffs.CancelClicked += () => Open(screen);
                     break;
                 case Screens.Sponsors:
                     var sponsors = new Sponsors.Sponsors(Root, Content);

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ExtUI;
-using ExtUI.Entity;
 using Helpers;
 using Models.Person.Staff;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ExtUI;
-using ExtUI.Entity;
 using Helpers;
 using Models;
 using Models.Person.Staff;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data;
 using ExtUI;
 using Models;
 using Models.Person.Staff;
 using Scenes.Elements;
-using Scenes.Staffs.DesignationPicker;
 using UnityEngine;
 using UnityEngine.UIElements;
 

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Add;
 using ExtUI;
-using ExtUI.Entity;
+using Models;
 using Models.Person.Staff;
 using Models.Team;
 using Scenes.Elements;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ExtUI;
 using Helpers;
 using Scenes.Elements.Tab;
 using UnityEngine.UIElements;
