@@ -45,6 +45,11 @@ public static class Program
     {
         LeftMenuScene.DatabaseFile = databaseFile;
 
+        // the scene of the team editor's car preview: the platform the car model stands on and the camera over it
+        var sponsorsScene = new GameObject("SponsorsScene");
+        new GameObject("car-sponsors-platform").transform.SetParent(sponsorsScene.transform, false);
+        new GameObject("Main Camera").AddComponent<Camera>().transform.SetParent(sponsorsScene.transform, false);
+
         var scene = new GameObject("LeftMenu");
         var document = scene.AddComponent<UIDocument>();
         var script = scene.AddComponent<LeftMenuScene>();
@@ -103,17 +108,21 @@ public static class Program
         }
     }
 
-    /// <summary>The visible elements in document order, with their depth and address: the name, with #N when
-    /// other visible elements have the same name.</summary>
+    /// <summary>The visible elements in document order, with their depth and address: the name (an unnamed field
+    /// goes by its type), with #N when other visible elements have the same name.</summary>
     private static List<(VisualElement element, int depth, string address)> Visible(VisualElement root)
     {
         var elements = Shown(root, 0).ToList();
-        var names = elements.Where(item => !string.IsNullOrEmpty(item.element.name)).GroupBy(item => item.element.name)
+        var names = elements.Where(item => Key(item.element) != null).GroupBy(item => Key(item.element))
             .ToDictionary(group => group.Key, group => group.Select(item => item.element).ToList());
-        return elements.Select(item => (item.element, item.depth, string.IsNullOrEmpty(item.element.name) ? null
-            : names[item.element.name].Count == 1 ? item.element.name
-            : $"{item.element.name}#{names[item.element.name].IndexOf(item.element) + 1}")).ToList();
+        return elements.Select(item => (item.element, item.depth, Key(item.element) == null ? null
+            : names[Key(item.element)].Count == 1 ? Key(item.element)
+            : $"{Key(item.element)}#{names[Key(item.element)].IndexOf(item.element) + 1}")).ToList();
     }
+
+    private static string Key(VisualElement element) => !string.IsNullOrEmpty(element.name) ? element.name
+        : element.GetType().GetInterfaces().Any(item => item.IsGenericType && item.GetGenericTypeDefinition() == typeof(INotifyValueChanged<>))
+            ? element.GetType().Name : null;
 
     private static IEnumerable<(VisualElement element, int depth)> Shown(VisualElement element, int depth)
     {

@@ -36,6 +36,12 @@ namespace ExtUI
         public static int MinMax(this int value, int min, int max) => Mathf.Clamp(value, min, max);
 
         public static int ToRound(this double value, int step) => Convert.ToInt32(Math.Round(value / step)) * step;
+
+        public static double ToDouble(this int value) => value;
+
+        /// <summary>The value changed at random by up to 25% either way, kept within min..max.</summary>
+        public static int ToRandom25(this int value, int min, int max) =>
+            Convert.ToInt32(value * (1 + App.runtime.Rnd.Next(-25, 26) / 100.0)).MinMax(min, max);
     }
 
     public static class DateExtensions

@@ -56,6 +56,25 @@ namespace UnityEngine
         }
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+
+        /// <summary>The rotation by z, then x, then y degrees, as in Unity.</summary>
+        internal static Quaternion Euler(float x, float y, float z)
+        {
+            Quaternion Axis(float angle, float ax, float ay, float az)
+            {
+                var half = angle * Math.PI / 360;
+                var sin = (float)Math.Sin(half);
+                return new Quaternion(ax * sin, ay * sin, az * sin, (float)Math.Cos(half));
+            }
+
+            return Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
+        }
     }
 
     public struct Rect

@@ -135,6 +135,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
+        /// <summary>The first active game object of that name in the scene, or null.</summary>
+        public static GameObject Find(string name) => FindObjectsOfType<GameObject>().FirstOrDefault(item => item.name == name);
+
         internal override bool IsActiveInScene() => activeInHierarchy;
 
         private void Attach(Component component)
@@ -248,6 +251,9 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
 
         public Quaternion localRotation { get; set; } = Quaternion.identity;
+
+        /// <summary>Turns the object by Euler angles in degrees, about its own axes.</summary>
+        public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

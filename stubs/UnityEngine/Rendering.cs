@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Shader, Material, MeshRenderer, colliders and AudioSource, as plain state.
+// Stand-in for the Unity engine (UnityEngine): Shader, Material, MeshRenderer, colliders, AudioSource, Camera and RenderTexture, as plain state.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -104,5 +104,19 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         public float volume { get; set; } = 1f;
+    }
+
+    /// <summary>Renders the scene into its target texture (no drawing here: the texture stays empty).</summary>
+    public class Camera : Component
+    {
+        public RenderTexture targetTexture { get; set; }
+
+        public float fieldOfView { get; set; } = 60;
+    }
+
+    /// <summary>A texture a camera renders into; here it stays empty.</summary>
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture GetTemporary(int width, int height) => new RenderTexture { width = width, height = height };
     }
 }

@@ -5,13 +5,15 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Xml.Linq;
 using UnityEngine.UIElements;
 
 namespace UnityEngine
 {
     /// <summary>Loads assets from the files under <see cref="Root"/>. A path has no extension; the file's
     /// extension gives the asset: .uxml a VisualTreeAsset, .xml/.json/.txt/.bytes a TextAsset,
-    /// .png/.jpg/.jpeg a Texture2D (or a Sprite of it). A missing asset gives null.</summary>
+    /// .png/.jpg/.jpeg a Texture2D (or a Sprite of it), .prefab a GameObject (the file is a tree of
+    /// &lt;GameObject name="..."&gt; elements: the objects that scripts look up, without meshes). A missing asset gives null.</summary>
     public static class Resources
     {
         private const string DefaultFolder = "src/Assets/Resources";
@@ -120,6 +122,9 @@ namespace UnityEngine
                 case ".bytes":
                     asset = new TextAsset(File.ReadAllBytes(file));
                     break;
+                case ".prefab":
+                    asset = LoadPrefab(XElement.Load(file));
+                    break;
                 case ".png":
                 case ".jpg":
                 case ".jpeg":
@@ -141,6 +146,13 @@ namespace UnityEngine
             asset.name = name;
             Cache[key] = asset;
             return asset;
+        }
+
+        private static GameObject LoadPrefab(XElement element)
+        {
+            var gameObject = new GameObject((string)element.Attribute("name") ?? "");
+            foreach (var child in element.Elements("GameObject")) LoadPrefab(child).transform.SetParent(gameObject.transform, false);
+            return gameObject;
         }
 
         private static Texture2D LoadTexture(string file)

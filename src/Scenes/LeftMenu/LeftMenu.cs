@@ -11,6 +11,7 @@ namespace Scenes.LeftMenu
     {
         public enum Screens
         {
+            Teams,
             Drivers,
             Sponsors,
             Engines,
@@ -57,6 +58,11 @@ namespace Scenes.LeftMenu
             Content.Clear();
             switch (screen)
             {
+                case Screens.Teams:
+                    var teams = new Teams.Teams(Root, Content);
+                    teams.SaveClicked += () => Open(screen);
+                    teams.CancelClicked += () => Open(screen);
+                    break;
                 case Screens.Drivers:
                     var drivers = new Drivers.Drivers(Root, Content);
                     drivers.SaveClicked += () => Open(screen);

@@ -72,6 +72,12 @@ namespace UnityEngine.UIElements
     {
     }
 
+    /// <summary>Sent to an element and to each of its descendants when it enters a panel (here no layout is computed:
+    /// an element gets its geometry then).</summary>
+    public sealed class GeometryChangedEvent : EventBase<GeometryChangedEvent>
+    {
+    }
+
     /// <summary>Holds the callbacks registered on an element.</summary>
     public abstract class CallbackEventHandler : IEventHandler
     {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UIElements): inline styles and their values; they are held, not computed.
+// Stand-in for the Unity engine (UnityEngine.UIElements): inline styles and their values (held, not computed), the resolved style that reads them back, and UnityEngine.TextAnchor.
 using System;
 using System.Globalization;
 
@@ -38,6 +38,14 @@ namespace UnityEngine.UIElements
         Center,
         FlexEnd,
         Stretch,
+    }
+
+    public enum FlexDirection
+    {
+        Column,
+        ColumnReverse,
+        Row,
+        RowReverse,
     }
 
     public enum Justify
@@ -100,6 +108,51 @@ namespace UnityEngine.UIElements
         public static implicit operator StyleLength(float v) => new StyleLength(v);
 
         public static implicit operator StyleLength(StyleKeyword keyword) => new StyleLength(keyword);
+    }
+
+    /// <summary>An angle in degrees.</summary>
+    public struct Angle
+    {
+        public Angle(float value)
+        {
+            this.value = value;
+        }
+
+        public float value { get; set; }
+    }
+
+    /// <summary>A rotation by an angle.</summary>
+    public struct Rotate
+    {
+        public Rotate(Angle angle)
+        {
+            this.angle = angle;
+        }
+
+        public Angle angle { get; set; }
+    }
+
+    public struct StyleRotate
+    {
+        public StyleRotate(Rotate v)
+        {
+            value = v;
+            keyword = StyleKeyword.Undefined;
+        }
+
+        public StyleRotate(StyleKeyword keyword)
+        {
+            value = default;
+            this.keyword = keyword;
+        }
+
+        public Rotate value { get; set; }
+
+        public StyleKeyword keyword { get; set; }
+
+        public static implicit operator StyleRotate(Rotate v) => new StyleRotate(v);
+
+        public static implicit operator StyleRotate(StyleKeyword keyword) => new StyleRotate(keyword);
     }
 
     public struct StyleColor
@@ -166,6 +219,9 @@ namespace UnityEngine.UIElements
         StyleEnum<Position> position { get; set; }
         StyleEnum<Align> alignItems { get; set; }
         StyleEnum<Justify> justifyContent { get; set; }
+        StyleEnum<FlexDirection> flexDirection { get; set; }
+        StyleEnum<TextAnchor> unityTextAlign { get; set; }
+        StyleRotate rotate { get; set; }
         StyleLength width { get; set; }
         StyleLength height { get; set; }
         StyleColor color { get; set; }
@@ -188,6 +244,9 @@ namespace UnityEngine.UIElements
         public StyleEnum<Position> position { get; set; } = StyleKeyword.Null;
         public StyleEnum<Align> alignItems { get; set; } = StyleKeyword.Null;
         public StyleEnum<Justify> justifyContent { get; set; } = StyleKeyword.Null;
+        public StyleEnum<FlexDirection> flexDirection { get; set; } = StyleKeyword.Null;
+        public StyleEnum<TextAnchor> unityTextAlign { get; set; } = StyleKeyword.Null;
+        public StyleRotate rotate { get; set; } = StyleKeyword.Null;
         public StyleLength width { get; set; } = StyleKeyword.Null;
         public StyleLength height { get; set; } = StyleKeyword.Null;
         public StyleColor color { get; set; } = StyleKeyword.Null;
@@ -201,5 +260,43 @@ namespace UnityEngine.UIElements
         public StyleLength paddingTop { get; set; } = StyleKeyword.Null;
         public StyleLength paddingRight { get; set; } = StyleKeyword.Null;
         public StyleLength paddingBottom { get; set; } = StyleKeyword.Null;
+    }
+
+    /// <summary>The values an element is drawn with; here, with no layout, those of its inline style (0 when unset).</summary>
+    public interface IResolvedStyle
+    {
+        float width { get; }
+        float height { get; }
+    }
+
+    internal sealed class ResolvedStyle : IResolvedStyle
+    {
+        private readonly IStyle style;
+
+        public ResolvedStyle(IStyle style)
+        {
+            this.style = style;
+        }
+
+        public float width => style.width.keyword == StyleKeyword.Undefined ? style.width.value.value : 0;
+
+        public float height => style.height.keyword == StyleKeyword.Undefined ? style.height.value.value : 0;
+    }
+}
+
+namespace UnityEngine
+{
+    /// <summary>Where text sits in its box.</summary>
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight,
     }
 }

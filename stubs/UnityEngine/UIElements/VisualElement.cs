@@ -31,6 +31,7 @@ namespace UnityEngine.UIElements
         public VisualElement()
         {
             style = new InlineStyle();
+            resolvedStyle = new ResolvedStyle(style);
         }
 
         public string name { get; set; } = "";
@@ -45,6 +46,8 @@ namespace UnityEngine.UIElements
         public bool focusable { get; set; }
 
         public IStyle style { get; }
+
+        public IResolvedStyle resolvedStyle { get; }
 
         /// <summary>Set through style.visibility.</summary>
         public bool visible
@@ -170,7 +173,13 @@ namespace UnityEngine.UIElements
             child.RemoveFromHierarchy();
             children.Insert(index, child);
             child.parent = this;
-            if (panel != null) child.SetPanel(panel);
+            if (panel == null) return;
+
+            child.SetPanel(panel);
+            foreach (var element in child.SelfAndDescendants().ToList())
+            {
+                element.SendEvent(new GeometryChangedEvent { target = element });
+            }
         }
 
         private void HierarchyRemove(VisualElement child)

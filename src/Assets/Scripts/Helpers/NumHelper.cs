@@ -23,7 +23,7 @@ namespace Helpers
             return (value - from.First) / (from.Second - from.First) * (to.Second - to.First) + to.First;
         }
 
-        public static double TransformRange(this int value, Pair<double, double> from, Pair<double, double> to)
+        public static double TransformRange(int value, Pair<double, double> from, Pair<double, double> to)
         {
             return Convert.ToDouble(value).TransformRange(from, to);
         }

@@ -27,15 +27,21 @@ namespace Scenes.Elements.Tab
             container.Add(Panel);
         }
 
-        public void AddTab(string title, VisualElement panel)
+        public Tab AddTab(string title, VisualElement panel)
         {
+            var tab = new Tab();
             var header = new Button { name = "tab-header", text = title };
             header.AddToClassList("tab-header");
-            header.clicked += () => Select(panel);
+            header.clicked += () =>
+            {
+                Select(panel);
+                tab.Clicked?.Invoke();
+            };
             Headers.Add(header);
             Content.Add(panel);
             Tabs.Add((header, panel));
             Select(Tabs[0].panel);
+            return tab;
         }
 
         private void Select(VisualElement selected)

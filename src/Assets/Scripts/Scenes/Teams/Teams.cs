@@ -12,7 +12,6 @@ using Models.Finance;
 using Models.Manager;
 using Models.Person.Driver;
 using Models.Team;
-using Models.Track;
 using Newtonsoft.Json;
 using Scenes.Elements;
 using Scenes.LeftMenu;
@@ -150,7 +149,7 @@ namespace Scenes.Teams
                     Sponsorship = 10,
                     SponsorSearchType = null,
                     FinancialCrisis = null,
-                    TestTrackId = App.runtime.Rnd.Next(1, App.memory.Tracks.Count),
+                    TestTrackId = App.runtime.Rnd.Next(1, App.memory.Tracks.Count + 1),
                     HiringDriversInSeason = new Dictionary<int, Dictionary<DriverRole, bool>>()
                 };
                 var teamId = App.memory.AllTeams.AddWithAutoId(team);

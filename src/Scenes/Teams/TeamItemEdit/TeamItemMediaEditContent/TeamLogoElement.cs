@@ -20,7 +20,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemMediaEditContent
 
         private readonly Func<string, string> translate = (item) => LangHelper.GetPhrase("TeamMediaEdit", item).LineBreaks();
         
-        public TeamLogoLarge(VisualElement container, DisplayTeam team, bool colored)
+        public TeamLogoLarge(VisualElement container, DisplayTeam team, bool colored = false)
         {
             Team = team;
             Width = 500;
@@ -53,7 +53,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemMediaEditContent
 
         private readonly Func<string, string> translate = (item) => LangHelper.GetPhrase("TeamMediaEdit", item).LineBreaks();
         
-        public TeamLogoSmall(VisualElement container, DisplayTeam team, bool colored)
+        public TeamLogoSmall(VisualElement container, DisplayTeam team, bool colored = false)
         {
             Team = team;
             Width = 100;

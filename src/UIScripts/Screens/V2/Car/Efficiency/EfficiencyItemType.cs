@@ -1,4 +1,11 @@
 namespace UIScripts.Screens.V2.Car.Efficiency
 {
-    public enum EfficiencyItemType { }
+    /// <summary>The chassis effectiveness parameters; the names are the ChassisParameter lang codes.</summary>
+    public enum EfficiencyItemType
+    {
+        SlowCorners,
+        FastCorners,
+        Downforce,
+        Straights,
+    }
 }

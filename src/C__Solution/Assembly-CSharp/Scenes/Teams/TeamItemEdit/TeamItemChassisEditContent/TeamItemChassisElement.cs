@@ -135,7 +135,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
                 }
 
                 UpdateParameters(ChassisProject.Obj.Parameters
-                        .ToDictionary(item => Enum.Parse<EfficiencyItemType>(item.LangCode),
+                        .ToDictionary(item => (EfficiencyItemType)Enum.Parse(typeof(EfficiencyItemType), item.LangCode),
                             item => new Pair<string, string>(item.Name, $"{item.Value * 100}%")),
                     ChassisProject.Obj.GreenZone.Value);
 
@@ -329,7 +329,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
                     length, angle, clearance,
                     baseRange, baseRange, baseRange, 100);
 
-                dict.Add(Enum.Parse<EfficiencyItemType>(parameter.LangCode), new Pair<string, string>(parameter.Name, $"{parameter.Value * 100}%"));
+                dict.Add((EfficiencyItemType)Enum.Parse(typeof(EfficiencyItemType), parameter.LangCode), new Pair<string, string>(parameter.Name, $"{parameter.Value * 100}%"));
             }
 
             ChassisProject.Obj.GreenZone.Value = ChassisHelper.GetGreenZone(ChassisProject.Obj.Parameters, 50);

@@ -233,7 +233,7 @@ namespace Scenes.Teams.TeamItemEdit
             var managerId = Memory.Managers.AddWithAutoId(new Models.Manager.Manager
             {
                 Name = "New",
-                SetFaceID = new GeneratorOfFace.Faces().GetRandFace(nation.Name, GeneratorOfFace.Professions.Driver),
+                SetFaceID = new GeneratorOfFace.Faces().GetRandFace(nation.Name, GeneratorOfFace.Professions.Driver, 1),
                 Birthday = new DateTime(Date.Year, 1, 1).AddDays((Date.Week - 1) * 7).Birthday(driverAge),
             });
 
