@@ -140,7 +140,8 @@ public static class Program
             string details = Details(element);
             if (address == null && details == "") continue;
             string enabled = element.enabledInHierarchy ? "" : " (disabled)";
-            Console.WriteLine($"{new string(' ', depth)}{element.GetType().Name} {address}{details}{enabled}");
+            string classes = element.GetClasses().Any() ? $" [{string.Join(" ", element.GetClasses())}]" : "";
+            Console.WriteLine($"{new string(' ', depth)}{element.GetType().Name} {address}{details}{classes}{enabled}");
         }
     }
 

@@ -10,6 +10,16 @@ using Models.AeroComponent;
 using Models.Building;
 using Models.Chassis;
 using Models.Manager;
+using Models.Person;
+using Models.Person.Driver;
+using Models.Person.Staff;
+using Models.Sponsor;
+using Models.Suppliers.Brakes;
+using Models.Suppliers.Engine;
+using Models.Suppliers.Gearbox;
+using Models.Suppliers.Hydraulics;
+using Models.Suppliers.Suspension;
+using Models.Suppliers.Tyre;
 using Models.Team;
 using Models.Weekend;
 using UnityEngine;
@@ -21,7 +31,8 @@ namespace Editor.Tests
     public class TeamsTests : ScreenTests
     {
         /// <summary>A database of three teams, two of them in the playable championship, with buildings, aero and
-        /// chassis projects and a manager for Ferrari.</summary>
+        /// chassis projects, a manager, drivers, staff, a supplier of each type and a sponsor for Ferrari, and
+        /// drivers, staff, suppliers and sponsors free to sign.</summary>
         public static Memory Database()
         {
             var memory = new Memory { Date = new Date { Year = 2024, Week = 10 }, ReferenceYear = 2024 };
@@ -68,6 +79,53 @@ namespace Editor.Tests
             memory.ManagerContracts.Add(new ManagerContract { Id = 1, ManagerId = 1, TeamId = 1, YearStart = 2023, YearEnd = 2026, Active = true });
             memory.ManagerSkills.AddRange(Enum.GetValues(typeof(ManagerSkillType)).Cast<ManagerSkillType>()
                 .Select((type, index) => new ManagerSkill { Id = index + 1, ManagerId = 1, Type = type, Value = new ParameterValue(5 + index, 10, 1) }));
+            foreach (var (id, name, team, role, end) in new[] { (1, "Charles Leclerc", 1, DriverRole.FirstDriver, 2025), (2, "Carlos Sainz", 1, DriverRole.SecondDriver, 2024),
+                         (3, "Lando Norris", 2, DriverRole.FirstDriver, 2026), (4, "Oliver Bearman", 0, DriverRole.ReserveDriver, 0) })
+            {
+                memory.Drivers.Add(new Driver { Id = id, Name = name, NationId = 1, Birthday = new DateTime(2000, 1, 1), SetFaceID = new Dictionary<string, int>() });
+                if (team > 0) memory.DriverContracts.Add(new DriverContract { Id = id, DriverId = id, TeamId = team, DriverRole = role, YearStart = 2024, YearEnd = end, Active = true });
+            }
+            memory.Skills.Add(new Skill { Id = 1, LangCode = "Level", SkillType = "Staff" });
+            memory.StaffRoles.AddRange(new[] { "AeroEngineer", "ProdEngineer", "Marketing" }.Select((code, index) => new StaffRole { Id = index + 1, LangCode = code }));
+            foreach (var (id, name, role, team, end) in new[] { (1, "Enrico Cardile", 1, 1, 2025), (2, "James Allison", 2, 1, 2024), (3, "Adrian Newey", 1, 0, 0), (4, "Zak Brown", 3, 2, 2025) })
+            {
+                memory.Staffs.Add(new Staff { Id = id, Name = name, RoleId = role, NationId = 1, Birthday = new DateTime(1970, 1, 1), SetFaceID = new Dictionary<string, int>() });
+                memory.StaffSkills.Add(new StaffSkill { Id = id, StaffId = id, SkillId = 1, Value = new ParameterValue(5 + id, 10, 1) });
+                if (team > 0) memory.StaffContracts.Add(new StaffContract { Id = id, StaffId = id, TeamId = team, YearStart = 2024, YearEnd = end, Active = true, IsLeader = true });
+            }
+            foreach (var (id, name) in new[] { (1, "Ferrano"), (2, "Mercer") })
+            {
+                memory.EngineCompanies.Add(new EngineCompany { Id = id, Name = name, Finance = 5 });
+                memory.EngineLevels.Add(new EngineProject { Id = id, EngineId = id, Year = 2024, Power = new ParameterValue(8, 10, 1),
+                    Reliability = new ParameterValue(7, 10, 1), Heating = new ParameterValue(6, 10, 1), FuelEconomy = new ParameterValue(5, 10, 1) });
+            }
+            memory.TyreCompanies.Add(new TyreCompany { Id = 1, Name = "Pirelli", Finance = 7 });
+            memory.TyreProjects.Add(new TyreProject { Id = 1, CompanyId = 1, Parameters = new[] { "Soft", "Hard", "Intermediate", "Wet" }
+                .ToDictionary(item => item, _ => new TyreParam { Performance = new ParameterValue(6, 10, 1), WearResistance = new ParameterValue(4, 10, 1) }) });
+            memory.BrakesCompanies.Add(new BrakesCompany { Id = 1, Name = "Brembo", Finance = 8 });
+            memory.BrakesProjects.Add(new BrakesProject { Id = 1, CompanyId = 1, Quality = 9, Reliability = 7 });
+            memory.HydraulicsCompanies.Add(new HydraulicsCompany { Id = 1, Name = "Moog", Finance = 6 });
+            memory.HydraulicsProjects.Add(new HydraulicsProject { Id = 1, CompanyId = 1, Quality = 7, Reliability = 8 });
+            memory.GearboxCompanies.Add(new GearboxCompany { Id = 1, Name = "Xtrac", Finance = 7 });
+            memory.GearboxProjects.Add(new GearboxProject { Id = 1, CompanyId = 1, Quality = 8, Reliability = 6 });
+            memory.SuspensionCompanies.Add(new SuspensionCompany { Id = 1, Name = "Ohlins", Finance = 5 });
+            memory.SuspensionProjects.Add(new SuspensionProject { Id = 1, CompanyId = 1, Quality = 6, Reliability = 5 });
+            memory.EngineContracts.Add(new EngineContract { Id = 1, ComponentId = 1, TeamId = 1, YearStart = 2024, YearEnd = 2025, Active = true, Type = ContractType.Work });
+            memory.TyreContracts.Add(new TyreContract { Id = 1, TyreId = 1, TeamId = 1, YearStart = 2024, YearEnd = 2024, Active = true });
+            memory.BrakesContracts.Add(new BrakesContract { Id = 1, ComponentId = 1, TeamId = 1, YearStart = 2024, YearEnd = 2026, Active = true, Salary = 80_000 });
+            memory.EngineContracts.Add(new EngineContract { Id = 2, ComponentId = 2, TeamId = 2, YearStart = 2024, YearEnd = 2024, Active = true, Type = ContractType.Client });
+            memory.SponsorPlaces.AddRange(new[] { new SponsorPlace { Id = 1, Name = "A" }, new SponsorPlace { Id = 2, Name = "B" } });
+            memory.Sponsors.AddRange(new[] { new Sponsor { Id = 1, Name = "Shell", Finance = 5 }, new Sponsor { Id = 2, Name = "Santander", Finance = 5 } });
+            memory.SponsorContracts.Add(new SponsorContract { Id = 1, SponsorId = 1, TeamId = 1, PlaceId = 1, Sponsorship = 1_000_000, YearStart = 2024, YearEnd = 2025, Active = true });
+            memory.Conditions["Contract"] = new ConditionGroup
+            {
+                ["Driver"] = new ConditionValues { Terms = { ["Duration"] = new ConditionValue { Value = 3 } }, Values = { ["Step"] = new ConditionValue { Value = 10 } } },
+                ["Staff"] = new ConditionValues { Terms = { ["Duration"] = new ConditionValue { Value = 3 } } },
+                ["Component"] = new ConditionValues { Terms = { ["Duration"] = new ConditionValue { Value = 3 } } },
+                ["Sponsorship"] = new ConditionValues { Coefficients = { ["Engine"] = new ConditionValue { Value = 10000 }, ["Tyre"] = new ConditionValue { Value = 10000 } } }
+            };
+            memory.Conditions["Sponsor"] = new ConditionGroup { ["Search"] = new ConditionValues { Values = { ["MaxSponsorship"] = new ConditionValue { Value = 5000000 } } } };
+            memory.Conditions["Negotiation"] = new ConditionGroup { ["Sponsors"] = new ConditionValues { Coefficients = { ["A"] = new ConditionValue { Value = 0.3 }, ["B"] = new ConditionValue { Value = 0.2 } } } };
             memory.Conditions["Building"] = new ConditionGroup
             {
                 ["Staffs"] = new ConditionValues { Values = { ["Top"] = new ConditionValue { Value = 10 }, ["Expert"] = new ConditionValue { Value = 20 }, ["Ordinary"] = new ConditionValue { Value = 60 }, ["Trainer"] = new ConditionValue { Value = 10 } } }
@@ -105,6 +163,24 @@ namespace Editor.Tests
             Coroutines.RunUntilIdle();
         }
 
+        /// <summary>Searches a name in a tab's search popup, selects the first line and goes on to the contract details.</summary>
+        private void Pick(string tab, string popup, string search)
+        {
+            var window = Q<VisualElement>(tab).Q<VisualElement>(popup);
+            window.Q<TextField>("text-input").value = search;
+            window.Q<Button>("SearchButton").Click();
+            window.Q<RadioButton>("radio").value = true;
+            window.Q<Button>("SaveButton").Click();
+        }
+
+        private VisualElement Details(string tab) => Q<VisualElement>(tab).Q<VisualElement>("popup-window__contract-details");
+
+        private void Set(string tab, int dropdown, string value) => Details(tab).Query<DropdownField>("dropdown").ToList()[dropdown].value = value;
+
+        /// <summary>The colour of an indicator in each year: G green, R red, - none.</summary>
+        private string Indicators(string tab, int indicator) => string.Concat(Q<VisualElement>(tab).Query<VisualElement>($"indicator-{indicator}").ToList()
+            .Select(item => item.ClassListContains("filled-green") ? 'G' : item.ClassListContains("filled-red") ? 'R' : '-'));
+
         private string[] Errors => root.Query<Label>("input-error-label").ToList().Where(label => label.ClassListContains("input-error-label_active")).Select(label => label.text).ToArray();
 
         [Fact]
@@ -135,7 +211,7 @@ namespace Editor.Tests
             var chassis = team.ChassisProjects.Single();
             Assert.Equal(("New1", 2024, 4), (chassis.Name, chassis.Year, chassis.Types.Count));
             Assert.NotEmpty(chassis.Problems);
-            Assert.Equal(new[] { "General", "Media" }, Tabs);
+            Assert.Equal(new[] { "General", "Media", "Drivers" }, Tabs);
             Assert.Equal("New", Q<TextField>("text-input").value);
         }
 
@@ -198,7 +274,7 @@ namespace Editor.Tests
         public void AeroComponentsTabWritesTheLevelOfEachProject()
         {
             Edit(0, "Aero components");
-            Assert.Equal(new[] { "Front wing", "Rear wing" }, root.Query<Label>("line-teams-suppliers-value-1").ToList().Select(label => label.text));
+            Assert.Equal(new[] { "Front wing", "Rear wing" }, Q<VisualElement>("tab-teams-aero-components").Query<Label>("line-teams-suppliers-value-1").ToList().Select(label => label.text));
 
             In<SliderInt>("tab-teams-aero-components", "skill-slider", 1).value = 6;
 
@@ -238,6 +314,12 @@ namespace Editor.Tests
             Assert.Empty(App.memory.Managers);
             Assert.Empty(App.memory.ManagerContracts);
             Assert.Empty(App.memory.ManagerSkills);
+            Assert.Equal(new[] { 2 }, App.memory.DriverContracts.Select(item => item.TeamId));
+            Assert.Equal(new[] { 2 }, App.memory.StaffContracts.Select(item => item.TeamId));
+            Assert.Equal(new[] { 2 }, App.memory.EngineContracts.Select(item => item.TeamId));
+            Assert.Empty(App.memory.TyreContracts);
+            Assert.Empty(App.memory.BrakesContracts);
+            Assert.Empty(App.memory.SponsorContracts);
         }
 
         [Fact]
@@ -245,22 +327,211 @@ namespace Editor.Tests
         {
             Edit(0, "Aero components");
             In<SliderInt>("tab-teams-aero-components", "skill-slider", 0).value = 9;
+            In<Button>("tab-teams-drivers", "cancel-button", 0).Click();
+            Assert.Equal(new[] { 2, 3 }, App.memory.DriverContracts.Select(contract => contract.Id));
 
             In<Button>("tab-bottom-buttons", "CancelButton").Click();
 
             Assert.Equal(new[] { 3, 2 }, App.memory.AeroComponentProjects.Select(project => project.Level));
+            Assert.Equal(new[] { 1, 2, 3 }, App.memory.DriverContracts.Select(contract => contract.Id));
             Assert.Equal(new[] { "Ferrari", "McLaren", "Prema" }, Names);
+        }
+
+        [Fact]
+        public void ManagerTabWritesFacePhotoNameBirthDateAndSkills()
+        {
+            Edit(0, "Manager");
+
+            In<Button>("appearance-selection-elements", "arrow-right-button", 1).Click();
+            Upload();
+            In<TextField>("tab-staff-general-lines", "text-input").value = "Frederic Vasseur";
+            In<DropdownField>("tab-staff-general-lines", "dropdown", 2).value = "1970";
+            In<SliderInt>("tab-staff-general-lines", "skill-slider", 1).value = 9;
+            Assert.Equal((2, 9), (App.memory.Managers[0].SetFaceID["Cheeks"], (int)App.memory.ManagerSkills[1].Value));
+            Save();
+
+            var manager = App.memory.Managers[0];
+            Assert.Equal(("Frederic Vasseur", 1970), (manager.Name, manager.Birthday.Year));
+            Assert.Equal((300, 300), (new DisplayManager(1).AvatarImage.Texture.width, new DisplayManager(1).AvatarImage.Texture.height));
+
+            Edit(0, "Manager");
+            Q<Button>("driver-photo-cancel-button").Click();
+            Save();
+            Assert.Null(new DisplayManager(1).AvatarImage);
+        }
+
+        [Fact]
+        public void ManagerTabGivesATeamWithoutAManagerANewOne()
+        {
+            Edit(1, "Manager");
+
+            var contract = App.memory.ManagerContracts.Single(item => item.TeamId == 2);
+            Assert.Equal(("New", 2024, int.MaxValue), (App.memory.Managers.Single(item => item.Id == contract.ManagerId).Name, contract.YearStart, contract.YearEnd));
+            Assert.Equal(4, App.memory.ManagerSkills.Count(skill => skill.ManagerId == contract.ManagerId));
+            Assert.Equal("New", In<TextField>("tab-staff-general-lines", "text-input").value);
+        }
+
+        [Fact]
+        public void DriversTabAddsAContractThroughBothPopupsAndRemovesOne()
+        {
+            Edit(0, "Drivers");
+
+            In<Button>("tab-teams-drivers", "AddButton").Click();
+            Pick("tab-teams-drivers", "popup-window__drivers", "bear");
+            Assert.Equal("Contract with Oliver Bearman", Details("tab-teams-drivers").Q<Label>("contract-details-heading").text);
+            Set("tab-teams-drivers", 0, "Reserve driver");
+            Set("tab-teams-drivers", 1, "$10,000");
+            Set("tab-teams-drivers", 4, "2025");
+            Set("tab-teams-drivers", 5, "$15,000");
+            Set("tab-teams-drivers", 6, "Win");
+            Set("tab-teams-drivers", 7, "$20,000");
+            Details("tab-teams-drivers").Q<Button>("save-button").Click();
+
+            var contract = App.memory.DriverContracts.Last();
+            Assert.Equal((4, 1, DriverRole.ReserveDriver, ContractType.Team), (contract.DriverId, contract.TeamId, contract.DriverRole, contract.Type));
+            Assert.Equal((10_000, 15_000, 2024, 2025), (contract.Salary, contract.SigningBonus, contract.YearStart, contract.YearEnd));
+            Assert.Equal(new[] { (BonusType.Win, 20_000) }, contract.Bonuses.Select(bonus => (bonus.Type, bonus.Value)));
+            Assert.Equal("GG-", Indicators("tab-teams-drivers", 3));
+
+            In<Button>("tab-teams-drivers", "cancel-button", 1).Click();
+
+            Assert.Equal(new[] { "Charles Leclerc", "Oliver Bearman" }, Q<VisualElement>("tab-teams-drivers").Query<Label>("line-teams-drivers-value-1").ToList().Select(label => label.text));
+            Assert.Equal(new[] { 1, 3, 4 }, App.memory.DriverContracts.Select(item => item.Id));
+            Assert.Equal("--", Indicators("tab-teams-drivers", 2).Substring(0, 2));
+        }
+
+        [Fact]
+        public void StaffsTabAddsAContractToARoleAndRemovesOne()
+        {
+            Edit(0, "Staff");
+
+            In<Button>("tab-teams-staff", "AddButton", 0).Click();
+            Pick("tab-teams-staff", "popup-window__staff", "newey");
+            Set("tab-teams-staff", 0, "$20,000");
+            Set("tab-teams-staff", 2, "2026");
+            Details("tab-teams-staff").Q<Button>("save-button").Click();
+
+            var contract = App.memory.StaffContracts.Last();
+            Assert.Equal((3, 1, 20_000, 2024, 2026, true), (contract.StaffId, contract.TeamId, contract.Salary, contract.YearStart, contract.YearEnd, contract.IsLeader));
+            Assert.Equal(new[] { "Enrico Cardile", "Adrian Newey" }, Q<VisualElement>("tab-teams-staff-block-content", 0).Query<Label>("line-teams-drivers-value-1").ToList().Select(label => label.text));
+            Assert.Equal("RRG", Indicators("tab-teams-staff", 1));
+
+            In<Button>("tab-teams-staff", "cancel-button", 2).Click();
+
+            Assert.Equal(new[] { 1, 3 }, App.memory.StaffContracts.Where(item => item.TeamId == 1).Select(item => item.StaffId));
+            Assert.Equal("---", Indicators("tab-teams-staff", 2));
+        }
+
+        [Fact]
+        public void SuppliersTabAddsAContractOfEachTypeAndRemovesOne()
+        {
+            Edit(0, "Suppliers");
+            var suppliers = Q<VisualElement>("tab-teams-suppliers");
+            Assert.Equal(new[] { "Engine", "Tyres", "Brakes", "Hydraulics", "Gearbox", "Suspension" }, suppliers.Query<Label>("tab-teams-staff-block-heading").ToList().Select(label => label.text));
+            Assert.True(suppliers.Query<Button>("AddButton").ToList()[1].parent.ClassListContains("hide__display"));
+
+            suppliers.Query<Button>("AddButton").ToList()[3].Click();
+            Pick("tab-teams-suppliers", "popup-window__suppliers", "moo");
+            Set("tab-teams-suppliers", 0, "$50,000");
+            Set("tab-teams-suppliers", 2, "2025");
+            Details("tab-teams-suppliers").Q<Button>("save-button").Click();
+
+            var contract = App.memory.HydraulicsContracts.Single();
+            Assert.Equal((1, 1, 50_000, 2024, 2025, ContractType.Client), (contract.ComponentId, contract.TeamId, contract.Salary, contract.YearStart, contract.YearEnd, contract.Type));
+            Assert.Equal("GG-", Indicators("tab-teams-suppliers", 3));
+
+            In<Button>("tab-teams-suppliers", "cancel-button", 1).Click();
+
+            Assert.Empty(App.memory.TyreContracts);
+            Assert.Equal("---", Indicators("tab-teams-suppliers", 2));
+            Assert.False(Q<VisualElement>("tab-teams-suppliers").Query<Button>("AddButton").ToList()[1].parent.ClassListContains("hide__display"));
+        }
+
+        [Fact]
+        public void SponsorsTabAddsContractsForTheChosenPlacesAndRemovesOne()
+        {
+            Edit(0, "Sponsors");
+            Assert.Equal(new[] { "A", "B" }, root.Query<Label>("tab-teams-sponsor-block-heading").ToList().Select(label => label.text));
+
+            In<Button>("tab-teams-sponsors", "AddButton", 1).Click();
+            Pick("tab-teams-sponsors", "popup-window__suppliers", "sant");
+            var details = Details("tab-teams-sponsors");
+            Assert.Equal("17500000", details.Q<Label>("line-value").text);
+            details.Query<Toggle>("slot").ToList()[0].value = true;
+            details.Query<Toggle>("slot").ToList()[1].value = true;
+            Assert.Equal(50, details.Q<VisualElement>("sponsors-progressbar-filling").style.width.value.value);
+            Set("tab-teams-sponsors", 0, "2024 - 2025");
+            details.Q<Button>("save-button").Click();
+
+            Assert.Equal(new[] { (1, 5_250_000), (2, 3_500_000) }, App.memory.SponsorContracts.Where(item => item.SponsorId == 2).Select(item => (item.PlaceId, item.Sponsorship)));
+            Assert.All(App.memory.SponsorContracts.Where(item => item.SponsorId == 2), item => Assert.Equal((2024, 2025, true), (item.YearStart, item.YearEnd, item.Active)));
+            Assert.Equal(("RR", "GG"), (Indicators("tab-teams-sponsors", 1), Indicators("tab-teams-sponsors", 2)));
+
+            In<Button>("tab-teams-sponsors", "cancel-button", 0).Click();
+
+            Assert.Equal(new[] { 2, 3 }, App.memory.SponsorContracts.Select(item => item.Id));
+            Assert.Equal("GG", Indicators("tab-teams-sponsors", 1));
+        }
+
+        [Fact]
+        public void DriverIndicatorsAreGreenForOneContractPerRoleAndRedOtherwise()
+        {
+            Edit(0, "Drivers");
+            Assert.Equal(("GG-", "G--", "---"), (Indicators("tab-teams-drivers", 1), Indicators("tab-teams-drivers", 2), Indicators("tab-teams-drivers", 3)));
+
+            foreach (var (driver, role) in new[] { ("bear", "Equal driver"), ("norris", "Reserve driver") })
+            {
+                In<Button>("tab-teams-drivers", "AddButton").Click();
+                Pick("tab-teams-drivers", "popup-window__drivers", driver);
+                Set("tab-teams-drivers", 0, role);
+                Details("tab-teams-drivers").Q<Button>("save-button").Click();
+            }
+
+            Assert.Equal(("RG-", "R--", "R--"), (Indicators("tab-teams-drivers", 1), Indicators("tab-teams-drivers", 2), Indicators("tab-teams-drivers", 3)));
+        }
+
+        [Fact]
+        public void ContractDetailsBuildPayingDriverEngineAndTyreContracts()
+        {
+            Edit(0, "Drivers");
+            In<Button>("tab-teams-drivers", "AddButton").Click();
+            Pick("tab-teams-drivers", "popup-window__drivers", "bear");
+            Details("tab-teams-drivers").Q<Toggle>("checkbox").value = true;
+            Assert.DoesNotContain("Reserve driver", Details("tab-teams-drivers").Q<DropdownField>("dropdown").choices);
+            Details("tab-teams-drivers").Q<Button>("save-button").Click();
+            var driver = App.memory.DriverContracts.Last();
+            Assert.Equal((ContractType.PD, 0, 0, 0), (driver.Type, driver.Salary, driver.SigningBonus, driver.Bonuses.Count));
+            Assert.True(driver.Sponsorship > 0);
+
+            root.Query<Button>("tab-header").ToList().Single(header => header.text == "Suppliers").Click();
+            Q<VisualElement>("tab-teams-suppliers").Query<Button>("AddButton").ToList()[0].Click();
+            Pick("tab-teams-suppliers", "popup-window__suppliers", "merc");
+            Set("tab-teams-suppliers", 0, "Works team");
+            Set("tab-teams-suppliers", 3, "Indefinite");
+            Details("tab-teams-suppliers").Q<Button>("save-button").Click();
+            var engine = App.memory.EngineContracts.Last();
+            Assert.Equal((2, ContractType.Work, 2024, int.MaxValue), (engine.ComponentId, engine.Type, engine.YearStart, engine.YearEnd));
+            Assert.Equal("Indefinite", In<Label>("tab-teams-suppliers", "line-teams-suppliers-value-3", 1).text);
+            Assert.Equal("RR", Indicators("tab-teams-suppliers", 1).Substring(0, 2));
+
+            In<Button>("tab-teams-suppliers", "cancel-button", 2).Click();
+            Q<VisualElement>("tab-teams-suppliers").Query<Button>("AddButton").ToList()[1].Click();
+            Pick("tab-teams-suppliers", "popup-window__suppliers", "pir");
+            Set("tab-teams-suppliers", 1, "$25,000");
+            Details("tab-teams-suppliers").Q<Button>("save-button").Click();
+            var tyre = App.memory.TyreContracts.Single();
+            Assert.Equal((1, 25_000, 2024, 2024), (tyre.TyreId, tyre.Cost, tyre.YearStart, tyre.YearEnd));
         }
 
         [Fact]
         public void PlayableChampionshipTabsShowOnlyForItsTeams()
         {
             Edit(2);
-            Assert.Equal(new[] { "General", "Media" }, Tabs);
+            Assert.Equal(new[] { "General", "Media", "Drivers" }, Tabs);
 
             In<Button>("tab-bottom-buttons", "CancelButton").Click();
             Edit(0);
-            Assert.Equal(new[] { "General", "Media", "Buildings", "Aero components", "Chassis" }, Tabs);
+            Assert.Equal(new[] { "General", "Media", "Buildings", "Manager", "Drivers", "Staff", "Suppliers", "Aero components", "Chassis", "Sponsors" }, Tabs);
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Models
 
         public double this[string key] => Values[key];
 
-        public static explicit operator double(ConditionValue value) => value.Value;
+        public static implicit operator double(ConditionValue value) => value.Value;
 
         public int CompareTo(ConditionValue other) => Value.CompareTo(other?.Value ?? double.MinValue);
 

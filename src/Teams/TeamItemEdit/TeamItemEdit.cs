@@ -52,8 +52,13 @@ namespace Scenes.Teams.TeamItemEdit
                     TabTypes.General => new TeamItemGeneralEdit(root, container, team),
                     TabTypes.Media => new TeamItemMediaEdit(root, container, team),
                     TabTypes.Buildings => isChampionship ? new TeamItemBuildingsEdit(root, container, team) : null,
+                    TabTypes.Manager => isChampionship ? new TeamItemManagerEdit(root, container, team) : null,
+                    TabTypes.Drivers => new TeamItemDriversEdit(root, container, team),
+                    TabTypes.Staffs => isChampionship ? new TeamItemStaffsEdit(root, container, team) : null,
+                    TabTypes.Suppliers => isChampionship ? new TeamItemSuppliersEdit(root, container, team) : null,
                     TabTypes.AeroComponents => isChampionship ? new TeamItemAeroComponentsEdit(root, container, team) : null,
                     TabTypes.Chassis => isChampionship ? new TeamItemChassisEdit(root, container, team) : null,
+                    TabTypes.Sponsors => isChampionship ? new TeamItemSponsorsEdit(root, container, team) : null,
                     _ => null
                 };
 

@@ -104,6 +104,8 @@ namespace UnityEngine.UIElements
 
         public bool ClassListContains(string cls) => classes.Contains(cls);
 
+        public IEnumerable<string> GetClasses() => classes.ToList();
+
         public void EnableInClassList(string className, bool enable)
         {
             if (enable) AddToClassList(className);

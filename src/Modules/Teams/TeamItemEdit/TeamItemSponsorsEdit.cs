@@ -1,8 +1,5 @@
 using ExtUI;
 using Models;
-using Models.Contract;
-using Models.Match;
-using Models.Person.Player;
 using Models.Person.Staff;
 using Models.Sponsor;
 using Models.Team;

@@ -1,6 +1,5 @@
 using ExtUI;
 using Models;
-using Models.Contract;
 using Models.Person.Staff;
 using Models.Team;
 using Scenes.Elements;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ExtUI;
 using Helpers;
+using Models;
 using Models.Suppliers;
 using Models.Suppliers.Brakes;
 using Models.Suppliers.Engine;

@@ -27,7 +27,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent
         private Label TitleElement { get; set; }
         public Action Update { get; set; }
 
-        readonly Func<string, string> translate = (item) => GetPhrase("TeamSupplierEdit", item).LineBreaks();
+        readonly Func<string, string> translate = (item) => LangHelper.GetPhrase("TeamSupplierEdit", item).LineBreaks();
 
         public TeamItemSuppliersBlockElement(VisualElement root, VisualElement container, SupplierType supplierType, List<IDisplayComponentContract> contracts)
         {

@@ -39,8 +39,8 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
         private Button SaveButton { get; set; }
         private Button CancelButton { get; set; }
     
-        private Team.DisplayTeam Team { get; set; }
-        private Driver.DisplayDriver Driver { get; set; }
+        private Models.Team.DisplayTeam Team { get; set; }
+        private DisplayDriver Driver { get; set; }
     
         private DropdownLineElement<DriverRole> DriverRoleLineElement { get; set; }
         private CheckboxLineElement PayingDriverLineElement { get; set; }
@@ -56,7 +56,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
         public Action SaveButtonClicked { get; set; }
         public Action CancelButtonClicked { get; set; }
 
-        public TeamItemContractDetailsPopup(VisualElement root, VisualElement element, Team.DisplayTeam team, Driver.DisplayDriver driver)
+        public TeamItemContractDetailsPopup(VisualElement root, VisualElement element, Models.Team.DisplayTeam team, DisplayDriver driver)
         {
             Panel = element;
             Team = team;
@@ -103,11 +103,11 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
             RemoveCallbacks();
         }
 
-        public Driver.DriverContract Contract()
+        public DriverContract Contract()
         {
             var payingDriver = PayingDriverLineElement.Value;
 
-            return new Driver.DriverContract
+            return new DriverContract
             {
                 TeamId = Team.Id,
                 DriverId = Driver.Id,
@@ -126,7 +126,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
                         Value = item.Value.Value,
                     };
                 }).ToList(),
-                Conditions = new List<Driver.DriverCondition>(),
+                Conditions = new List<DriverCondition>(),
                 IsRetire = false,
                 Active = true,
             };
@@ -291,12 +291,12 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
             AddCallbacks();
         }
 
-        private static int GetMaxValue(Team.DisplayTeam team, DriverRole role, string code)
+        private static int GetMaxValue(Models.Team.DisplayTeam team, DriverRole role, string code)
         {
             return 21474836 / Date.WeekCount;
         }
         
-        private static int GetMaxValue(Team.DisplayTeam team, DriverRole role, BonusType code)
+        private static int GetMaxValue(Models.Team.DisplayTeam team, DriverRole role, BonusType code)
         {
             return 21474836 / Date.WeekCount;
         }
