@@ -55,8 +55,6 @@ namespace Editor.Tests
             Q<TextField>("text-input", 1).value = summary;
         }
 
-        private string[] Errors => root.Query<Label>().ToList().Where(label => label.ClassListContains("input-error-label_active") || label.ClassListContains("error-element-label_active")).Select(label => label.text).ToArray();
-
         [Fact]
         public void SignInAsksForTheEmailThenTheCodeSentToItAndOpensTheEditorWithTheUserName()
         {

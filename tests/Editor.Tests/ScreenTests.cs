@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ExtUI;
@@ -24,6 +25,29 @@ namespace Editor.Tests
         public void Dispose() => File.Delete(databaseFile);
 
         protected T Q<T>(string name, int index = 0) where T : VisualElement => root.Query<T>(name).ToList()[index];
+
+        protected T In<T>(string parent, string name, int index = 0) where T : VisualElement => Q<VisualElement>(parent).Query<T>(name).ToList()[index];
+
+        protected string[] Texts(string parent, string name) => Q<VisualElement>(parent).Query<Label>(name).ToList().Select(label => label.text).ToArray();
+
+        protected string[] Column(string name) => root.Query<Label>(name).ToList().Select(label => label.text).ToArray();
+
+        /// <summary>The validation errors shown.</summary>
+        protected string[] Errors => root.Query<Label>().ToList().Where(label => label.ClassListContains("input-error-label_active") || label.ClassListContains("error-element-label_active")).Select(label => label.text).ToArray();
+
+        /// <summary>Opens the editor of a row of the list, on the tab of that title.</summary>
+        protected void Edit(int row, string tab = null)
+        {
+            Q<Button>("EditButton", row).Click();
+            if (tab != null) root.Query<Button>("tab-header").ToList().Single(header => header.text == tab).Click();
+        }
+
+        protected void Save() => In<Button>("tab-bottom-buttons", "SaveButton").Click();
+
+        protected void SetValue(string parent, string name, int index, string value) => In<DropdownField>(parent, name, index).value = value;
+
+        protected static Dictionary<string, int> Face() => new Dictionary<string, int>
+            { ["Gender"] = 1, ["Race"] = 1, ["Cheeks"] = 2, ["Style"] = 1, ["Hairstyle"] = 2, ["Color"] = 0, ["Body"] = 1, ["Nose"] = 1, ["Eyes"] = 1 };
 
         /// <summary>Clicks a button that opens the file dialog and answers it with a picture.</summary>
         protected void Upload(string button = "UploadButton", int index = 0)

@@ -26,8 +26,6 @@ namespace Editor.Tests
 
         private string[] Names => root.Query<Label>("line-suppliers-list-value-1").ToList().Select(label => label.text).ToArray();
 
-        private string[] Errors => root.Query<Label>().ToList().Where(label => label.ClassListContains("error-element-label_active") || label.ClassListContains("input-error-label_active")).Select(label => label.text).ToArray();
-
         [Fact]
         public void ListShowsEverySponsorAndSearchFiltersByName()
         {

@@ -46,24 +46,7 @@ namespace Editor.Tests
             Open(memory, "Staffs");
         }
 
-        private static Dictionary<string, int> Face() => new Dictionary<string, int>
-            { ["Gender"] = 1, ["Race"] = 1, ["Cheeks"] = 2, ["Style"] = 1, ["Hairstyle"] = 2, ["Color"] = 0, ["Body"] = 1, ["Nose"] = 1, ["Eyes"] = 1 };
-
-        private string[] Column(int column) => root.Query<Label>($"line-staff-list-value-{column}").ToList().Select(label => label.text).ToArray();
-
-        private T In<T>(string parent, string name, int index = 0) where T : VisualElement => Q<VisualElement>(parent).Query<T>(name).ToList()[index];
-
-        private string[] Texts(string parent, string name) => Q<VisualElement>(parent).Query<Label>(name).ToList().Select(label => label.text).ToArray();
-
-        private void Edit(int row, string tab = null)
-        {
-            Q<Button>("EditButton", row).Click();
-            if (tab != null) root.Query<Button>("tab-header").ToList().Single(header => header.text == tab).Click();
-        }
-
-        private void Save() => In<Button>("tab-bottom-buttons", "SaveButton").Click();
-
-        private void SetValue(string parent, string name, int index, string value) => In<DropdownField>(parent, name, index).value = value;
+        private string[] Column(int column) => Column($"line-staff-list-value-{column}");
 
         private string[] FindTeams(string search)
         {
@@ -82,8 +65,6 @@ namespace Editor.Tests
             SetValue("contract-details-content-container", "dropdown", 1, startYear);
             In<Button>("popup-window__contract-details", "SaveButton").Click();
         }
-
-        private string[] Errors => root.Query<Label>("input-error-label").ToList().Where(label => label.ClassListContains("input-error-label_active")).Select(label => label.text).ToArray();
 
         [Fact]
         public void ListShowsEveryStaffMemberAndSearchFiltersByName()

@@ -35,7 +35,7 @@ namespace Editor.Tests
             Open(memory, "Suppliers");
         }
 
-        private string[] Column(int column) => root.Query<Label>($"line-suppliers-list-value-{column}").ToList().Select(label => label.text).ToArray();
+        private string[] Column(int column) => Column($"line-suppliers-list-value-{column}");
 
         [Fact]
         public void ListShowsEverySupplierWithTypeAndParametersAndSearchFiltersByName()

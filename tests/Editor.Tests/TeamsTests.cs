@@ -144,17 +144,7 @@ namespace Editor.Tests
 
         private string[] Names => root.Query<Label>("line-teams-list-value-1").ToList().Select(label => label.text).ToArray();
 
-        private T In<T>(string parent, string name, int index = 0) where T : VisualElement => Q<VisualElement>(parent).Query<T>(name).ToList()[index];
-
-        private void Edit(int row, string tab = null)
-        {
-            Q<Button>("EditButton", row).Click();
-            if (tab != null) root.Query<Button>("tab-header").ToList().Single(header => header.text == tab).Click();
-        }
-
         private string[] Tabs => root.Query<Button>("tab-header").ToList().Select(header => header.text).ToArray();
-
-        private void Save() => In<Button>("tab-bottom-buttons", "SaveButton").Click();
 
         /// <summary>Types a value in an integer field and lets its debounce run.</summary>
         private static void Type(IntegerField field, int value)
@@ -180,8 +170,6 @@ namespace Editor.Tests
         /// <summary>The colour of an indicator in each year: G green, R red, - none.</summary>
         private string Indicators(string tab, int indicator) => string.Concat(Q<VisualElement>(tab).Query<VisualElement>($"indicator-{indicator}").ToList()
             .Select(item => item.ClassListContains("filled-green") ? 'G' : item.ClassListContains("filled-red") ? 'R' : '-'));
-
-        private string[] Errors => root.Query<Label>("input-error-label").ToList().Where(label => label.ClassListContains("input-error-label_active")).Select(label => label.text).ToArray();
 
         [Fact]
         public void ListShowsEveryTeamAndSearchFiltersByName()
