@@ -4,7 +4,7 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a radio button; selecting it deselects the other radio lines of its container.</summary>
+    /// <summary>A label and a radio button; selecting it deselects the other radio buttons (see RadioButton).</summary>
     public class RadioLineElement
     {
         private VisualTreeAsset templatePrefab;
@@ -25,12 +25,7 @@ namespace Scenes.Elements
             Panel = TemplatePrefab.CloneTree();
             Panel.Q<Label>("line-label-input-value").text = name;
             Radio = Panel.Q<RadioButton>("radio");
-            Radio.RegisterValueChangedCallback(evt =>
-            {
-                if (evt.newValue)
-                    container.Query<RadioButton>("radio").ForEach(item => item.value = item == Radio);
-                Selected?.Invoke(evt.newValue);
-            });
+            Radio.RegisterValueChangedCallback(evt => Selected?.Invoke(evt.newValue));
             container.Add(Panel);
         }
     }

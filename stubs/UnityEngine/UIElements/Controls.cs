@@ -149,18 +149,24 @@ namespace UnityEngine.UIElements
     {
     }
 
-    /// <summary>A toggle drawn as a radio button. A click checks it and unchecks the other radio buttons
-    /// of its tree (Unity groups the radio buttons that have no group box by their panel).</summary>
+    /// <summary>A toggle drawn as a radio button; a click checks it. Checking it first unchecks the other radio
+    /// buttons of its tree (Unity groups the radio buttons that have no group box by their panel).</summary>
     public class RadioButton : BaseField<bool>
     {
         public RadioButton()
         {
-            RegisterCallback<ClickEvent>(_ =>
+            RegisterCallback<ClickEvent>(_ => value = true);
+        }
+
+        public override void SetValueWithoutNotify(bool newValue)
+        {
+            if (newValue)
             {
                 var top = this as VisualElement;
                 while (top.parent != null) top = top.parent;
-                foreach (var radio in top.Query<RadioButton>().ToList()) radio.value = radio == this;
-            });
+                foreach (var radio in top.Query<RadioButton>().ToList()) if (radio != this) radio.value = false;
+            }
+            base.SetValueWithoutNotify(newValue);
         }
     }
 
