@@ -75,8 +75,11 @@ namespace ExtUI
         }
 
         /// <summary>The Id that AddWithAutoId gives the next item.</summary>
-        public static int GetId<T>(this List<T> list) =>
-            list.Select(element => (int)typeof(T).GetProperty("Id").GetValue(element)).DefaultIfEmpty(0).Max() + 1;
+        public static int GetId<T>(this List<T> list)
+        {
+            PropertyInfo property = typeof(T).GetProperty("Id");
+            return list.Select(element => (int)property.GetValue(element)).DefaultIfEmpty(0).Max() + 1;
+        }
 
         public static object GetValue(this object o, string property) =>
             o.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance)?.GetValue(o);
