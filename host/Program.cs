@@ -112,12 +112,12 @@ public static class Program
     /// goes by its type), with #N when other visible elements have the same name.</summary>
     private static List<(VisualElement element, int depth, string address)> Visible(VisualElement root)
     {
-        var elements = Shown(root, 0).ToList();
-        var names = elements.Where(item => Key(item.element) != null).GroupBy(item => Key(item.element))
+        var elements = Shown(root, 0).Select(item => (item.element, item.depth, key: Key(item.element))).ToList();
+        var names = elements.Where(item => item.key != null).GroupBy(item => item.key)
             .ToDictionary(group => group.Key, group => group.Select(item => item.element).ToList());
-        return elements.Select(item => (item.element, item.depth, Key(item.element) == null ? null
-            : names[Key(item.element)].Count == 1 ? Key(item.element)
-            : $"{Key(item.element)}#{names[Key(item.element)].IndexOf(item.element) + 1}")).ToList();
+        return elements.Select(item => (item.element, item.depth, item.key == null ? null
+            : names[item.key].Count == 1 ? item.key
+            : $"{item.key}#{names[item.key].IndexOf(item.element) + 1}")).ToList();
     }
 
     private static string Key(VisualElement element) => !string.IsNullOrEmpty(element.name) ? element.name
