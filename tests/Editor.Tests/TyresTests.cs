@@ -126,5 +126,17 @@ namespace Editor.Tests
             Assert.Equal(3, App.memory.TyreProjects.Count);
             Assert.Equal(new[] { "Pirelli", "Bridgestone", "Michelin" }, Names);
         }
+
+        [Fact]
+        public void LeavingAnEditThroughTheLeftMenuCountsAsCancel()
+        {
+            Q<Button>("AddButton").Click();
+
+            Q<Button>("EnginesButton").Click();
+            Q<Button>("TyresButton").Click();
+
+            Assert.Equal(new[] { "Pirelli", "Bridgestone", "Michelin" }, Names);
+            Assert.Equal(3, App.memory.TyreProjects.Count);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ExtUI;
 using Helpers;
 using UnityEngine;
 using UnityEngine.UIElements;
@@ -53,9 +54,15 @@ namespace Scenes.LeftMenu
             root.Add(panel);
         }
 
-        /// <summary>Opens a screen; its Save and Cancel bring its list back.</summary>
+        /// <summary>Opens a screen; its Save and Cancel bring its list back. An edit left open counts as Cancel.</summary>
         public void Open(Screens screen)
         {
+            if (CurrentMemory != null)
+            {
+                App.memory = CurrentMemory.Clone();
+                CurrentMemory = null;
+            }
+
             Content.Clear();
             switch (screen)
             {
