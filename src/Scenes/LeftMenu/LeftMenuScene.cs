@@ -38,6 +38,7 @@ namespace Scenes.LeftMenu
             SaveFile save = database.DeserializeObject<SaveFile>();
             App.memory = save.Memory ?? database.DeserializeObject<Memory>();
             App.runtime.Resources = save.Resources ?? new SavingResources();
+            LeftMenu.CurrentMemory = null;
 
             Menu = new LeftMenu(GetComponent<UIDocument>().rootVisualElement);
         }
