@@ -260,6 +260,7 @@ namespace Editor.Tests
             Assert.DoesNotContain(App.memory.DriverSkills, skill => skill.DriverId == 2);
             Assert.Empty(App.memory.DriverStats);
             Assert.Empty(App.memory.DriverChampionships);
+            Assert.Empty(App.memory.ExternalDriverStats);
         }
 
         [Fact]

@@ -66,8 +66,12 @@ namespace Editor.Tests
         }
 
         [Fact]
-        public void RemoveAsksThenDeletesTheSponsorAndItsContracts()
+        public void RemoveAsksThenDeletesTheSponsorItsContractsAndLogos()
         {
+            Q<Button>("EditButton", 1).Click();
+            Upload("select-file-button", 0);
+            Upload("select-file-button", 1);
+            Q<Button>("SaveButton").Click();
             Q<Button>("cancel-button", 1).Click();
             Assert.Equal("Remove the sponsor Shell and its contracts?", Q<VisualElement>("container").Q<Label>().text);
             Q<Button>("CancelButton").Click();
@@ -78,6 +82,7 @@ namespace Editor.Tests
 
             Assert.Equal(new[] { "Petronas", "Rolex" }, Names);
             Assert.Equal(new[] { 2 }, App.memory.SponsorContracts.Select(contract => contract.Id));
+            Assert.Empty(App.runtime.Resources.SponsorsLogos);
         }
 
         [Fact]

@@ -187,8 +187,11 @@ namespace Editor.Tests
         }
 
         [Fact]
-        public void RemoveAsksThenDeletesTheStaffMemberWithContractsAndSkills()
+        public void RemoveAsksThenDeletesTheStaffMemberWithContractsSkillsAndPhoto()
         {
+            Edit(1);
+            Upload();
+            Save();
             Q<Button>("cancel-button", 1).Click();
             Assert.Equal("Remove Enrico Cardile with the contracts and skills?", Q<VisualElement>("container").Q<Label>().text);
             Q<Button>("CancelButton").Click();
@@ -200,6 +203,7 @@ namespace Editor.Tests
             Assert.Equal(new[] { "Adrian Newey", "Ayao Komatsu" }, Column(1));
             Assert.Equal(new[] { 2 }, App.memory.StaffContracts.Select(contract => contract.Id));
             Assert.DoesNotContain(App.memory.StaffSkills, skill => skill.StaffId == 2);
+            Assert.Empty(App.runtime.Resources.StaffsAvatars);
         }
 
         [Fact]

@@ -168,6 +168,8 @@ namespace Scenes.Drivers
                     App.memory.DriverSkills.RemoveAll(it => it.DriverId == driver.Id);
                     App.memory.DriverStats.RemoveAll(it => it.DriverId == driver.Id);
                     App.memory.DriverChampionships.RemoveAll(it => it.DriverId == driver.Id);
+                    App.memory.ExternalDriverStats.RemoveAll(it => it.DriverId == driver.Id);
+                    App.runtime.Resources.DriversAvatars.RemoveAll(it => it.ExternalId == driver.Id);
                     
                     Initialize(Panel);
                 };

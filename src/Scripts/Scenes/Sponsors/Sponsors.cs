@@ -145,6 +145,7 @@ namespace Scenes.Sponsors
                 {
                     App.memory.Sponsors.RemoveAll(it => it.Id == sponsor.Id);
                     App.memory.SponsorContracts.RemoveAll(it => it.SponsorId == sponsor.Id);
+                    App.runtime.Resources.SponsorsLogos.RemoveAll(it => it.ExternalId == sponsor.Id);
                     this.Initialize(this.Panel);
                 };
             };

@@ -150,6 +150,8 @@ namespace Scenes.Suppliers
                                         item.CompanyId == supplier.Id);
                                     App.memory.HydraulicsContracts.RemoveAll(item =>
                                         item.ComponentId == supplier.Id);
+                                    App.runtime.Resources.HydraulicsLogos.RemoveAll(item =>
+                                        item.ExternalId == supplier.Id);
                                     break;
 
                                 case SupplierType.Suspension:
@@ -159,6 +161,8 @@ namespace Scenes.Suppliers
                                         item.CompanyId == supplier.Id);
                                     App.memory.SuspensionContracts.RemoveAll(item =>
                                         item.ComponentId == supplier.Id);
+                                    App.runtime.Resources.SuspensionsLogos.RemoveAll(item =>
+                                        item.ExternalId == supplier.Id);
                                     break;
 
                                 case SupplierType.Gearbox:
@@ -168,6 +172,8 @@ namespace Scenes.Suppliers
                                         item.CompanyId == supplier.Id);
                                     App.memory.GearboxContracts.RemoveAll(item =>
                                         item.ComponentId == supplier.Id);
+                                    App.runtime.Resources.GearboxesLogos.RemoveAll(item =>
+                                        item.ExternalId == supplier.Id);
                                     break;
 
                                 case SupplierType.Brakes:
@@ -177,6 +183,8 @@ namespace Scenes.Suppliers
                                         item.CompanyId == supplier.Id);
                                     App.memory.BrakesContracts.RemoveAll(item =>
                                         item.ComponentId == supplier.Id);
+                                    App.runtime.Resources.BrakesLogos.RemoveAll(item =>
+                                        item.ExternalId == supplier.Id);
                                     break;
 
                                 default:

@@ -128,6 +128,7 @@ namespace Scenes.Engines
                         App.memory.EngineCompanies.RemoveAll(item => item.Id == engine.Id);
                         App.memory.EngineLevels.RemoveAll(item => item.EngineId == engine.Id);
                         App.memory.EngineContracts.RemoveAll(item => item.ComponentId == engine.Id); 
+                        App.runtime.Resources.EngineLogos.RemoveAll(item => item.ExternalId == engine.Id);
                         Initialize(root, element, panel, SearchField.value);
                     };
                     

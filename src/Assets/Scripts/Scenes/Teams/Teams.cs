@@ -260,12 +260,14 @@ namespace Scenes.Teams
                     App.memory.SponsorContracts.RemoveAll(it => it.TeamId == team.Id);
                     App.memory.Finances.RemoveAll(it => it.TeamId == team.Id);
                     App.memory.TeamBuildings.RemoveAll(it => it.TeamId == team.Id);
+                    App.runtime.Resources.TeamsLogos.RemoveAll(it => it.ExternalId == team.Id);
                     if (team.MangerContract != null)
                     {
                         var manager = team.MangerContract.Manager;
                         App.memory.ManagerContracts.RemoveAll(it => it.TeamId == team.Id);
                         App.memory.Managers.RemoveAll(it => it.Id == manager.Id);
                         App.memory.ManagerSkills.RemoveAll(it => it.ManagerId == manager.Id);
+                        App.runtime.Resources.ManagersAvatars.RemoveAll(it => it.ExternalId == manager.Id);
                     }
                     Initialize(Panel);
                 };

@@ -165,6 +165,7 @@ namespace Scenes.Staffs {
                     App.memory.Staffs.RemoveAll(it => it.Id == staff.Id);
                     App.memory.StaffContracts.RemoveAll(it => it.StaffId == staff.Id);
                     App.memory.StaffSkills.RemoveAll(it => it.StaffId == staff.Id);
+                    App.runtime.Resources.StaffsAvatars.RemoveAll(it => it.ExternalId == staff.Id);
                     Initialize(Panel);
                 };
             };

@@ -132,6 +132,7 @@ namespace Scenes.Tyres
                         App.memory.TyreCompanies.RemoveAll(item => item.Id == tyre.Id);
                         App.memory.TyreProjects.RemoveAll(item => item.CompanyId == tyre.Id);
                         App.memory.TyreContracts.RemoveAll(item => item.TyreId == tyre.Id);
+                        App.runtime.Resources.TyreLogos.RemoveAll(item => item.ExternalId == tyre.Id);
 
                         Initialize(root, element, panel, SearchField.value);
                     };
