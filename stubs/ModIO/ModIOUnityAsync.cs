@@ -107,7 +107,7 @@ namespace ModIO
             if (!File.Exists(At("user.txt")) || token == null || string.IsNullOrWhiteSpace(modProfileDetails.name)
                 || string.IsNullOrWhiteSpace(modProfileDetails.summary) || modProfileDetails.logo == null)
                 return Task.FromResult(new ResultAnd<ModId> { result = new Result(false, "Invalid mod profile") });
-            var id = new ModId(Directory.CreateDirectory(At("mods")).GetDirectories().Length + 1);
+            var id = new ModId(Directory.CreateDirectory(At("mods")).GetDirectories().Select(item => long.Parse(item.Name)).DefaultIfEmpty().Max() + 1);
             string folder = Directory.CreateDirectory(At($"mods/{id}")).FullName;
             File.WriteAllLines(Path.Combine(folder, "profile.txt"), new[] { modProfileDetails.name, modProfileDetails.summary, File.ReadAllText(At("user.txt")) });
             File.WriteAllBytes(Path.Combine(folder, "logo.png"), modProfileDetails.logo.EncodeToPNG());

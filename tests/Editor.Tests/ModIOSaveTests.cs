@@ -107,6 +107,17 @@ namespace Editor.Tests
         }
 
         [Fact]
+        public void CancelClearsTheForm()
+        {
+            OpenSignedIn(Database());
+            Fill("My league", "A league for tests");
+
+            Q<Button>("CancelButton").Click();
+
+            Assert.Equal(new[] { "", "" }, root.Query<TextField>("text-input").ToList().Select(field => field.value));
+        }
+
+        [Fact]
         public void EmptyFieldsOrDatabaseErrorsBlockTheUpload()
         {
             Memory memory = Database();

@@ -59,9 +59,9 @@ namespace Scenes.ModIOSave
 
       var modIOSaveItemEdit = new ModIOSaveItemEdit.ModIOSaveItemEdit(Root, Container);
 
-      modIOSaveItemEdit.SaveClicked += SaveEvent;
+      modIOSaveItemEdit.SaveClicked += () => SaveClicked?.Invoke();
       
-      modIOSaveItemEdit.CancelClicked += CancelEvent;
+      modIOSaveItemEdit.CancelClicked += () => CancelClicked?.Invoke();
     }
 
     private void CancelEvent()
