@@ -146,6 +146,17 @@ namespace Editor.Tests
         }
 
         [Fact]
+        public void CalendarAddsAnEventAfterTheLastOfThisSeasonWhenALaterSeasonHasEvents()
+        {
+            App.memory.RaceEvents.Add(new RaceEvent { Id = 100, ChampionshipId = 2, Type = RaceEventType.Race, TrackId = 1, Date = new Date { Year = 2025, Week = 40 } });
+            Q<Button>("EditButton", 1).Click();
+
+            AddEvent("Japan", "31", "Race");
+
+            Assert.Equal(new[] { "30 - 2024", "31 - 2024" }, Texts(Calendar, "date-text").Skip(18));
+        }
+
+        [Fact]
         public void TeamsChangeARankAddATeamWithItsDriversAndRemoveOne()
         {
             Q<Button>("EditButton", 1).Click();

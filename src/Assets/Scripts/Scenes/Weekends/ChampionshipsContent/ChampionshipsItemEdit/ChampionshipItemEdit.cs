@@ -116,7 +116,7 @@ namespace Scenes.Championships.ChampionshipItemEdit
                 
                 var evt = new DisplayRaceEvent(id);
 
-                var item = Events.OrderBy(item => item.Date).FirstOrDefault(item => item.Id != id && item.ChampionshipId == championship.Id && item.Date > evt.Date);
+                var item = Events.OrderBy(item => item.Date).FirstOrDefault(item => item.Id != id && item.ChampionshipId == championship.Id && item.Date > evt.Date && Lines.ContainsKey(item.Id));
             
                 Lines.Add(id, new ChampionshipItemCalendarRaceWeekend(content, evt, item != null ? content.IndexOf(Lines[item.Id].Panel) : null));
                 Lines[id].Selected += Select;
