@@ -256,6 +256,7 @@ namespace Editor.Tests
             Assert.Equal(new[] { (1, 3), (2, 1), (3, 1) }, levels.Select(building => (building.BuildingTypeId, building.Level)));
             Assert.Equal(12, levels[0].Staffs.Ordinary.Count);
             Assert.Equal(new[] { true, true, true, false, false }, Enumerable.Range(1, 5).Select(i => In<VisualElement>("tab-teams-facilities", $"blue-indicator-block-{i}").ClassListContains("filled")));
+            Assert.Equal(new[] { "-", "+" }, Q<VisualElement>("tab-teams-facilities").Query<Button>().ToList().Select(button => button.text).Distinct());
         }
 
         [Fact]
@@ -403,6 +404,7 @@ namespace Editor.Tests
             Assert.Equal((3, 1, 20_000, 2024, 2026, true), (contract.StaffId, contract.TeamId, contract.Salary, contract.YearStart, contract.YearEnd, contract.IsLeader));
             Assert.Equal(new[] { "Enrico Cardile", "Adrian Newey" }, Q<VisualElement>("tab-teams-staff-block-content", 0).Query<Label>("line-teams-drivers-value-1").ToList().Select(label => label.text));
             Assert.Equal("RRG", Indicators("tab-teams-staff", 1));
+            Assert.Equal(new[] { "Remove", "Add" }, Q<VisualElement>("tab-teams-staff__lines").Query<Button>().ToList().Select(button => button.text).Distinct());
 
             In<Button>("tab-teams-staff", "cancel-button", 2).Click();
 

@@ -47,6 +47,8 @@ namespace Scenes.Teams.TeamItemEdit
                 teamBuilding.PlusClick += () => OnPlusClick(root, content, building, buildingType);
                 teamBuilding.StaffChange = (staffType, value) => StaffChange(building, buildingType, staffType, value);
             }
+
+            Helpers.LangHelper.TranslateUIToolkitText(content);
         }
 
         private void StaffChange(DisplayTeamBuilding building, DisplayBuildingType buildingType,

@@ -76,6 +76,8 @@ namespace Scenes.Teams.TeamItemEdit
                     UpdateIndicators();
                 };
             }
+
+            contractContent.TranslateUIToolkitText();
         }
 
         private void UpdateIndicators()

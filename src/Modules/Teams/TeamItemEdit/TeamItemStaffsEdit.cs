@@ -85,6 +85,8 @@ namespace Scenes.Teams.TeamItemEdit
                     staffPopup.Show();
                 });
             }
+
+            Helpers.LangHelper.TranslateUIToolkitText(contractContent);
         }
 
         private void UpdateIndicators()
