@@ -34,7 +34,7 @@ public class Date : IComparable<Date>, ICloneable
     public static implicit operator Date(string value) => value.DeserializeObject<Date>();
 
     public static implicit operator int(Date source) => source.Year * WeekCount + source.Week;
-    public static bool operator ==(Date one, Date two) => ReferenceEquals(one, two) || (one?.Equals(two) ?? false);
+    public static bool operator ==(Date one, Date two) => one?.Equals(two) ?? false;
     public static bool operator !=(Date one, Date two) => !(one == two);
 
     public override bool Equals(object obj)

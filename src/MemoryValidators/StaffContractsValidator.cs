@@ -63,7 +63,6 @@ public class StaffContractsValidator : BaseValidator
         {
             foreach (var (staffRoleId, checkedYears) in yearStaffRoles)
             {
-                
                 foreach (int year in years.Where(checkedYear => !checkedYears.ContainsKey(checkedYear)))
                 {
                     checkedYears.Add(year, new List<int>());

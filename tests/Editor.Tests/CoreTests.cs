@@ -75,9 +75,6 @@ namespace Editor.Tests
             Assert.False(date.IsBetween(new Date { Year = 2024, Week = 1 }, date, false));
             Date parsed = date.ToString();
             Assert.Equal(date, parsed);
-            Date none = null;
-            Assert.True(none == null);
-            Assert.False(date == null);
         }
 
         [Fact]

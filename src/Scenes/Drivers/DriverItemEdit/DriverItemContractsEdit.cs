@@ -41,7 +41,7 @@ namespace Scenes.Drivers.DriverItemEdit
             
             var indicatorContent = Panel.Q<VisualElement>("tab-driver-contract__indicators-content");
             indicatorContent.Clear();
-            var length = Convert.ToInt32((double)ContractCondition[ConditionType.Terms]["Duration"]);
+            var length = Convert.ToInt32(ContractCondition[ConditionType.Terms]["Duration"]);
             Indicators = Enumerable.Range(Memory.ReferenceYear, length).Select(year =>
                 new DriverItemContractYearElement(root, indicatorContent, year, driver)).ToList();
             

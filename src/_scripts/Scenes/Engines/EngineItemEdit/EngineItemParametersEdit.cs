@@ -4,6 +4,7 @@ using ExtUI;
 using Helpers;
 using Models;
 using Models.Suppliers.Engine;
+using Scenes.Drivers.DriverItemEdit;
 using Scenes.Elements;
 using UnityEngine;
 using UnityEngine.UIElements;

@@ -7,6 +7,8 @@ using Models;
 using Models.Person.Driver;
 using Scenes.Elements;
 using UnityEngine.UIElements;
+using Team = Models.Team;
+using Driver = Models.Person.Driver;
 
 namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
 {
@@ -39,8 +41,8 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
         private Button SaveButton { get; set; }
         private Button CancelButton { get; set; }
     
-        private Models.Team.DisplayTeam Team { get; set; }
-        private DisplayDriver Driver { get; set; }
+        private Team.DisplayTeam Team { get; set; }
+        private Driver.DisplayDriver Driver { get; set; }
     
         private DropdownLineElement<DriverRole> DriverRoleLineElement { get; set; }
         private CheckboxLineElement PayingDriverLineElement { get; set; }
@@ -56,7 +58,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
         public Action SaveButtonClicked { get; set; }
         public Action CancelButtonClicked { get; set; }
 
-        public TeamItemContractDetailsPopup(VisualElement root, VisualElement element, Models.Team.DisplayTeam team, DisplayDriver driver)
+        public TeamItemContractDetailsPopup(VisualElement root, VisualElement element, Team.DisplayTeam team, Driver.DisplayDriver driver)
         {
             Panel = element;
             Team = team;
@@ -103,11 +105,11 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
             RemoveCallbacks();
         }
 
-        public DriverContract Contract()
+        public Driver.DriverContract Contract()
         {
             var payingDriver = PayingDriverLineElement.Value;
 
-            return new DriverContract
+            return new Driver.DriverContract
             {
                 TeamId = Team.Id,
                 DriverId = Driver.Id,
@@ -126,7 +128,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
                         Value = item.Value.Value,
                     };
                 }).ToList(),
-                Conditions = new List<DriverCondition>(),
+                Conditions = new List<Driver.DriverCondition>(),
                 IsRetire = false,
                 Active = true,
             };
@@ -291,12 +293,12 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
             AddCallbacks();
         }
 
-        private static int GetMaxValue(Models.Team.DisplayTeam team, DriverRole role, string code)
+        private static int GetMaxValue(Team.DisplayTeam team, DriverRole role, string code)
         {
             return 21474836 / Date.WeekCount;
         }
         
-        private static int GetMaxValue(Models.Team.DisplayTeam team, DriverRole role, BonusType code)
+        private static int GetMaxValue(Team.DisplayTeam team, DriverRole role, BonusType code)
         {
             return 21474836 / Date.WeekCount;
         }

@@ -14,7 +14,7 @@ using Image = UnityEngine.UIElements.Image;
 
 namespace Scenes.Teams.TeamItemEdit
 {
-    public partial class TeamItemManagerEdit : TeamItemBaseEdit
+    public class TeamItemManagerEdit : TeamItemBaseEdit
     {
         private enum Elements
         {
@@ -27,6 +27,7 @@ namespace Scenes.Teams.TeamItemEdit
         private VisualTreeAsset _templatePrefab;
         private VisualTreeAsset TemplatePrefab => _templatePrefab ??= UnityEngine.Resources.Load<VisualTreeAsset>(Template);
 
+        static Memory Memory => App.memory;
         static Date Date => App.memory.Date;
         static ThreadSafeRandom Random => App.runtime.Rnd;
 
@@ -247,6 +248,34 @@ namespace Scenes.Teams.TeamItemEdit
             });
 
             GenerateSkills(new DisplayManager(managerId));
+        }
+
+        public static void GenerateSkills(DisplayManager manager)
+        {
+            double statsCount = 10 + 10 * (manager.Age / (60.0));
+            List<ManagerSkillType> list = Enum.GetValues(typeof(ManagerSkillType)).Cast<ManagerSkillType>().ToList();
+            var managerSkillTypes = list.Select(item => new KeyValuePair<ManagerSkillType, double>(item, 1.5))
+                .ToDictionary(item => item.Key, item => item.Value);
+            while (statsCount > 0)
+            {
+                int itemIndex = App.runtime.Rnd.Next(0, list.Count);
+                var managerSkillType = list[itemIndex];
+                if (managerSkillTypes[managerSkillType] <= 9)
+                {
+                    managerSkillTypes[managerSkillType]++;
+                    statsCount--;
+                }
+            }
+
+            foreach (ManagerSkillType skill in Enum.GetValues(typeof(ManagerSkillType)))
+            {
+                Memory.ManagerSkills.AddWithAutoId(new Assets.Models.Manager.ManagerSkill()
+                {
+                    Type = skill,
+                    Value = new ParameterValue(managerSkillTypes[skill]),
+                    ManagerId = manager.Id
+                });
+            }
         }
 
         public override void Save()
