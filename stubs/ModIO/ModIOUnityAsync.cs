@@ -1,8 +1,8 @@
 // Stand-in for the mod.io Unity plug-in (namespace ModIO): sign-in by e-mail and security code, the current user,
 // creating a mod and uploading its files. The service is a local folder: the setting MODIO_FOLDER (an environment
-// variable), else "mod.io" under the working directory. It keeps the accounts (accounts.txt, one e-mail a line),
-// the code last "sent" (security-code.txt, also written on the console), the signed-in user (user.txt) and the
-// mods (mods/<id>/: profile.txt, logo.png and the uploaded files).
+// variable), else "mod.io" under the working directory. It keeps the code last "sent" (security-code.txt, also
+// written on the console), the signed-in user (user.txt) and the mods (mods/<id>/: profile.txt, logo.png and the
+// uploaded files).
 using System;
 using System.IO;
 using System.Linq;
@@ -35,7 +35,6 @@ namespace ModIO
     public class UserProfile
     {
         public string username;
-        public long userId;
     }
 
     /// <summary>Allows one mod to be created.</summary>
@@ -85,19 +84,17 @@ namespace ModIO
         {
             string[] sent = File.Exists(At("security-code.txt")) ? File.ReadAllLines(At("security-code.txt")) : new string[0];
             if (sent.Length < 2 || sent[0] != securityCode?.Trim()) return Done(false, "Invalid security code");
-            string[] accounts = File.Exists(At("accounts.txt")) ? File.ReadAllLines(At("accounts.txt")) : new string[0];
-            if (!accounts.Contains(sent[1])) File.AppendAllLines(At("accounts.txt"), new[] { sent[1] });
             File.WriteAllText(At("user.txt"), sent[1]);
             File.Delete(At("security-code.txt"));
             return Done(true, null);
         }
 
-        /// <summary>The signed-in user: the name before the '@' of the e-mail, the id its line in accounts.txt.</summary>
+        /// <summary>The signed-in user: the name before the '@' of the e-mail.</summary>
         public static Task<ResultAnd<UserProfile>> GetCurrentUser()
         {
             if (!File.Exists(At("user.txt"))) return Task.FromResult(new ResultAnd<UserProfile> { result = new Result(false, "Not authenticated") });
             string email = File.ReadAllText(At("user.txt"));
-            var user = new UserProfile { username = email.Split('@')[0], userId = Array.IndexOf(File.ReadAllLines(At("accounts.txt")), email) + 1 };
+            var user = new UserProfile { username = email.Split('@')[0] };
             return Task.FromResult(new ResultAnd<UserProfile> { result = new Result(true, null), value = user });
         }
 

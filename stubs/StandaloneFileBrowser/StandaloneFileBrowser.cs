@@ -1,6 +1,5 @@
 // Stand-in for StandaloneFileBrowser (namespace SFB), the native file dialog: it asks for a path on the console.
 using System;
-using System.IO;
 using System.Linq;
 
 namespace SFB
@@ -19,12 +18,9 @@ namespace SFB
     }
 
     /// <summary>The file dialog. It prints its title and filters on standard output and reads one path from
-    /// <see cref="Input"/>; an empty line or the end of the input chooses no file.</summary>
+    /// standard input; an empty line or the end of the input chooses no file.</summary>
     public static class StandaloneFileBrowser
     {
-        /// <summary>Where the paths are read from; standard input by default.</summary>
-        public static TextReader Input { get; set; } = Console.In;
-
         /// <summary>Asks for a file and hands the chosen path (or none) to <paramref name="cb"/>.</summary>
         public static void OpenFilePanelAsync(string title, string directory, ExtensionFilter[] extensions, bool multiselect, Action<string[]> cb)
         {
@@ -35,7 +31,7 @@ namespace SFB
             Console.Out.Write("Path (empty for none): ");
             Console.Out.Flush();
 
-            var line = Input.ReadLine()?.Trim();
+            var line = Console.In.ReadLine()?.Trim();
             cb?.Invoke(string.IsNullOrEmpty(line) ? new string[0] : new[] { line });
         }
     }

@@ -40,30 +40,15 @@ namespace UnityEngine
         Windowed = 3,
     }
 
-    /// <summary>A 1920x1080 desktop at 60 Hz; SetResolution keeps the window's size and mode.</summary>
+    /// <summary>A 1920x1080 desktop at 60 Hz, its one mode; there is no window to resize.</summary>
     public static class Screen
     {
         public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 
-        public static Resolution[] resolutions => new[]
-        {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1366, height = 768, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-        };
-
-        public static int width { get; private set; } = 1920;
-
-        public static int height { get; private set; } = 1080;
-
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+        public static Resolution[] resolutions => new[] { currentResolution };
 
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode, int preferredRefreshRate)
         {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreenMode = fullscreenMode;
         }
     }
 

@@ -63,19 +63,12 @@ namespace UnityEngine
         /// <summary>Seconds of frame-loop time since the start.</summary>
         public static double Time { get; private set; }
 
-        /// <summary>Frames run since the start.</summary>
-        public static int Frame { get; private set; }
-
         /// <summary>Time that one frame lasts, 1/60 s by default.</summary>
         public static double FrameSeconds { get; set; } = 1.0 / 60;
-
-        /// <summary>Coroutines that have not ended.</summary>
-        public static int Count => Running.Count;
 
         /// <summary>Runs one frame: advances the time and resumes every coroutine whose wait is over.</summary>
         public static void RunFrame()
         {
-            Frame++;
             Time += FrameSeconds;
             foreach (var coroutine in Running.ToList())
             {
@@ -97,13 +90,6 @@ namespace UnityEngine
             if (Running.Count == 0) return true;
             Debug.LogWarning($"Coroutines: {Running.Count} coroutine(s) still running after {maxFrames} frames.");
             return false;
-        }
-
-        /// <summary>Stops every coroutine.</summary>
-        public static void Clear()
-        {
-            Running.ForEach(item => item.IsDone = true);
-            Running.Clear();
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)

@@ -99,25 +99,6 @@ namespace UnityEngine
     /// <summary>Left, right, top and bottom offsets.</summary>
     public class RectOffset
     {
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
-
-        public int left { get; set; }
-
-        public int right { get; set; }
-
-        public int top { get; set; }
-
-        public int bottom { get; set; }
     }
 
     /// <summary>An RGBA colour of floats 0..1.</summary>
@@ -136,14 +117,7 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         public static Color white => new Color(1, 1, 1, 1);
-        public static Color red => new Color(1, 0, 0, 1);
-        public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
 
         /// <summary>Equal when the components differ by almost nothing, as in Unity.</summary>
         public static bool operator ==(Color lhs, Color rhs)
@@ -202,8 +176,6 @@ namespace UnityEngine
 
         /// <summary>"RRGGBB" in upper case.</summary>
         public static string ToHtmlStringRGB(Color color) => $"{ToByte(color.r):X2}{ToByte(color.g):X2}{ToByte(color.b):X2}";
-
-        /// <summary>"RRGGBBAA" in upper case.</summary>
 
         private static byte ToByte(float value) => (byte)Math.Round(Math.Max(0f, Math.Min(1f, value)) * 255f, MidpointRounding.ToEven);
     }

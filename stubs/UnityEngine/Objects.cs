@@ -24,8 +24,6 @@ namespace UnityEngine
 
         internal bool IsDestroyed => destroyed;
 
-        public static Object Instantiate(Object original) => Instantiate<Object>(original);
-
         public static T Instantiate<T>(T original) where T : Object
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -33,9 +31,6 @@ namespace UnityEngine
             copy.name = original.name + "(Clone)";
             return copy;
         }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-            Instantiate<Object>(original, parent, instantiateInWorldSpace);
 
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
@@ -47,8 +42,6 @@ namespace UnityEngine
 
         /// <summary>Destroys the object at once (Unity waits for the end of the frame).</summary>
         public static void Destroy(Object obj) => DestroyImmediate(obj);
-
-        public static void Destroy(Object obj, float t) => DestroyImmediate(obj);
 
         public static void DestroyImmediate(Object obj)
         {

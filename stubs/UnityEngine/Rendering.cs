@@ -24,30 +24,20 @@ namespace UnityEngine
         private Dictionary<int, Color> colors = new Dictionary<int, Color>();
         private Dictionary<int, Texture> textures = new Dictionary<int, Texture>();
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         public Material(Material source)
         {
-            shader = source.shader;
             colors = new Dictionary<int, Color>(source.colors);
             textures = new Dictionary<int, Texture>(source.textures);
             name = source.name;
         }
 
-        public Shader shader { get; set; }
-
         public Color color
         {
-            get => GetColor("_Color");
             set => SetColor("_Color", value);
         }
 
         public Texture mainTexture
         {
-            get => GetTexture("_MainTex");
             set => SetTexture("_MainTex", value);
         }
 
@@ -55,17 +45,9 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
 
-        public Color GetColor(int nameID) => colors.TryGetValue(nameID, out var value) ? value : default;
-
-        public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
-
         public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
 
         public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
-
-        public Texture GetTexture(int nameID) => textures.TryGetValue(nameID, out var value) ? value : null;
-
-        public Texture GetTexture(string name) => GetTexture(Shader.PropertyToID(name));
 
         internal override Object CloneObject() => new Material(this);
     }

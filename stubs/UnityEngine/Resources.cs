@@ -22,19 +22,9 @@ namespace UnityEngine
 
         private static string root;
 
-        /// <summary>The resources folder: the environment variable UNITY_RESOURCES if set, else the folder
-        /// src/Assets/Resources found by walking up from the current directory or from this assembly's directory.</summary>
-        public static string Root
-        {
-            get => root ?? (root = DefaultRoot());
-            set
-            {
-                root = value;
-                Cache.Clear();
-            }
-        }
-
-        public static Object Load(string path) => Load<Object>(path);
+        /// <summary>The resources folder: src/Assets/Resources, found by walking up from the current directory
+        /// or from this assembly's directory.</summary>
+        public static string Root => root ?? (root = DefaultRoot());
 
         public static T Load<T>(string path) where T : Object
         {
@@ -55,9 +45,6 @@ namespace UnityEngine
 
         private static string DefaultRoot()
         {
-            var variable = Environment.GetEnvironmentVariable("UNITY_RESOURCES");
-            if (!string.IsNullOrEmpty(variable)) return variable;
-
             var starts = new[] { Directory.GetCurrentDirectory(), Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) };
             foreach (var start in starts.Where(item => !string.IsNullOrEmpty(item)))
             {
@@ -71,7 +58,7 @@ namespace UnityEngine
             return null;
         }
 
-        // The files named by a resources path, whatever their extension; the case of the names does not matter.
+        // The files named by a resources path, whatever their extension.
         private static IEnumerable<string> FindFiles(string path)
         {
             if (Root == null || string.IsNullOrEmpty(path)) return Enumerable.Empty<string>();
@@ -81,23 +68,12 @@ namespace UnityEngine
             var directory = Root;
             foreach (var part in parts.Take(parts.Length - 1))
             {
-                directory = FindEntry(Directory.Exists(directory) ? Directory.GetDirectories(directory) : new string[0], part, Path.GetFileName);
-                if (directory == null) return Enumerable.Empty<string>();
+                directory = Path.Combine(directory, part);
+                if (!Directory.Exists(directory)) return Enumerable.Empty<string>();
             }
 
             var name = parts.Last();
-            var files = Directory.GetFiles(directory).Where(item => !item.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)).ToList();
-            var exact = files.Where(item => Path.GetFileNameWithoutExtension(item) == name).ToList();
-            return exact.Any()
-                ? exact
-                : files.Where(item => string.Equals(Path.GetFileNameWithoutExtension(item), name, StringComparison.OrdinalIgnoreCase));
-        }
-
-        private static string FindEntry(IEnumerable<string> entries, string name, Func<string, string> nameOf)
-        {
-            var list = entries.ToList();
-            return list.FirstOrDefault(item => nameOf(item) == name) ??
-                   list.FirstOrDefault(item => string.Equals(nameOf(item), name, StringComparison.OrdinalIgnoreCase));
+            return Directory.GetFiles(directory).Where(item => !item.EndsWith(".meta", StringComparison.OrdinalIgnoreCase) && Path.GetFileNameWithoutExtension(item) == name);
         }
 
         // The asset held by a file, in the form asked for (a Sprite or a Texture2D for an image).
@@ -178,17 +154,10 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset(string text)
-        {
-            data = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(byte[] bytes)
         {
             data = bytes;
         }
-
-        public byte[] bytes => (byte[])data.Clone();
 
         public string text
         {

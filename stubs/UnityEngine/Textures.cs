@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Texture, Texture2D (SetPixels, Apply), Sprite, ScaleMode and ImageConversion; an image is kept as its encoded bytes.
+// Stand-in for the Unity engine (UnityEngine): Texture, Texture2D (SetPixels, Apply), Sprite and ImageConversion; an image is kept as its encoded bytes.
 using System;
 using System.IO;
 using System.Linq;
@@ -56,14 +56,6 @@ namespace UnityEngine
             if (texture == null) throw new ArgumentNullException(nameof(texture));
             return new Sprite(texture) { name = texture.name };
         }
-    }
-
-    /// <summary>How a picture fits its element.</summary>
-    public enum ScaleMode
-    {
-        StretchToFill,
-        ScaleAndCrop,
-        ScaleToFit,
     }
 
     /// <summary>Reading and writing image files (System.Drawing).</summary>

@@ -16,7 +16,7 @@ namespace Editor.Tests
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
-        /// <summary>The mod.io stand-in keeps its accounts, codes and mods in a temporary folder.</summary>
+        /// <summary>The mod.io stand-in keeps its codes, user and mods in a temporary folder.</summary>
         public ModIOSaveTests() => Environment.SetEnvironmentVariable("MODIO_FOLDER", folder);
 
         void IDisposable.Dispose()

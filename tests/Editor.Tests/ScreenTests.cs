@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ExtUI;
-using SFB;
 using UnityEngine;
 using UnityEngine.UIElements;
 
@@ -52,7 +51,7 @@ namespace Editor.Tests
         /// <summary>Clicks a button that opens the file dialog and answers it with a picture.</summary>
         protected void Upload(string button = "UploadButton", int index = 0)
         {
-            StandaloneFileBrowser.Input = new StringReader(Path.Combine(Resources.Root, "Media/Tracks/ITA.png") + Environment.NewLine);
+            Console.SetIn(new StringReader(Path.Combine(Resources.Root, "Media/Tracks/ITA.png") + Environment.NewLine));
             Q<Button>(button, index).Click();
         }
     }

@@ -75,22 +75,6 @@ namespace UnityEngine.UIElements
 
         public virtual void SetValueWithoutNotify(TValueType newValue) => fieldValue = newValue;
 
-        internal override void SetUxmlAttribute(string attribute, string value)
-        {
-            switch (attribute)
-            {
-                case "label":
-                    label = value;
-                    break;
-                case "value":
-                    SetValueWithoutNotify(ParseValue(value));
-                    break;
-                default:
-                    base.SetUxmlAttribute(attribute, value);
-                    break;
-            }
-        }
-
         /// <summary>A value written in UXML.</summary>
         internal virtual TValueType ParseValue(string text) =>
             (TValueType)Convert.ChangeType(text, typeof(TValueType), CultureInfo.InvariantCulture);
@@ -100,25 +84,6 @@ namespace UnityEngine.UIElements
     public abstract class TextInputBaseField<TValueType> : BaseField<TValueType>
     {
         public bool isReadOnly { get; set; }
-
-        public int maxLength { get; set; } = -1;
-
-        internal override void SetUxmlAttribute(string attribute, string value)
-        {
-            switch (attribute)
-            {
-                case "readonly":
-                case "is-read-only":
-                    isReadOnly = Uxml.ToBool(value);
-                    break;
-                case "max-length":
-                    maxLength = int.Parse(value, CultureInfo.InvariantCulture);
-                    break;
-                default:
-                    base.SetUxmlAttribute(attribute, value);
-                    break;
-            }
-        }
     }
 
     public class TextField : TextInputBaseField<string>
@@ -126,14 +91,6 @@ namespace UnityEngine.UIElements
         public TextField()
         {
             SetValueWithoutNotify("");
-        }
-
-        public bool multiline { get; set; }
-
-        internal override void SetUxmlAttribute(string attribute, string value)
-        {
-            if (attribute == "multiline") multiline = Uxml.ToBool(value);
-            else base.SetUxmlAttribute(attribute, value);
         }
     }
 
@@ -170,7 +127,7 @@ namespace UnityEngine.UIElements
         }
     }
 
-    /// <summary>A choice among <see cref="choices"/>; <see cref="index"/> is the value's place in them (-1 if none).</summary>
+    /// <summary>A choice among <see cref="choices"/>.</summary>
     public class DropdownField : BaseField<string>
     {
         private List<string> choiceList = new List<string>();
@@ -179,29 +136,6 @@ namespace UnityEngine.UIElements
         {
             get => choiceList;
             set => choiceList = value ?? throw new ArgumentNullException(nameof(value));
-        }
-
-        public int index
-        {
-            get => value == null ? -1 : choiceList.IndexOf(value);
-            set => this.value = value >= 0 && value < choiceList.Count ? choiceList[value] : null;
-        }
-
-        internal override void SetUxmlAttribute(string attribute, string value)
-        {
-            switch (attribute)
-            {
-                case "choices":
-                    choices = value.Split(',').Select(item => item.Trim()).ToList();
-                    break;
-                case "index":
-                    var position = int.Parse(value, CultureInfo.InvariantCulture);
-                    SetValueWithoutNotify(position >= 0 && position < choiceList.Count ? choiceList[position] : null);
-                    break;
-                default:
-                    base.SetUxmlAttribute(attribute, value);
-                    break;
-            }
         }
     }
 
@@ -305,8 +239,6 @@ namespace UnityEngine.UIElements
                 if (value != null) texture = null;
             }
         }
-
-        public ScaleMode scaleMode { get; set; } = ScaleMode.ScaleToFit;
 
         public Color tintColor { get; set; } = Color.white;
     }

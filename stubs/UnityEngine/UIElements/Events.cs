@@ -54,14 +54,11 @@ namespace UnityEngine.UIElements
             tricklesDown = true;
         }
 
-        public T previousValue { get; private set; }
-
         public T newValue { get; private set; }
 
         public static ChangeEvent<T> GetPooled(T previousValue, T newValue)
         {
             var evt = GetPooled();
-            evt.previousValue = previousValue;
             evt.newValue = newValue;
             return evt;
         }

@@ -41,9 +41,6 @@ namespace UnityEngine.UIElements
 
         public T First() => Matches().FirstOrDefault();
 
-        public T Last() => Matches().LastOrDefault();
-
-
         public List<T> ToList() => Matches().ToList();
 
         public void ForEach(Action<T> funcCall)

@@ -2,11 +2,9 @@
 namespace UnityEngine.UIElements
 {
     /// <summary>Holds the root element of a UI; the root is in a panel, so its elements get DetachFromPanelEvent
-    /// when they are removed. Setting <see cref="visualTreeAsset"/> clones the template into the root.</summary>
+    /// when they are removed.</summary>
     public class UIDocument : MonoBehaviour
     {
-        private VisualTreeAsset asset;
-
         public UIDocument()
         {
             rootVisualElement = new TemplateContainer();
@@ -14,16 +12,5 @@ namespace UnityEngine.UIElements
         }
 
         public VisualElement rootVisualElement { get; }
-
-        public VisualTreeAsset visualTreeAsset
-        {
-            get => asset;
-            set
-            {
-                asset = value;
-                rootVisualElement.Clear();
-                value?.CloneTree(rootVisualElement);
-            }
-        }
     }
 }

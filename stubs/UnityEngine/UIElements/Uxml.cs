@@ -9,8 +9,7 @@ namespace UnityEngine.UIElements
 {
     /// <summary>A UXML template. Each XML element names an element type: a Unity one (ui:Label, Button, ...)
     /// or an own class by its full name (&lt;Scenes.Elements.BetterTextField/&gt;, or &lt;se:BetterTextField/&gt;
-    /// with xmlns:se="Scenes.Elements"), made with its parameterless constructor. Style elements are ignored;
-    /// Template and Instance are not supported.</summary>
+    /// with xmlns:se="Scenes.Elements"), made with its parameterless constructor.</summary>
     public class VisualTreeAsset : Object
     {
         private readonly XElement root;
@@ -40,8 +39,6 @@ namespace UnityEngine.UIElements
             }
         }
 
-        public TemplateContainer Instantiate() => CloneTree();
-
         /// <summary>Reads a UXML document; null (and an error in the log) when it is not XML.</summary>
         internal static VisualTreeAsset Parse(string text, string source)
         {
@@ -58,16 +55,6 @@ namespace UnityEngine.UIElements
 
         private VisualElement Create(XElement node)
         {
-            switch (node.Name.LocalName)
-            {
-                case "Style":
-                case "Template":
-                    return null;
-                case "Instance":
-                    Debug.LogWarning($"UXML {source}: <Instance> is not supported by the stand-in; skipped.");
-                    return null;
-            }
-
             var type = Uxml.FindElementType(node.Name);
             if (type == null)
             {
@@ -76,8 +63,7 @@ namespace UnityEngine.UIElements
             }
 
             var element = (VisualElement)Activator.CreateInstance(type);
-            var attributes = node.Attributes().Where(item => !item.IsNamespaceDeclaration)
-                .OrderBy(item => item.Name.LocalName == "index" ? 1 : item.Name.LocalName == "value" ? 2 : 0);
+            var attributes = node.Attributes().Where(item => !item.IsNamespaceDeclaration);
             foreach (var attribute in attributes)
             {
                 element.SetUxmlAttribute(attribute.Name.LocalName, attribute.Value);
@@ -97,8 +83,6 @@ namespace UnityEngine.UIElements
         private const string UnityNamespace = "UnityEngine.UIElements";
 
         private static readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
-
-        public static bool ToBool(string value) => string.Equals(value?.Trim(), "true", StringComparison.OrdinalIgnoreCase);
 
         /// <summary>The element type a tag names: its full name, its XML namespace + its name, or a Unity element.</summary>
         public static Type FindElementType(XName tag)

@@ -21,7 +21,7 @@ namespace UnityEngine.UIElements
         public VisualElement visualTree { get; }
     }
 
-    /// <summary>An element of the UI tree. Add, Insert, Remove, Clear, Children and childCount work on the
+    /// <summary>An element of the UI tree. Add, Insert, Remove, Clear and Children work on the
     /// <see cref="contentContainer"/>; queries and <see cref="parent"/> see the real tree.</summary>
     public class VisualElement : CallbackEventHandler
     {
@@ -38,12 +38,6 @@ namespace UnityEngine.UIElements
 
         /// <summary>The path of the bound property (Unity's BindableElement); here every element has it.</summary>
         public string bindingPath { get; set; }
-
-        public string tooltip { get; set; } = "";
-
-        public object userData { get; set; }
-
-        public bool focusable { get; set; }
 
         public IStyle style { get; }
 
@@ -67,8 +61,6 @@ namespace UnityEngine.UIElements
 
         /// <summary>Where Add puts children: the element itself, or an inner element (ScrollView).</summary>
         public virtual VisualElement contentContainer => this;
-
-        public int childCount => Content.children.Count;
 
         private VisualElement Content => contentContainer ?? this;
 
@@ -151,12 +143,6 @@ namespace UnityEngine.UIElements
                     break;
                 case "binding-path":
                     bindingPath = value;
-                    break;
-                case "tooltip":
-                    tooltip = value;
-                    break;
-                case "focusable":
-                    focusable = Uxml.ToBool(value);
                     break;
             }
         }
