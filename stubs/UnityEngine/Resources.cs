@@ -62,17 +62,11 @@ namespace UnityEngine
         private static IEnumerable<string> FindFiles(string path)
         {
             if (Root == null || string.IsNullOrEmpty(path)) return Enumerable.Empty<string>();
-            var parts = path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0) return Enumerable.Empty<string>();
+            var file = Path.Combine(Root, path.Replace('\\', '/').TrimStart('/'));
+            var directory = Path.GetDirectoryName(file);
+            if (!Directory.Exists(directory)) return Enumerable.Empty<string>();
 
-            var directory = Root;
-            foreach (var part in parts.Take(parts.Length - 1))
-            {
-                directory = Path.Combine(directory, part);
-                if (!Directory.Exists(directory)) return Enumerable.Empty<string>();
-            }
-
-            var name = parts.Last();
+            var name = Path.GetFileName(file);
             return Directory.GetFiles(directory).Where(item => !item.EndsWith(".meta", StringComparison.OrdinalIgnoreCase) && Path.GetFileNameWithoutExtension(item) == name);
         }
 
