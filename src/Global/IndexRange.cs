@@ -16,10 +16,6 @@ namespace System
 
         public bool IsFromEnd { get; }
 
-        public static Index Start => new Index(0);
-
-        public static Index End => new Index(0, true);
-
         public int GetOffset(int length) => IsFromEnd ? length - Value : Value;
 
         public static implicit operator Index(int value) => new Index(value);
@@ -37,17 +33,5 @@ namespace System
         public Index Start { get; }
 
         public Index End { get; }
-
-        public static Range StartAt(Index start) => new Range(start, Index.End);
-
-        public static Range EndAt(Index end) => new Range(Index.Start, end);
-
-        public static Range All => new Range(Index.Start, Index.End);
-
-        public (int Offset, int Length) GetOffsetAndLength(int length)
-        {
-            int start = Start.GetOffset(length);
-            return (start, End.GetOffset(length) - start);
-        }
     }
 }

@@ -9,11 +9,6 @@ namespace Helpers
         private static int seed = Environment.TickCount;
         private readonly ThreadLocal<Random> random = new ThreadLocal<Random>(() => new Random(Interlocked.Increment(ref seed)));
 
-        public override int Next() => random.Value.Next();
-        public override int Next(int maxValue) => random.Value.Next(maxValue);
         public override int Next(int minValue, int maxValue) => random.Value.Next(minValue, maxValue);
-        public override double NextDouble() => random.Value.NextDouble();
-        public override void NextBytes(byte[] buffer) => random.Value.NextBytes(buffer);
-        protected override double Sample() => random.Value.NextDouble();
     }
 }

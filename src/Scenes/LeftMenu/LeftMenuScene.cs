@@ -19,8 +19,6 @@ namespace Scenes.LeftMenu
 
         private static string DefaultDatabase => "Database/default";
 
-        public LeftMenu Menu { get; private set; }
-
         private void Awake()
         {
             // loads Settings/settings.json, then the languages
@@ -40,7 +38,7 @@ namespace Scenes.LeftMenu
             App.runtime.Resources = save.Resources ?? new SavingResources();
             LeftMenu.CurrentMemory = null;
 
-            Menu = new LeftMenu(GetComponent<UIDocument>().rootVisualElement);
+            _ = new LeftMenu(GetComponent<UIDocument>().rootVisualElement);
         }
     }
 }
