@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace ColorPicker
 {
-    /// <summary>A popup to pick a colour as #RRGGBB: Pick hands a valid colour on and closes it, Close only closes it.</summary>
     public class ColorPopup : VisualElement
     {
         private VisualTreeAsset templatePrefab;

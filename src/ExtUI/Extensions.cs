@@ -39,7 +39,6 @@ namespace ExtUI
 
         public static double ToDouble(this int value) => value;
 
-        /// <summary>The value changed at random by up to 25% either way, kept within min..max.</summary>
         public static int ToRandom25(this int value, int min, int max) =>
             Convert.ToInt32(value * (1 + App.runtime.Rnd.Next(-25, 26) / 100.0)).MinMax(min, max);
     }
@@ -59,13 +58,11 @@ namespace ExtUI
 
         public static string LineBreaks(this string value) => value?.Replace("\\n", "\n");
 
-        /// <summary>The phrase found for a key, with its line breaks (the Engines screens' form).</summary>
         public static string LineBreaks(this string key, string phrase) => phrase.LineBreaks();
     }
 
     public static class ObjectExtensions
     {
-        /// <summary>Adds an item with the next free Id and returns that Id.</summary>
         public static int AddWithAutoId<T>(this List<T> list, T item)
         {
             int id = list.GetId();
@@ -74,7 +71,6 @@ namespace ExtUI
             return id;
         }
 
-        /// <summary>The Id that AddWithAutoId gives the next item.</summary>
         public static int GetId<T>(this List<T> list)
         {
             PropertyInfo property = typeof(T).GetProperty("Id");
@@ -99,7 +95,6 @@ namespace ExtUI
 
     public static class TextureExtensions
     {
-        /// <summary>The texture with all its pixels clear.</summary>
         public static Texture2D Transparent(this Texture2D texture)
         {
             texture.SetPixels(new Color[texture.width * texture.height]);

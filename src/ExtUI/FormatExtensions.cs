@@ -8,19 +8,16 @@ namespace ExtUI
 {
     public static class ValueFormatter
     {
-        /// <summary>A sum of money: "$1,250,000", or "$1.25M" when short.</summary>
         public static string BalanceFormat(this int value, bool shortFormat = false) =>
             shortFormat && System.Math.Abs(value) >= 1000000 ? $"${(value / 1000000.0).ToString("0.##", CultureInfo.InvariantCulture)}M"
             : "$" + value.ToString("N0", CultureInfo.InvariantCulture);
 
-        /// <summary>Years from First to Second: "2024 - 2026", or one year when they are equal.</summary>
         public static string FormatInterval(this Pair<int, int> interval) =>
             interval.First == interval.Second ? $"{interval.First}" : $"{interval.First} - {interval.Second}";
     }
 
     public static class ImageExtensions
     {
-        /// <summary>The image drawn at width x height; with keepAspect, scaled to fit inside them.</summary>
         public static System.Drawing.Image Resize(this System.Drawing.Image image, int width, int height, bool keepAspect = false)
         {
             if (keepAspect)
@@ -38,7 +35,6 @@ namespace ExtUI
             return result;
         }
 
-        /// <summary>The image as PNG bytes.</summary>
         public static byte[] ToBytes(this System.Drawing.Image image)
         {
             using var stream = new MemoryStream();

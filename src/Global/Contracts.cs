@@ -12,7 +12,6 @@ public interface ITyreContract
 
 public enum ContractStatus { }
 
-/// <summary>Weeks of a year, from StartWeek to EndWeek.</summary>
 public class WeekInterval
 {
     public int StartWeek { get; set; }

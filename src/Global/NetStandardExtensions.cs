@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// Members of Unity's .NET Standard 2.1 profile that .NET Framework 4.8 lacks and these scripts call:
-/// the deconstruction of a KeyValuePair, Dictionary.TryAdd and GetValueOrDefault.
-/// </summary>
 public static class NetStandardExtensions
 {
     public static void Deconstruct<TKey, TValue>(this KeyValuePair<TKey, TValue> pair, out TKey key, out TValue value)

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public enum SupplierType { Engine, Tyre, Brakes, Hydraulics, Gearbox, Suspension, Parts }
 
-/// <summary>A component supplier company, as stored in the database.</summary>
 public interface ISupplier
 {
     int Id { get; set; }
@@ -10,7 +9,6 @@ public interface ISupplier
     int Finance { get; set; }
 }
 
-/// <summary>A component supplier as the screens show and edit it.</summary>
 public interface IDisplaySupplier
 {
     int Id { get; }

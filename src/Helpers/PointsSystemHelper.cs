@@ -4,7 +4,6 @@ namespace Helpers
 {
     public class PointsSystemHelper
     {
-        /// <summary>Points by finishing position, and for the best lap.</summary>
         public class PointsHelper
         {
             public Dictionary<string, int> Positions { get; set; } = new Dictionary<string, int>();

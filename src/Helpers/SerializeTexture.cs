@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Helpers
 {
-    /// <summary>An image kept as PNG bytes, so that it is saved with the resources.</summary>
     public class SerializeTexture
     {
         public byte[] Data { get; set; }

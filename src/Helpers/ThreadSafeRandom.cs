@@ -3,7 +3,6 @@ using System.Threading;
 
 namespace Helpers
 {
-    /// <summary>A Random that can be shared by threads: each thread draws from its own generator.</summary>
     public class ThreadSafeRandom : Random
     {
         private static int seed = Environment.TickCount;

@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace UIScripts
 {
-    /// <summary>The layers of a face avatar, drawn one over the other.</summary>
     public class ProfileAvatarProps
     {
         public Sprite Race;

@@ -7,8 +7,6 @@ using UIScripts.Screens.V2.Car.Efficiency;
 
 namespace Helpers.ChassisHelper
 {
-    /// <summary>The chassis blueprint (length, slope angle, clearance: 0..100 each, as on its sliders) and the
-    /// effectiveness it gives: each parameter is best at its own blueprint and falls with the distance from it.</summary>
     public static class ChassisHelper
     {
         private static readonly Dictionary<EfficiencyItemType, (double length, double angle, double clearance)> Ideals = new()
@@ -21,7 +19,6 @@ namespace Helpers.ChassisHelper
 
         private static readonly Pair<double, double> BaseRange = new(0, 100);
 
-        /// <summary>A blueprint near the ideal of the preferred parameter (FastCorners, SlowCorners, Downforce), else at random.</summary>
         public static (double length, double angle, double clearance) GenerateValues(string preference)
         {
             bool preferred = Enum.TryParse(preference, out EfficiencyItemType type) && Ideals.ContainsKey(type);
@@ -31,7 +28,6 @@ namespace Helpers.ChassisHelper
             return (Value(length), Value(angle), Value(clearance));
         }
 
-        /// <summary>A blueprint for the team, after its development preference.</summary>
         public static (double length, double angle, double clearance) GetValues(int teamId) =>
             GenerateValues($"{new DisplayTeam(teamId).DevelopmentMachinePreferences}".Replace("Chassis", ""));
 
@@ -43,7 +39,6 @@ namespace Helpers.ChassisHelper
                 LastChange = 0
             }).ToList();
 
-        /// <summary>The effectiveness (0..1, in steps of 1/precision) of a parameter for a blueprint whose values lie in the ranges given.</summary>
         public static double GetEffectivityByName(string langCode, int length, int angle, int clearance,
             Pair<double, double> lengthRange, Pair<double, double> angleRange, Pair<double, double> clearanceRange, int precision)
         {
@@ -56,7 +51,6 @@ namespace Helpers.ChassisHelper
             return Math.Round(Math.Max(0, 1 - distance) * precision) / precision;
         }
 
-        /// <summary>The width of the setup green zone in percent: the mean effectiveness of the parameters times the widest zone.</summary>
         public static int GetGreenZone(List<ChassisParameter> parameters, int maxWidth) =>
             Convert.ToInt32(parameters.Average(item => item.Value) * maxWidth);
     }

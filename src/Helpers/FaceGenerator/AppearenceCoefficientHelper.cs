@@ -2,7 +2,6 @@ using System.Linq;
 
 namespace Helpers.FaceGenerator
 {
-    /// <summary>How often a face element appears, 0..100 (data file AppearenceCoefficient: Item Path, Value); 100 when not listed.</summary>
     public static class AppearenceCoefficientHelper
     {
         public static int GetCoefficient(string[] pathParts)

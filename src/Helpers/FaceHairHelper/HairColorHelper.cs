@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace Helpers.FaceHairHelper
 {
-    /// <summary>Hair colours (data file HairColors: Color Id, Value, with the chance of each race).</summary>
     public static class HairColorHelper
     {
         private static IEnumerable<XElement> Colors => LoadFilesHelper.LoadFile("HairColors").Root?.Elements() ?? Enumerable.Empty<XElement>();

@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace Helpers.ResourceDB
 {
-    /// <summary>Index of the resources folder: its folders and assets, by resources path.</summary>
     public static class ResourceDB
     {
         public static Folder GetFolder(string path)

@@ -4,7 +4,6 @@ namespace Helpers.Save
 {
     public enum SavingType { }
 
-    /// <summary>The images uploaded in the editor, saved beside the database.</summary>
     public class SavingResources
     {
         public List<SupplierLogoResource> BrakesLogos { get; set; } = new List<SupplierLogoResource>();

@@ -6,7 +6,6 @@ namespace Models
 {
     public enum ConditionType { Values, Terms, Coefficients }
 
-    /// <summary>Game rules by section ("Contract", "Sponsor", "Reputation"...).</summary>
     public class Conditions : Dictionary<string, ConditionGroup>
     {
     }

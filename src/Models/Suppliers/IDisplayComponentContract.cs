@@ -1,6 +1,5 @@
 namespace Models.Suppliers
 {
-    /// <summary>A team's contract with a component supplier.</summary>
     public interface IDisplayComponentContract
     {
         int Id { get; }

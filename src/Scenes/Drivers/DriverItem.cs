@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Drivers
 {
-    /// <summary>A row of the drivers list: name, team, age, nation and the shown skills, with Edit and Remove.</summary>
     public class DriverItem
     {
         static string Template => "Drivers/line-drivers-list";

@@ -2,7 +2,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A message popup that asks to confirm an action: Save closes it and runs SaveClick, Cancel only closes it.</summary>
     public class ActionPopupElement : MessagePopupElement
     {
         public string CancelButtonText

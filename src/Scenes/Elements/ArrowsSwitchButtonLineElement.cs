@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a number that the left and right arrows step down and up, from MinValue to MaxValue.</summary>
     public class ArrowsSwitchButtonLineElement
     {
         private VisualTreeAsset templatePrefab;
@@ -21,7 +20,6 @@ namespace Scenes.Elements
         public int MinValue { get; set; }
         public int MaxValue { get; set; } = int.MaxValue;
 
-        /// <summary>Raised with the new value when it changes.</summary>
         public Action<int> ValueChanged { get; set; }
 
         public ArrowsSwitchButtonLineElement(VisualElement container, string name)

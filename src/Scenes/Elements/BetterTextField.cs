@@ -2,7 +2,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A text field that shows a placeholder while it is empty.</summary>
     public class BetterTextField : TextField
     {
         private readonly Label placeholderLabel = new Label { name = "placeholder" };

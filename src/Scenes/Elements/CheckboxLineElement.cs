@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a checkbox.</summary>
     public class CheckboxLineElement
     {
         private VisualTreeAsset templatePrefab;

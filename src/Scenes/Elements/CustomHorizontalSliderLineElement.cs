@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a horizontal slider from SliderMinValue to SliderMaxValue whose Value runs from MinValue to MaxValue.</summary>
     public class CustomHorizontalSliderLineElement
     {
         private VisualTreeAsset templatePrefab;

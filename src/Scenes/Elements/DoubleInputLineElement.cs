@@ -3,7 +3,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a number field; a number under MinValue is put back to MinValue.</summary>
     public class DoubleInputLineElement
     {
         private VisualTreeAsset templatePrefab;

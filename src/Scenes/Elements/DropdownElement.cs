@@ -6,7 +6,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A dropdown of values of T, each shown as its text, without a label.</summary>
     public class DropdownElement<T>
     {
         private VisualTreeAsset templatePrefab;

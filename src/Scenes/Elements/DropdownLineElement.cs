@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a dropdown of values of T, each shown as its text.</summary>
     public class DropdownLineElement<T> : BaseElement
     {
         private VisualTreeAsset templatePrefab;

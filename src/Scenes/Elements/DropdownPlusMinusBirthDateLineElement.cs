@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a date chosen as a day, a month and a year, each a dropdown with plus and minus buttons.</summary>
     public class DropdownPlusMinusBirthDateLineElement : BaseElement
     {
         private VisualTreeAsset templatePrefab;

@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a radio button; selecting it deselects the other radio buttons (see RadioButton).</summary>
     public class RadioLineElement
     {
         private VisualTreeAsset templatePrefab;
@@ -17,7 +16,6 @@ namespace Scenes.Elements
         private VisualElement Panel { get; set; }
         private RadioButton Radio { get; set; }
 
-        /// <summary>Raised with true when the line is selected, with false when another one is.</summary>
         public Action<bool> Selected { get; set; }
 
         public RadioLineElement(VisualElement container, string name)

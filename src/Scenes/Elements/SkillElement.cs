@@ -3,7 +3,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A level from MinValue to MaxValue, without a label.</summary>
     public class SkillElement
     {
         private VisualTreeAsset templatePrefab;

@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a level from MinValue to MaxValue.</summary>
     public class SkillLineElement : BaseElement
     {
         private VisualTreeAsset templatePrefab;

@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and one checkbox per slot; checking or unchecking a slot raises its id.</summary>
     public class SlotsLineElement
     {
         private VisualTreeAsset templatePrefab;
@@ -20,7 +19,6 @@ namespace Scenes.Elements
 
         public Action<int, bool> Selected { get; set; }
 
-        /// <summary>The checkbox of each slot, by id.</summary>
         public Dictionary<int, VisualElement> Slots { get; } = new Dictionary<int, VisualElement>();
 
         public SlotsLineElement(VisualElement container, string name)

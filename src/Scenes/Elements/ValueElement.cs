@@ -3,7 +3,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A value alone on its line (a heading over the lines that follow).</summary>
     public class ValueElement
     {
         private VisualTreeAsset templatePrefab;

@@ -3,7 +3,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements
 {
-    /// <summary>A label and a value that is shown, not edited.</summary>
     public class ValueLineElement : BaseElement
     {
         private VisualTreeAsset templatePrefab;

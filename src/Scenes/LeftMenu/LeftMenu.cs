@@ -7,7 +7,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.LeftMenu
 {
-    /// <summary>The left menu: one button per screen; the chosen screen opens in the content element.</summary>
     public class LeftMenu
     {
         public enum Screens
@@ -31,7 +30,6 @@ namespace Scenes.LeftMenu
         private static string Template => "LeftMenu/left-menu";
         private VisualTreeAsset TemplatePrefab => _templatePrefab ?? (_templatePrefab = Resources.Load<VisualTreeAsset>(Template));
 
-        /// <summary>The database as it was before an edit; a list screen puts it back on Cancel.</summary>
         public static Memory CurrentMemory { get; set; }
 
         private VisualElement Root { get; }
@@ -54,7 +52,6 @@ namespace Scenes.LeftMenu
             root.Add(panel);
         }
 
-        /// <summary>Opens a screen; its Save and Cancel bring its list back. An edit left open counts as Cancel.</summary>
         public void Open(Screens screen)
         {
             if (CurrentMemory != null)

@@ -8,13 +8,8 @@ using UnityEngine.UIElements;
 
 namespace Scenes.LeftMenu
 {
-    /// <summary>
-    /// The script of the editor's scene: it loads the settings, the languages, the data files and the database,
-    /// then shows the left menu in the scene's UIDocument.
-    /// </summary>
     public class LeftMenuScene : MonoBehaviour
     {
-        /// <summary>A database in the save format (<see cref="SaveFile"/>) or Memory as JSON; the default database when none is given.</summary>
         public static string DatabaseFile { get; set; }
 
         private static string DefaultDatabase => "Database/default";

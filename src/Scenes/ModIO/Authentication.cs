@@ -8,7 +8,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.ModIO
 {
-    /// <summary>Sign-in to mod.io: an e-mail address, then the security code sent to it; Auth when signed in.</summary>
     public class Authentication
     {
         private enum Elements

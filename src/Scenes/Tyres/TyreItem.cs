@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Tyres
 {
-    /// <summary>A row of the tyres list: name, finances and the level of the current project, with Edit and Remove.</summary>
     public class TyreItem
     {
         private static string Template => "Tyres/line-tyres-list";

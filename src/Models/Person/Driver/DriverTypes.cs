@@ -8,12 +8,10 @@ namespace Models.Person.Driver
 
     public enum OpinionType { None }
 
-    /// <summary>An offer of a contract (driver, staff, supplier).</summary>
     public interface IOffer
     {
     }
 
-    /// <summary>An offer as the screens show it.</summary>
     public interface IDisplayOffer
     {
     }

@@ -10,7 +10,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Drivers.DriverItemEdit
 {
-    /// <summary>The driver's statistics by year; Add opens the statistic popup and writes the new one at once.</summary>
     public class DriverItemStatsEdit : DriverItemBaseEdit
     {
         private static string Template => "Drivers/tab-driver-statistics";

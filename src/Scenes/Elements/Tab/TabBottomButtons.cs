@@ -5,7 +5,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements.Tab
 {
-    /// <summary>The Save and Cancel buttons under an edit screen's tabs.</summary>
     public class TabBottomButtons
     {
         private VisualTreeAsset templatePrefab;

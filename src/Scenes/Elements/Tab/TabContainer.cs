@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Elements.Tab
 {
-    /// <summary>Tab headers over the tab panels; a click on a header shows its panel and hides the others.</summary>
     public class TabContainer
     {
         private VisualTreeAsset templatePrefab;

@@ -3,7 +3,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Championships.ChampionshipItemEdit.Content
 {
-    /// <summary>The Add and Remove buttons under a tab's list; the panel holds them, the container is the edit screen.</summary>
     public class ButtonAddRemoveLine
     {
         private VisualElement Panel { get; set; }

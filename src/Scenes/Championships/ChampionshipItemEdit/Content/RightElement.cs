@@ -4,7 +4,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Championships.ChampionshipItemEdit.Content
 {
-    /// <summary>The right side of a tab: one error line for each key (TestCount, RaceCount, TeamCount).</summary>
     public class RightElement : BaseElement
     {
         private VisualElement Panel { get; set; }

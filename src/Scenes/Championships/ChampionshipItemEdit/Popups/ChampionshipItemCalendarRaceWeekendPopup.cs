@@ -8,7 +8,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Championships.ChampionshipItemEdit.Popups
 {
-    /// <summary>Asks for the track, a week free in the championship's calendar and the type of a new race event.</summary>
     public class ChampionshipItemCalendarRaceWeekendPopup
     {
         private enum Elements

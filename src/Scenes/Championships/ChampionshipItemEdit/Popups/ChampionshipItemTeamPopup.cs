@@ -9,7 +9,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Championships.ChampionshipItemEdit.Popups
 {
-    /// <summary>Asks for a team that races in no championship this year, to add it to the championship.</summary>
     public class ChampionshipItemTeamPopup
     {
         private enum Elements

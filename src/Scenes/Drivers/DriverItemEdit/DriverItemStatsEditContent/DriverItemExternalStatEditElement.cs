@@ -3,7 +3,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Drivers.DriverItemEdit.DriverItemStatsEditContent
 {
-    /// <summary>A row of the external statistics: the 18 values of one season, in the order of the heading.</summary>
     public class DriverItemExternalStatEditElement
     {
         private static string Template => "Drivers/line-external-driver-statistics";

@@ -9,10 +9,6 @@ using UnityEngine.UIElements;
 
 namespace Scenes.Drivers.DriverItemEdit.DriverItemExternalStatsEditContent.Popups
 {
-    /// <summary>
-    /// Reads a driver's career table pasted as HTML (a page or its table): the first row's cells are the keys
-    /// (YEAR, CONSTRUCTOR, FP, RE, ...), each other row gives one season. Save hands the seasons over.
-    /// </summary>
     public class DriverItemExternalStatisticPopup
     {
         private enum Elements
