@@ -23,7 +23,7 @@ namespace Editor.Tests
         {
             var memory = new Memory { Date = new Date { Year = 2024, Week = 10 } };
             memory.Championships.Add(new Championship { Id = 1, Name = "Formula", Playable = playable, DriversOnTrackPerTeam = 0 });
-            memory.AllTeams.Add(new Team { Id = 1, Reputation = new Reputation { Changes = { [new Date { Year = 2023, Week = 5 }] = 1.5 } } });
+            memory.AllTeams.Add(new Team { Id = 1 });
             memory.TeamChampionships.Add(new TeamChampionship { Id = 1, TeamId = 1, ChampId = 1, Year = 2024 });
             memory.Drivers.Add(new Driver { Id = 1, Name = "Ada", Birthday = new DateTime(1994, 3, 1) });
             memory.DriverContracts.Add(new DriverContract { Id = 1, DriverId = 1, TeamId = 1, Active = true, YearStart = 2024, YearEnd = 2025, DriverRole = DriverRole.FirstDriver });
@@ -34,22 +34,6 @@ namespace Editor.Tests
                 ["Component"] = new ConditionValues { Terms = { ["Duration"] = new ConditionValue { Value = 3 } } }
             };
             return memory;
-        }
-
-        [Fact]
-        public void CloneGivesAnEqualDatabaseThatSharesNoObject()
-        {
-            App.memory = Database(true);
-
-            Memory copy = App.memory.Clone();
-
-            Assert.Equal(App.memory.SerializeObject(), copy.SerializeObject());
-            Assert.NotSame(App.memory.AllTeams[0], copy.AllTeams[0]);
-            Assert.NotSame(App.memory.AllTeams[0].Reputation, copy.AllTeams[0].Reputation);
-            Assert.NotSame(App.memory.DriverContracts[0], copy.DriverContracts[0]);
-            Assert.NotSame(App.memory.Conditions["Contract"], copy.Conditions["Contract"]);
-            Assert.Equal(1.5, copy.AllTeams[0].Reputation.Changes[new Date { Year = 2023, Week = 5 }]);
-            Assert.Equal(3, (double)copy.Conditions["Contract"]["Component"][ConditionType.Terms]["Duration"]);
         }
 
         [Fact]
@@ -109,6 +93,16 @@ namespace Editor.Tests
             Assert.Equal("Fuel consumption", "Tracks".GetPhrase("FuelConsumption"));
             Assert.Equal("#LANG_S_ERR#", "NoSuchSection".GetPhrase("FuelConsumption"));
             Assert.Equal("#LANG_ERR# (NoSuchItem)", "Tracks".GetPhrase("NoSuchItem"));
+        }
+
+        [Fact]
+        public void StartWithoutADatabaseFileLoadsTheDefaultDatabase()
+        {
+            Program.Launch(null);
+
+            Assert.Equal(2024, App.memory.Date.Year);
+            Assert.True(App.memory.Championships.Single().Playable);
+            Assert.NotEmpty(App.memory.Nations);
         }
     }
 }

@@ -37,12 +37,6 @@ namespace Editor.Tests
             Open(memory, "GameSettings");
         }
 
-        private void Save()
-        {
-            Coroutines.RunUntilIdle();
-            Q<Button>("SaveButton").Click();
-        }
-
         [Fact]
         public void GeneralSaveSetsTheYearAndTheRetireCoefficient()
         {

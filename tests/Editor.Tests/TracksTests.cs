@@ -98,15 +98,5 @@ namespace Editor.Tests
             Assert.Equal("Japan", App.memory.Tracks[2].Country);
             Assert.Equal(new[] { "Italy", "Great Britain", "Japan" }, Countries);
         }
-
-        [Fact]
-        public void StartWithoutADatabaseFileLoadsTheDefaultDatabase()
-        {
-            Program.Launch(null);
-
-            Assert.Equal(2024, App.memory.Date.Year);
-            Assert.True(App.memory.Championships.Single().Playable);
-            Assert.NotEmpty(App.memory.Nations);
-        }
     }
 }
