@@ -240,6 +240,11 @@ namespace Editor.Tests
             Save();
 
             Assert.Equal(new[] { (100, true), (500, false) }, App.runtime.Resources.TeamsLogos.Where(logo => logo.ExternalId == 1).Select(logo => (logo.Width, logo.Colored)));
+
+            foreach (var scene in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(item => item.name == "SponsorsScene")) UnityEngine.Object.Destroy(scene);
+            Open(Database(), "Teams");
+            Edit(1, "Media");
+            Assert.NotNull(GameObject.Find("SponsorsScene").transform.FindComponentByName<CarModel.CarRuntime>("CarModel"));
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemMediaEditContent
         
         private static CarRuntime _carRuntime;
 
-        private RenderTexture _renderTexture;
+        private static RenderTexture _renderTexture;
 
         public TeamCarImage(VisualElement root, VisualElement container, DisplayTeam team)
         {
@@ -45,9 +45,11 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemMediaEditContent
 
             var platform = sponsorsScene.transform.FindComponentByName<Transform>("car-sponsors-platform");
 
-            _carRuntime ??= platform.FindComponentByName<CarRuntime>("CarModel");
+            if (_carRuntime == null) _carRuntime = platform.FindComponentByName<CarRuntime>("CarModel");
 
-            _carRuntime ??= CarHelper.Instantiate(carModel.CarModel, platform);
+            if (_carRuntime != null && _carRuntime.carId != carModel.CarModel) Object.DestroyImmediate(_carRuntime.gameObject);
+
+            if (_carRuntime == null) _carRuntime = CarHelper.Instantiate(carModel.CarModel, platform);
 
             CarParametersWithDisplayTypeSponsors parameters = new()
             {
