@@ -192,6 +192,7 @@ namespace Editor.Tests
             var team = new DisplayTeam(4);
             Assert.Equal(("New", 1_000_000, 1), (team.Name, team.Balance, team.Obj.TeamLevel));
             Assert.Equal(new[] { "#FFFFFF", "#FFFFFF", "#FFFFFF" }, team.CarModelHistory.Colors.Values);
+            Assert.Equal("Body-1", team.DriverUniform);
             Assert.Equal(new[] { (1, 1), (2, 1), (3, 1) }, team.Buildings.Select(building => (building.Obj.BuildingTypeId, building.Level)));
             Assert.Equal(new[] { (1, 1), (2, 1) }, App.memory.AeroComponentProjects.Where(project => project.TeamId == 4).Select(project => (project.ComponentTypeId, project.Level)));
             Assert.Equal(new[] { 9, 10 }, App.memory.Finances.Where(finance => finance.TeamId == 4).Select(finance => finance.FinancePeriod.Week));

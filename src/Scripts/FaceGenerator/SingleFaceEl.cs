@@ -41,6 +41,7 @@ class SingleFaceEl
         if (path.Any(x => x.Contains("Driver")))
         {
             profession = Professions.Driver; 
+            DriverUniform = path.Last();
         }
         else if (path.Any(x => x.Contains("Designer")))
         {
