@@ -150,8 +150,8 @@ namespace GeneratorOfFace
         }
         public void AddFaceToList()
         {
-            TryUpdateImage();
-            FacesElements.Add(FaceID_el);
+            if (TryUpdateImage())
+                FacesElements.Add(FaceID_el);
             ListCount.text = FacesElements.Count.ToString();
         }
         public void DellFaceFromList()
