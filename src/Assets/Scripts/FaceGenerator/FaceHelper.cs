@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Helpers.FaceHairHelper;
 using GeneratorOfFace;
 using UnityEngine;
@@ -23,7 +24,7 @@ namespace GeneratorOfFace
                 2 => faces.GetRandFace(nation, Professions.Engineer, 1),
                 _ => faces.GetRandFace(nation, Professions.Manager, 1)
             };
-            var id = faceElementIdDict.GetHashCode();
+            var id = App.memory.Faces.Keys.DefaultIfEmpty(0).Max() + 1;
             App.memory.Faces.Add(id,faceElementIdDict);
             return id;
         }
