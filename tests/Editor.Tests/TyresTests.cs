@@ -52,6 +52,19 @@ namespace Editor.Tests
         }
 
         [Fact]
+        public void ACompanyWithoutProjectsIsListedAndOpens()
+        {
+            App.memory.TyreProjects.RemoveAll(item => item.CompanyId == 3);
+            Q<Button>("TyresButton").Click();
+
+            Assert.Equal(new[] { "Pirelli", "Bridgestone", "Michelin" }, Names);
+            Assert.Equal("", Q<Label>("line-tyres-list-value-3", 2).text);
+
+            Q<Button>("EditButton", 2).Click();
+            Assert.Equal("Michelin", Q<TextField>("text-input").value);
+        }
+
+        [Fact]
         public void AddOpensANewCompanyWithAProjectForEachCompound()
         {
             Q<Button>("AddButton").Click();

@@ -22,7 +22,7 @@ namespace Scenes.Tyres
 
             Panel.Q<Label>("line-tyres-list-value-1").text = tyre.Name;
             Panel.Q<Label>("line-tyres-list-value-2").text = $"{tyre.Finance}";
-            Panel.Q<Label>("line-tyres-list-value-3").text = $"{tyre.CurrentProject.Level}";
+            Panel.Q<Label>("line-tyres-list-value-3").text = $"{tyre.CurrentProject?.Level}";
 
             Panel.Q<Button>("EditButton").clicked += () => EditClicked?.Invoke();
             Panel.Q<Button>("cancel-button").clicked += () => RemoveClicked?.Invoke();

@@ -30,7 +30,7 @@ namespace Models.Suppliers.Tyre
 
         public List<DisplayTyreProject> Projects => App.memory.TyreProjects.Where(item => item.CompanyId == Id).Select(item => new DisplayTyreProject(item.Id)).ToList();
 
-        public DisplayTyreProject CurrentProject => App.memory.TyreProjects.Where(item => item.CompanyId == Id).Select(item => new DisplayTyreProject(item.Id)).Last();
+        public DisplayTyreProject CurrentProject => App.memory.TyreProjects.Where(item => item.CompanyId == Id).Select(item => new DisplayTyreProject(item.Id)).LastOrDefault();
 
         public TyreCompany Obj { get; set; }
         

@@ -26,7 +26,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.SupplierElement
                 {"Wet", "4"}
             };
 
-            foreach (var (key, value) in project.Parameters)
+            foreach (var (key, value) in project?.Parameters ?? new())
             {
                 var type = key;
 

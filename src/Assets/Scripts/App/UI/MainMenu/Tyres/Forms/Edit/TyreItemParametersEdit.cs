@@ -26,7 +26,7 @@ namespace Scenes.Tyres.TyreItemEdit
             Tyre = tyre;
             var linesContainer = Panel.Q<VisualElement>("tab-settings-engines-contracts-limit-content");
             linesContainer.Clear();
-            foreach (var (rank, param) in Tyre.CurrentProject.Parameters)
+            foreach (var (rank, param) in Tyre.CurrentProject?.Parameters ?? new())
             {
                 var line = new TyreItemParametersLineEdit(root, linesContainer, rank, param);
                 Items.Add(rank, line);
