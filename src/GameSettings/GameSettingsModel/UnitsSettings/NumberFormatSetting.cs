@@ -14,8 +14,8 @@ namespace GameSettings.UnitsSettings
         public static List<Pair<string, string>> NumberFormatTypes
             => new List<Pair<string, string>>
             {
-                new Pair<string, string>("°C", "°C"),
-                new Pair<string, string>("°F", "°F")
+                new Pair<string, string>("en-US", "1,234.5"),
+                new Pair<string, string>("de-DE", "1.234,5")
             };
     }
 }
