@@ -28,7 +28,8 @@ namespace MemoryValidations.MemoryValidators
             var list2 = new List<IBaseValidatorResult>();
             foreach (var (teamId, yearsDict) in date)
             {
-                var contractsByYear = yearsDict.Count>0 ? yearsDict : new Dictionary<int, List<int>>{{Memory.Date.Year,new List<int>()}};
+                var contractsByYear = yearsDict;
+                contractsByYear.TryAdd(Memory.Date.Year, new List<int>());
                 foreach (var (key, value) in contractsByYear)
                 {
                     var year = key;
