@@ -57,6 +57,8 @@ namespace Helpers {
     }
 
     public static void AddConstruction(Date period, DisplayTeam team, int value) {
+      if (!team.Championship.Playable) return;
+
       var finance = DisplayFinance.GetFinance(period, team);
       finance.Expenses.Add(
         new FinanceExpenses {
