@@ -35,7 +35,7 @@ namespace MemoryValidations.MemoryValidators
             if (MultipleContracts)
             {
                 DisplayTeam team = new DisplayTeam(TeamId);
-                var staffList = string.Join(", ", StaffsIds.Select(item => new Models.Person.Driver.DisplayDriver(item).Name));
+                var staffList = string.Join(", ", StaffsIds.Select(item => new DisplayStaff(item).Name));
                 return LangHelper.GetPhrase("StaffContractValidator", "TeamStaffContractsValidatorMultipleContractsResult")
                     .Format(new() { { "TeamName", team.Name }, { "Year", Year }, { "StaffList", staffList } });
             }
