@@ -22,7 +22,7 @@ namespace Models.Weekend
         public int SlowCorners { get => Obj.SlowCorners; set => Obj.SlowCorners = value; }
         public int FastCorners { get => Obj.FastCorners; set => Obj.FastCorners = value; }
         public int Straights { get => Obj.Straights; set => Obj.Straights = value; }
-        public bool IsTestTrack { get; set; }
+        public bool IsTestTrack { get => Obj.IsTestTrack; set => Obj.IsTestTrack = value; }
 
         public Sprite Flag
         {
