@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Helpers {
 
   public static class LangHelper {
-    private const string Pattern = @"(\bt)(i)(res?\b)";
+    private const string Pattern = @"(\bt)(y)(res?\b)";
     
 
     public static void LoadLang() {
@@ -62,7 +62,7 @@ namespace Helpers {
       var tempSetting = App.Settings.TemperatureSetting;
 
       if (langSetting.CurrentLanguage == "en-EN" && tempSetting.CurrentTemperature == GameSettings.UnitsSettings.TemperatureSetting.TemperatureType.Fahrenheit) {
-        return Regex.Replace(value, Pattern, match =>  $"{match.Groups[1].Value}y{match.Groups[3].Value}");
+        return Regex.Replace(value, Pattern, match =>  $"{match.Groups[1].Value}i{match.Groups[3].Value}");
       }
 
       return value;
