@@ -10,7 +10,7 @@ namespace Helpers.ResourceDB
         public static Folder GetFolder(string path)
         {
             var directory = Path.Combine(Resources.Root, path ?? "");
-            return Directory.Exists(directory) ? new Folder(path.Trim('/'), directory) : null;
+            return Directory.Exists(directory) ? new Folder((path ?? "").Trim('/'), directory) : null;
         }
     }
 
