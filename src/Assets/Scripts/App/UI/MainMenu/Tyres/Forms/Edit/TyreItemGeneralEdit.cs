@@ -48,6 +48,7 @@ namespace Scenes.Tyres.TyreItemEdit
             ErrorLogoElement = new ErrorElement(PhotoContainerElement);
 
             PhotoUploadButton = PhotoContainerElement.Q<Button>();
+            Texture2D uploadedLogo = null;
             PhotoUploadButton.RegisterCallback<ClickEvent>(_ =>
             {
                 var extensions = new[]
@@ -67,9 +68,11 @@ namespace Scenes.Tyres.TyreItemEdit
                     byte[] bytes = System.IO.File.ReadAllBytes(path);
 
                     var texture = new Texture2D(2, 2);
-                    texture.LoadImage(bytes);
+                    var loaded = texture.LoadImage(bytes);
 
-                    PhotoElement.image = texture;
+                    Object.Destroy(uploadedLogo);
+                    uploadedLogo = texture;
+                    PhotoElement.image = loaded ? texture : null;
 
                     ErrorLogoElement.SetError("Logo", PhotoElement.image == null
                         ? "You need to upload a logo"
