@@ -69,6 +69,7 @@ namespace Scenes.Suppliers.SupplierItemEdit
             ErrorLogoElement = new(PhotoContainerElement);
             
             PhotoUploadButton = PhotoContainerElement.Q<Button>();
+            Texture2D uploadedLogo = null;
             PhotoUploadButton.RegisterCallback<ClickEvent>(_ =>
             {
                 var extensions = new[] {
@@ -85,8 +86,10 @@ namespace Scenes.Suppliers.SupplierItemEdit
                         if (path == null) return;
                         byte[] data = File.ReadAllBytes(path);
                         Texture2D texture = new Texture2D(2, 2);
-                        texture.LoadImage(data);
-                        PhotoElement.image = texture;
+                        bool loaded = texture.LoadImage(data);
+                        Object.Destroy(uploadedLogo);
+                        uploadedLogo = texture;
+                        PhotoElement.image = loaded ? texture : null;
                         ErrorLogoElement.SetError("Logo", PhotoElement.image == null ? "You need to upload a logo" : null);
                     });
             }, TrickleDown.NoTrickleDown);
