@@ -45,7 +45,11 @@ namespace Scenes.Elements
             set => Dropdown.ClickSteep = value;
         }
 
-        public Action ValueChange => Dropdown.ValueChange;
+        public Action ValueChange
+        {
+            get => Dropdown.ValueChange;
+            set => Dropdown.ValueChange = value;
+        }
 
         public Action RemoveClick { get; set; }
 
