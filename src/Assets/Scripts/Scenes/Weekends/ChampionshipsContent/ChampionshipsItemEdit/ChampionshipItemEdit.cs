@@ -95,7 +95,7 @@ namespace Scenes.Championships.ChampionshipItemEdit
             var weeks = Enumerable.Range(1, Date.WeekCount);
             var weeksBusy = Championship.Events.Select(item => item.Date.Week).ToList();
 
-            if (weeksBusy.Count > 0 && !weeksBusy.Intersect(weeks).Any())
+            if (!weeks.Except(weeksBusy).Any())
                 return;
             
             Popup = new ChampionshipItemCalendarRaceWeekendPopup(root, Panel.Q<VisualElement>("popup-window__calendar"), championship);
