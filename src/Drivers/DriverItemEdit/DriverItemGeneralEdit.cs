@@ -131,8 +131,8 @@ namespace Scenes.Drivers.DriverItemEdit
                 StandaloneFileBrowser.OpenFilePanelAsync("Open File", "", extensions, false, (paths) => {
                     var path = paths.FirstOrDefault();
                     if (path == null) return;
-                    var image = System.Drawing.Image.FromFile(path);
-                    var resizedImage = image.Resize(300, 300, true);
+                    using var image = System.Drawing.Image.FromFile(path);
+                    using var resizedImage = image.Resize(300, 300, true);
                     var texture = new Texture2D(0, 0);
                     texture.LoadImage(resizedImage.ToBytes());
                     PhotoElement.image = texture;
