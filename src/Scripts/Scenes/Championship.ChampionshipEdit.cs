@@ -314,7 +314,7 @@ namespace Scenes.Championships.ChampionshipItemEdit
             DriverOnTrackPerTeam.Value = championship.DriversOnTrackPerTeam;
             DriverOnTrackPerTeam.Hide(championship.Playable);
             MaxAge = new DropdownLineElement<int>(content, translate($"{Elements.MaxAge}"));
-            MaxAge.AddValues(Enumerable.Range(16, 99).Select(item => new Tuple<int, string>(item, $"{item}")).ToList());
+            MaxAge.AddValues(Enumerable.Range(16, 84).Select(item => new Tuple<int, string>(item, $"{item}")).ToList());
             MaxAge.Value = championship.MaxAge;
             InInterface = new CheckboxLineElement(content, translate($"{Elements.InInterface}"))
             {
