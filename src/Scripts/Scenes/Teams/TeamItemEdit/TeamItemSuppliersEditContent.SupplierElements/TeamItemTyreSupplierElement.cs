@@ -35,7 +35,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.SupplierElement
                 Panel.Q<Label>($"line-teams-suppliers__tyre-value-{map[type]}").text = string.Join("/", new List<int> { (int)params_.Performance, (int)params_.WearResistance });
             }
 
-            AdditionElement.text = new Pair<int, int>(contract.YearStart, contract.YearEnd).FormatInterval();
+            AdditionElement.text = contract.YearEnd == int.MaxValue ? LangHelper.GetPhrase("TeamSupplierEditElement", "Indefinite").LineBreaks() : new Pair<int, int>(contract.YearStart, contract.YearEnd).FormatInterval();
 
             RemoveClick += () =>
             {
