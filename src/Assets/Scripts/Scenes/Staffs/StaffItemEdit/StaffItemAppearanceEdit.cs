@@ -136,8 +136,8 @@ namespace Scenes.Staffs.StaffItemEdit
                                 var path = paths.FirstOrDefault();
                                 if (path == null) return;
 
-                                var image = System.Drawing.Image.FromFile(path);
-                                var resized = image.Resize(300, 300);
+                                using var image = System.Drawing.Image.FromFile(path);
+                                using var resized = image.Resize(300, 300);
                                 var texture = new Texture2D(0, 0);
                                 texture.LoadImage(resized.ToBytes());
                                 this.PhotoElement.image = texture;
