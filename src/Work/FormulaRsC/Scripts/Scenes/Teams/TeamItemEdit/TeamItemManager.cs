@@ -141,8 +141,8 @@ namespace Scenes.Teams.TeamItemEdit
                     {
                         string file = paths.FirstOrDefault();
                         if (file == null) return;
-                        var bit = System.Drawing.Image.FromFile(file);
-                        var bitm = bit.Resize(300, 300);
+                        using var bit = System.Drawing.Image.FromFile(file);
+                        using var bitm = bit.Resize(300, 300);
                         var tex = new UnityEngine.Texture2D(0, 0);
                         tex.LoadImage(bitm.ToBytes());
                         PhotoElement.image = tex;
@@ -234,7 +234,7 @@ namespace Scenes.Teams.TeamItemEdit
             var managerId = Memory.Managers.AddWithAutoId(new Models.Manager.Manager
             {
                 Name = "New",
-                SetFaceID = new GeneratorOfFace.Faces().GetRandFace(nation.Name, GeneratorOfFace.Professions.Driver, 1),
+                SetFaceID = new GeneratorOfFace.Faces().GetRandFace(nation.Name, GeneratorOfFace.Professions.Manager, 1),
                 Birthday = new DateTime(Date.Year, 1, 1).AddDays((Date.Week - 1) * 7).Birthday(driverAge),
             });
 
