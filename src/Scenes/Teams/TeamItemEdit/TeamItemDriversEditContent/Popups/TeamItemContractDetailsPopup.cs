@@ -279,7 +279,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
                     return !BonusesElements.ContainsKey(item);
                 }).Select(item =>
                 {
-                    return new Tuple<BonusType, string>(item, $"{item}");
+                    return new Tuple<BonusType, string>(item, translate($"{item}"));
                 }).ToList());
                     
                 SelectBonusesLineElement.SetValueWithoutNotify("Select bonus");
