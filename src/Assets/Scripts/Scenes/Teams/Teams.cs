@@ -339,7 +339,8 @@ namespace Scenes.Teams
 
             var parameterItems = projectData.Parameters.Select(item => item.LangCode).ToList();
             var parameterValues = projectData.Parameters.ToDictionary(item => item.LangCode, item => item.Value);
-            for (var j = 0; j < App.runtime.Rnd.Next(1, parameterItems.Count); j++)
+            var problemsCount = App.runtime.Rnd.Next(1, parameterItems.Count);
+            for (var j = 0; j < problemsCount; j++)
             {
                 var key = parameterItems[App.runtime.Rnd.Next(0, parameterItems.Count)];
                 projectData.Problems.Add(new ChassisProblem
