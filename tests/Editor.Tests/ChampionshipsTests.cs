@@ -18,7 +18,7 @@ namespace Editor.Tests
         private static readonly string[] TeamNames = { "Red", "Blue", "Green", "Yellow", "Black", "White", "Orange", "Purple", "Grey", "Pink", "Silver", "Gold", "Bronze", "Cyan" };
 
         /// <summary>Starts the editor on a database of two championships and opens Championships from the left menu:
-        /// Formula One (playable, teams 1..10), Formula Two (teams 11..13, their drivers and stats); team 14 races nowhere.
+        /// Formula One (playable, teams 1..10), Formula Two (teams 11..13, their drivers, stats and a past season of team 12); team 14 races nowhere.
         /// Each has 3 tests and 16 races this year; Formula Two's first two races are stored out of date order.</summary>
         public ChampionshipsTests()
         {
@@ -46,6 +46,7 @@ namespace Editor.Tests
                 memory.DriverChampionships.Add(new DriverChampionship { Id = id, DriverId = id, TeamId = teamId, ChampId = 2, Year = 2024, Points = new Dictionary<int, int>(), Places = new Dictionary<int, int>() });
                 memory.DriverStats.Add(new DriverStat { Id = id, DriverId = id, TeamId = teamId, ChampionshipId = 2, Year = 2023 });
             }
+            memory.DriverChampionships.Add(new DriverChampionship { Id = 9, DriverId = 3, TeamId = 12, ChampId = 2, Year = 2023, Points = new Dictionary<int, int>(), Places = new Dictionary<int, int>() });
             AddCalendar(memory, 1, Enumerable.Range(6, 16));
             AddCalendar(memory, 2, new[] { 30, 10 }.Concat(Enumerable.Range(11, 14)));
             Open(memory, "Championships");
@@ -180,7 +181,7 @@ namespace Editor.Tests
 
             Assert.Equal(new[] { "Bronze", "Silver", "Cyan" }, Texts(Teams, "team-name"));
             Assert.DoesNotContain(App.memory.TeamChampionships, item => item.TeamId == 12);
-            Assert.DoesNotContain(App.memory.DriverChampionships, item => item.TeamId == 12);
+            Assert.Equal(new[] { 9 }, App.memory.DriverChampionships.Where(item => item.TeamId == 12).Select(item => item.Id));
             Assert.DoesNotContain(App.memory.StaffContracts, item => item.TeamId == 12);
             Assert.Equal(new[] { 30, 20, 10 }, new[] { 13, 11, 14 }.Select(Rank));
         }

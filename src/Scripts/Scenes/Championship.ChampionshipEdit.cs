@@ -721,7 +721,7 @@ namespace Scenes.Championships.ChampionshipItemEdit
 
             var teamChampionship = ChampionshipTeams.First(item => item.Id == SelectedId.Value);
             ChampionshipTeams.RemoveAll(item => item.Id == SelectedId.Value);
-            ChampionshipDrivers.RemoveAll(item => item.TeamId == teamChampionship.TeamId);
+            ChampionshipDrivers.RemoveAll(item => item.TeamId == teamChampionship.TeamId && item.ChampId == teamChampionship.ChampId && item.Year == teamChampionship.Year);
             if (!championship.Playable)
             {
                 App.memory.StaffContracts.RemoveAll(item => item.TeamId == teamChampionship.TeamId);
