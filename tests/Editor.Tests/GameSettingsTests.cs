@@ -47,6 +47,7 @@ namespace Editor.Tests
             Save();
 
             Assert.Equal((2030, 2030, 0.75), (App.memory.Date.Year, App.memory.ReferenceYear, App.memory.RetireCoeff));
+            Assert.Equal(new[] { 2028, 2029 }, App.memory.DriverStats.Select(item => item.Year));
             Assert.Equal((2030, 25), (Q<IntegerField>("text-input").value, Q<SliderInt>("custom-slider-horizontal").value));
         }
 
@@ -102,7 +103,7 @@ namespace Editor.Tests
             Assert.Equal((2022, 2023), (memory.EngineContracts[0].YearStart, memory.EngineContracts[0].YearEnd));
             Assert.Equal(new[] { 2024, 2022, 2023, 2022, 2023 }, new[] { memory.ChassisProjects[0].Year, memory.EngineLevels[0].Year, memory.TeamChampionships[0].Year, memory.Finances[0].FinancePeriod.Year, memory.RaceEvents[0].Date.Year });
             Assert.Equal((2023, 2023), (memory.ReferenceYear, Q<IntegerField>("text-input").value));
-            Assert.Equal(new[] { 2022 }, memory.DriverStats.Select(item => item.Year));
+            Assert.Equal(new[] { 2021, 2022 }, memory.DriverStats.Select(item => item.Year));
             Assert.Equal(new KeyValuePair<Date, double>(new Date { Year = 2023, Week = 1 }, 20), memory.Drivers[0].Reputation.Changes.Single());
         }
 

@@ -110,6 +110,11 @@ namespace Scenes.GameSettings.GameSettingsItemEdit
                 item.Year = NormalizeYear(currectYear, newYear, item.Year);
             }
             
+            foreach (var item in Memory.DriverStats)
+            {
+                item.Year = NormalizeYear(currectYear, newYear, item.Year);
+            }
+
             Memory.DriverStats.RemoveAll(item => item.Year >= newYear);
 
             foreach (var item in Memory.StaffContracts)
