@@ -76,6 +76,11 @@ namespace Editor.Tests
             Q<Button>("SearchButton").Click();
 
             Assert.Equal(new[] { "Lando Norris" }, Column(1));
+
+            Q<TextField>("SearchField").value = "LE";
+            Q<ListView>("main-screen-content-scroll").RefreshItems();
+
+            Assert.Equal(new[] { "Lando Norris" }, Column(1));
         }
 
         [Fact]

@@ -36,6 +36,11 @@ namespace Editor.Tests
             Q<Button>("SearchButton").Click();
 
             Assert.Equal(new[] { "Shell" }, Names);
+
+            Q<TextField>("SearchField").value = "ROL";
+            Q<ListView>("main-screen-content-scroll").RefreshItems();
+
+            Assert.Equal(new[] { "Shell" }, Names);
         }
 
         [Fact]

@@ -182,6 +182,11 @@ namespace Editor.Tests
             Q<Button>("SearchButton").Click();
 
             Assert.Equal(new[] { "McLaren" }, Names);
+
+            Q<TextField>("SearchField").value = "FER";
+            Q<ListView>("main-screen-content-scroll").RefreshItems();
+
+            Assert.Equal(new[] { "McLaren" }, Names);
         }
 
         [Fact]

@@ -140,7 +140,7 @@ namespace Scenes.Drivers
         private void BindItem(VisualElement element, int index)
         {
             var driverItem = DriverElements[element.name];
-            var (_, driver) = DriversItems[index];
+            var (_, driver) = (Tuple<int, DisplayDriver>)Container.itemsSource[index];
             driverItem.Initialize(driver, index);
             driverItem.EditClicked = () =>
             {

@@ -121,7 +121,7 @@ namespace Scenes.Sponsors
         void BindItem(VisualElement element, int index)
         {
             var sponsorItem = this.SponsorElements[element.name];
-            var sponsor = SponsorItems[index];
+            var sponsor = (Models.Sponsor.DisplaySponsor)this.Container.itemsSource[index];
             sponsorItem.Initialize(sponsor, index);
             sponsorItem.EditClicked = () =>
             {

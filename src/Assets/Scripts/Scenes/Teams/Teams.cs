@@ -223,7 +223,7 @@ namespace Scenes.Teams
         private void BindItem(VisualElement element, int index)
         {
             var staffItem = StaffElements[element.name];
-            var (_, team) = StaffItems[index];
+            var (_, team) = (Tuple<int, DisplayTeam>)Container.itemsSource[index];
             staffItem.Initialize(team, index);
             staffItem.EditClicked = () =>
             {

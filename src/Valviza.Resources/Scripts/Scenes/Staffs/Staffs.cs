@@ -143,7 +143,7 @@ namespace Scenes.Staffs {
 
         void BindItem(VisualElement element, int index) {
             var elementItem = StaffElements[element.name];
-            var (_, staff) = StaffItems[index];
+            var (_, staff) = (Tuple<int, DisplayStaff>)Container.itemsSource[index];
             
             elementItem.Initialize(staff, index);
             elementItem.EditClicked = () => {
