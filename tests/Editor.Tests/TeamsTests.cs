@@ -501,6 +501,8 @@ namespace Editor.Tests
             root.Query<Button>("tab-header").ToList().Single(header => header.text == "Suppliers").Click();
             Q<VisualElement>("tab-teams-suppliers").Query<Button>("AddButton").ToList()[0].Click();
             Pick("tab-teams-suppliers", "popup-window__suppliers", "merc");
+            Assert.Equal(new[] { "Contract type", "Salary", "First year", "Last year" }, Details("tab-teams-suppliers").Query<Label>("line-label-input-value").ToList()
+                .Where(label => !label.parent.parent.ClassListContains("hide__display")).Select(label => label.text));
             Set("tab-teams-suppliers", 0, "Works team");
             Set("tab-teams-suppliers", 3, "Indefinite");
             Details("tab-teams-suppliers").Q<Button>("save-button").Click();

@@ -198,9 +198,9 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.Popups
             };
             SalaryLineElement.AddValues(Enumerable.Range(1, maxLimit / salaryStep).Select(item => item * salaryStep));
 
-            SalaryLineElement.Hide(SupplierType is SupplierType.Engine);
+            SalaryLineElement.Hide((ContractTypeLineElement?.Value ?? ContractType.Client) != ContractType.Client);
 
-            SponsorshipLineElement = new ValueLineElement(container, $"{Elements.Sponsorship}")
+            SponsorshipLineElement = new ValueLineElement(container, translate($"{Elements.Sponsorship}"))
             {
                 Value = (this.SupplierType switch
                 {
@@ -209,7 +209,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.Popups
                     _ => 0
                 }).BalanceFormat()
             };
-            SponsorshipLineElement.Hide(SupplierType is not SupplierType.Engine);
+            SponsorshipLineElement.Hide(ContractTypeLineElement?.Value != ContractType.Work);
 
             var terms = Convert.ToInt32(ContractCondition["Component"][ConditionType.Terms]["Duration"]);
 
