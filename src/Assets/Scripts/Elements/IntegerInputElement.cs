@@ -33,7 +33,8 @@ namespace Scenes.Elements
                 {
                     gameObject = new GameObject();
                 }
-                var dummyClass = gameObject.GetComponent<DummyClass>() ?? gameObject.AddComponent<DummyClass>();
+                var dummyClass = gameObject.GetComponent<DummyClass>();
+                if (dummyClass == null) dummyClass = gameObject.AddComponent<DummyClass>();
                 ChangeDebounce.Run(changeAction, 1f, dummyClass);
             });
 
