@@ -309,8 +309,8 @@ namespace CarModel
             carParameters = parameters;
             // ensure Car exists on the transform chain
             Transform child = transform.FindComponentByName<Transform>("Car");
-            car = child.GetComponent<Car>() ??
-                child.AddComponent<Car>();
+            car = child.GetComponent<Car>();
+            if (car == null) car = child.AddComponent<Car>();
             car.Initialize(carId, carParameters);
             PlaceInitialize();
         }
