@@ -34,7 +34,7 @@ public class Date : IComparable<Date>, ICloneable
     public static implicit operator Date(string value) => value.DeserializeObject<Date>();
 
     public static implicit operator int(Date source) => source.Year * WeekCount + source.Week;
-    public static bool operator ==(Date one, Date two) => one?.Equals(two) ?? false;
+    public static bool operator ==(Date one, Date two) => one?.Equals(two) ?? two is null;
     public static bool operator !=(Date one, Date two) => !(one == two);
 
     public override bool Equals(object obj)
@@ -47,6 +47,6 @@ public class Date : IComparable<Date>, ICloneable
     private bool Equals(Date other) => !(other is null) && Year == other.Year && Week == other.Week;
     public override int GetHashCode() => unchecked(Year * 397 ^ Week);
     public override string ToString() => this.SerializeObject();
-    public int CompareTo(Date date) => Convert.ToInt32(this).CompareTo(date);
+    public int CompareTo(Date date) => date is null ? 1 : Convert.ToInt32(this).CompareTo(date);
     public object Clone() => new Date { Year = Year, Week = Week };
 }
