@@ -38,7 +38,7 @@ namespace Models.Team.TeamDecision.ActiveTeamDecision
 
             var seasonStartDate = new Date { Week = Date.WeekCount, Year = date.Year };
 
-            if (item.Type == TeamDecisionType.Temporary || endDate < date && reloadDate >= seasonStartDate)
+            if (item.Type == TeamDecisionType.Temporary || endDate < date && reloadDate <= date)
                 return TeamDecisionProgressType.Active;
 
             return endDate < date ? TeamDecisionProgressType.Reload : TeamDecisionProgressType.TemporaryActive;
