@@ -266,7 +266,7 @@ namespace Helpers
                         Changes = new System.Collections.Generic.Dictionary<Date, double>()
                             {{App.memory.Date, item.Place}}
                     }, item.RaceEvent.Date.Year, 5)
-                }), App.memory.Conditions["Reputation"]["DriverRaceReputations"], "Place");
+                }), App.memory.Conditions["Reputation"]["DriverRaceReputations"], "Reputation");
         }
 
         /// <summary>
@@ -283,7 +283,7 @@ namespace Helpers
                         Changes = new System.Collections.Generic.Dictionary<Date, double>()
                             {{App.memory.Date, item.Team.Reputation}}
                     }, championship.Year, 5)
-                }), App.memory.Conditions["Reputation"]["TeamReputations"], "Points");
+                }), App.memory.Conditions["Reputation"]["TeamReputations"], "Reputation");
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace Helpers
                         Changes = new System.Collections.Generic.Dictionary<Date, double>()
                             {{App.memory.Date, teamCount - index}}
                     }, championship.Year, 5)
-                }), App.memory.Conditions["Reputation"]["TeamChampionshipReputations"], "Points");
+                }), App.memory.Conditions["Reputation"]["TeamChampionshipReputations"], "Reputation");
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace Helpers
                     Changes = new System.Collections.Generic.Dictionary<Date, double>()
                         {{App.memory.Date, index}}
                 }, App.memory.Date.Year, 5)
-            }), App.memory.Conditions["Reputation"]["StaffReputations"], "Points");
+            }), App.memory.Conditions["Reputation"]["StaffReputations"], "Reputation");
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace Helpers
                         }, App.memory.Date.Year, 5)
                     };
                 }
-            ), App.memory.Conditions["Reputation"]["StaffRanks"], "Points");
+            ), App.memory.Conditions["Reputation"]["StaffRanks"], "Reputation");
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace Helpers
                         }, App.memory.Date.Year, 5)
                     };
                 }
-            ), App.memory.Conditions["Reputation"]["EngineRanks"], "Points");
+            ), App.memory.Conditions["Reputation"]["EngineRanks"], "Reputation");
         }
         
         /// <summary>
@@ -422,7 +422,7 @@ namespace Helpers
                         }, App.memory.Date.Year, 5)
                     };
                 }
-            ), App.memory.Conditions["Reputation"]["TyreRanks"], "Points");
+            ), App.memory.Conditions["Reputation"]["TyreRanks"], "Reputation");
         }
 
         private static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> Data =>
@@ -537,7 +537,7 @@ namespace Helpers
                 var team = new DisplayTeam(item.Id, year);
                 var quality = team.Cars.Max(car =>
                     (car.AeroComponents.Sum(component => component.Value.Level) + car.ChassisProject.Level) /
-                    car.AeroComponents.Count + 1);
+                    (car.AeroComponents.Count + 1));
                 return new
                 {
                     team.Id,
