@@ -67,9 +67,9 @@ namespace Models
         public void AddChange(Date date, double value)
         {
             int val = Convert.ToInt32(value * 100);
-            int v = Value - val;
-            int min = MinValue < v ? Math.Min(MinValue - v, MinValue) : 0;
-            int max = MaxValue > v ? Math.Max(MaxValue - v, MaxValue) : 0;
+            long v = Value;
+            int min = MinValue < v ? (int)Math.Max(MinValue - v, int.MinValue) : 0;
+            int max = MaxValue > v ? (int)Math.Min(MaxValue - v, int.MaxValue) : 0;
 
             val = NumExtensions.MinMax(val, min, max);
 
@@ -95,7 +95,7 @@ namespace Models
 
             foreach (var item in source.Changes)
             {
-                newParameter.Changes.Add(item.Key, item.Value);
+                newParameter.Changes.Add(item.Key, new List<int>(item.Value));
             }
 
             return newParameter;
@@ -113,8 +113,8 @@ namespace Models
             var newParameter = source + value;
 
             int val = Convert.ToInt32(value * 100);
-            int min = source.MinValue < source.Value ? Math.Min(source.MinValue - source.Value, source.MinValue) : 0;
-            int max = source.MaxValue > source.Value ? Math.Max(source.MaxValue - source.Value, source.MaxValue) : 0;
+            int min = source.MinValue < source.Value ? (int)Math.Max((long)source.MinValue - source.Value, int.MinValue) : 0;
+            int max = source.MaxValue > source.Value ? (int)Math.Min((long)source.MaxValue - source.Value, int.MaxValue) : 0;
 
             val = NumExtensions.MinMax(val, min, max);
 
