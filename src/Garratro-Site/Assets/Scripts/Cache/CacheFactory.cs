@@ -42,7 +42,7 @@ namespace Cache
         /// </summary>
         public static Task UpdateCache()
         {
-            return Instance.task ??= Task.Run(() =>
+            lock (Instance) return Instance.task ??= Task.Run(() =>
                 {
                     // snapshot all collections by Id
                     return Instance.registry.ToDictionary<
@@ -68,8 +68,11 @@ namespace Cache
                             Instance.registry[key].Item2[id] = value;
                         }
                     }
-
-                    Instance.task = null;
+                })
+                .ContinueWith(item =>
+                {
+                    lock (Instance) Instance.task = null;
+                    item.GetAwaiter().GetResult();
                 });
         }
 
@@ -88,7 +91,7 @@ namespace Cache
                 pairs.TryAdd(id, collection.FirstOrDefault(item => ((T)item).Id == id));
             }
 
-            if (pairs[id] == null)
+            if (pairs.TryGetValue(id, out var value) && value == null)
             {
                 DebugHelper.Dumper($"Key = {key}, Id = {id} is null. Check it!");
             }
