@@ -38,8 +38,8 @@ namespace Models.Suppliers.Tyre
         {
             var supplierLogo = Logos.FirstOrDefault(item => item.ExternalId == Id);
 
-            if (supplierLogo != null && typeof(T) == typeof(Texture)) return (Texture)supplierLogo?.Texture as T;
-            if (supplierLogo != null && typeof(T) == typeof(Sprite)) return (Sprite)supplierLogo?.Texture as T;
+            if (supplierLogo != null && typeof(T) == typeof(Texture)) return (Texture)supplierLogo.Texture as T;
+            if (supplierLogo != null && typeof(T) == typeof(Sprite)) return (Sprite)supplierLogo.Texture as T;
 
             return Resources.Load<T>($"Media/Logo/LogoTyre/LT-{Name.Replace(" ", "_")}-H-L");
         }

@@ -36,8 +36,6 @@ namespace Models.Team.TeamDecision.ActiveTeamDecision
             var endDate = EndDate();
             var reloadDate = ReloadDate();
 
-            var seasonStartDate = new Date { Week = Date.WeekCount, Year = date.Year };
-
             if (item.Type == TeamDecisionType.Temporary || endDate < date && reloadDate <= date)
                 return TeamDecisionProgressType.Active;
 
