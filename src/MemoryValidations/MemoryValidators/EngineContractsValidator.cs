@@ -16,7 +16,7 @@ namespace MemoryValidations.MemoryValidators
         public override List<IBaseValidatorResult> Validate()
         {
             List<DisplayEngineContract> displayedContracts = Memory.EngineContracts.Select(item => new DisplayEngineContract(item.Id)).ToList();
-            Dictionary<int, Dictionary<int, List<int>>> result = Memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item => item.Championship?.Playable == true).ToDictionary(item => item.Id, _ => new Dictionary<int, List<int>>());
+            Dictionary<int, Dictionary<int, List<int>>> teamYearCompanyIds = Memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item => item.Championship?.Playable == true).ToDictionary(item => item.Id, _ => new Dictionary<int, List<int>>());
             int maxContractDuration = System.Convert.ToInt32((double)ContractCondition["Component"][ConditionType.Terms]["Duration"]);
 
             foreach (DisplayEngineContract contract in displayedContracts)
@@ -26,19 +26,19 @@ namespace MemoryValidations.MemoryValidators
 
                 for (int i = contract.YearStart, iMax = System.Math.Min(contract.YearEnd, contract.YearStart + maxContractDuration); i <= iMax; i++)
                 {
-                    if (result.ContainsKey(teamId))
+                    if (teamYearCompanyIds.ContainsKey(teamId))
                     {
-                        result[teamId].TryAdd(i, new List<int>());
-                        result[teamId][i].Add(companyId);
+                        teamYearCompanyIds[teamId].TryAdd(i, new List<int>());
+                        teamYearCompanyIds[teamId][i].Add(companyId);
                     }
                 }
             }
 
             var checkYears = Enumerable.Range(Memory.Date.Year, 1).ToList();
             List<IBaseValidatorResult> errorResults = new List<IBaseValidatorResult>();
-            foreach (var (teamId, serieYearCompanyIds) in result)
+            foreach (var (teamId, yearCompanyIds) in teamYearCompanyIds)
             {
-                var checkedYears = serieYearCompanyIds.Count > 0 ? serieYearCompanyIds : new Dictionary<int, List<int>>();
+                var checkedYears = yearCompanyIds.Count > 0 ? yearCompanyIds : new Dictionary<int, List<int>>();
 
                 foreach (int checkedYear in checkYears.Where(checkedYear => !checkedYears.ContainsKey(checkedYear)))
                 {

@@ -40,7 +40,7 @@ namespace MemoryValidations.MemoryValidators
         public override List<IBaseValidatorResult> Validate()
         {
             List<DisplayHydraulicsContract> displayedContracts = Memory.HydraulicsContracts.Select(item => new DisplayHydraulicsContract(item.Id)).ToList();
-            Dictionary<int, Dictionary<int, List<int>>> result =
+            Dictionary<int, Dictionary<int, List<int>>> teamYearCompanyIds =
                 Memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item => item.Championship?.Playable == true).ToDictionary(item => item.Id, _ => new Dictionary<int, List<int>>());
 
             foreach (DisplayHydraulicsContract contract in displayedContracts)
@@ -50,19 +50,19 @@ namespace MemoryValidations.MemoryValidators
 
                 for (int i = contract.YearStart; i <= contract.YearEnd; i++)
                 {
-                    if (result.ContainsKey(teamId))
+                    if (teamYearCompanyIds.ContainsKey(teamId))
                     {
-                        result[teamId].TryAdd(i, new List<int>());
-                        result[teamId][i].Add(companyId);
+                        teamYearCompanyIds[teamId].TryAdd(i, new List<int>());
+                        teamYearCompanyIds[teamId][i].Add(companyId);
                     }
                 }
             }
 
             var checkYears = Enumerable.Range(Memory.Date.Year, 1).ToList();
             List<IBaseValidatorResult> errorResults = new List<IBaseValidatorResult>();
-            foreach (var (teamId, serieYearCompanyIds) in result)
+            foreach (var (teamId, yearCompanyIds) in teamYearCompanyIds)
             {
-                var checkedYears = serieYearCompanyIds.Count > 0 ? serieYearCompanyIds : new Dictionary<int, List<int>>();
+                var checkedYears = yearCompanyIds.Count > 0 ? yearCompanyIds : new Dictionary<int, List<int>>();
 
                 foreach (int checkedYear in checkYears.Where(checkedYear => !checkedYears.ContainsKey(checkedYear)))
                 {

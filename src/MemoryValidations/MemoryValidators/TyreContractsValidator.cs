@@ -11,34 +11,31 @@ namespace MemoryValidations.MemoryValidators
         private static Memory Memory => App.memory;
         public override List<IBaseValidatorResult> Validate()
         {
-            var list = Memory.TyreContracts.Select(item => new DisplayTyreContract(item.Id)).ToList();
-            var date = Memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item => item.Championship?.Playable == true)
+            var tyreContracts = Memory.TyreContracts.Select(item => new DisplayTyreContract(item.Id)).ToList();
+            var teamYearCompanyIds = Memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item => item.Championship?.Playable == true)
                 .ToDictionary(item => item.Id, _ => new Dictionary<int, List<int>>());
-            foreach (var tyreContract in list)
+            foreach (var tyreContract in tyreContracts)
             {
                 var teamId = tyreContract.Team.Id;
-                var contractId = tyreContract.Company.Id;
+                var companyId = tyreContract.Company.Id;
                 for (var year = tyreContract.YearStart; year <= tyreContract.YearEnd; year++)
                 {
-                    if(!date.ContainsKey(teamId)) continue;
-                    date[teamId].TryAdd(year, new List<int>());
-                    date[teamId][year].Add(contractId);
+                    if(!teamYearCompanyIds.ContainsKey(teamId)) continue;
+                    teamYearCompanyIds[teamId].TryAdd(year, new List<int>());
+                    teamYearCompanyIds[teamId][year].Add(companyId);
                 }
             }
-            var list2 = new List<IBaseValidatorResult>();
-            foreach (var (teamId, yearsDict) in date)
+            var validatorResults = new List<IBaseValidatorResult>();
+            foreach (var (teamId, companyIdsByYear) in teamYearCompanyIds)
             {
-                var contractsByYear = yearsDict;
-                contractsByYear.TryAdd(Memory.Date.Year, new List<int>());
-                foreach (var (key, value) in contractsByYear)
+                companyIdsByYear.TryAdd(Memory.Date.Year, new List<int>());
+                foreach (var (year, ids) in companyIdsByYear)
                 {
-                    var year = key;
-                    var ids = value;
                     switch (ids.Count)
                     {
                         case > 1:
                         case 0:
-                            list2.Add(new TyreValidatorResult
+                            validatorResults.Add(new TyreValidatorResult
                             {
                                 TeamId = teamId,
                                 TyresIds = ids,
@@ -51,7 +48,7 @@ namespace MemoryValidations.MemoryValidators
                 }
             }
 
-            return list2;
+            return validatorResults;
         }
     }
 }
