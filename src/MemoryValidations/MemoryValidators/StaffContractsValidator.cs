@@ -30,10 +30,9 @@ public class StaffContractsValidator : BaseValidator
                     _ => new Dictionary<int, List<int>>()));
 
         Dictionary<int, Dictionary<int, List<int>>> staffTeamYear = new();
-        foreach (var (key, value) in staffContracts)
+        foreach (var (staffRoleId, roleContracts) in staffContracts)
         {
-            var staffRoleId = key;
-            foreach (var staffContract in value)
+            foreach (var staffContract in roleContracts)
             {
                 var teamId = staffContract.Team.Id;
                 var staffId = staffContract.Staff.Id;

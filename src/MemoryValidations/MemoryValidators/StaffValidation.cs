@@ -31,10 +31,10 @@ public class StaffValidation : BaseValidator
             .Select(item => new DisplayStaff(item.Id))
             .Where(item => item.Age is < MIN_AGE or > MAX_AGE)
             .ToList()
-            .Select(driver => new StaffValidatorResult
+            .Select(staff => new StaffValidatorResult
             {
-                StaffId = driver.Id,
-                Age = driver.Age
+                StaffId = staff.Id,
+                Age = staff.Age
             }).ToList();
 
         return invalidStaffsList.Cast<IBaseValidatorResult>().ToList();

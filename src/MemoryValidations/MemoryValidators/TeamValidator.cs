@@ -46,20 +46,20 @@ public class TeamValidator : BaseValidator
         var invalidResults = new List<IBaseValidatorResult>();
         foreach (var team in teamsList)
         {
-            var validResults = 
+            var teamChampionships = 
                 App.memory.TeamChampionships.Where(
                     item => item.TeamId == team.Id).ToList();
         
-            if (validResults.Count > 1)
+            if (teamChampionships.Count > 1)
             {
                 invalidResults.Add(
                     new TeamMultipleChampionshipValidatorResult()
                     {
                         TeamId = team.Id,
-                        ChampionshipsIds = validResults.Select(item => item.ChampId).ToList()
+                        ChampionshipsIds = teamChampionships.Select(item => item.ChampId).ToList()
                     });
             }
-            else if (validResults.Count < 1)
+            else if (teamChampionships.Count < 1)
             {
                 invalidResults.Add(new TeamChampionshipValidatorResult(){TeamId = team.Id});
             }
