@@ -60,7 +60,7 @@ namespace GameSettings
         public static GameSettings Load()
         {
             var actualScreenResolution = new DisplayResolution { Width = Screen.currentResolution.width, Height = Screen.currentResolution.height };
-            var minimalValue = new DisplayResolution { Width = 1366, Height = 768 };
+            var minimalValue = ResolutionSetting.RecommendedUIResolution;
 
             if (minimalValue.Width > actualScreenResolution.Width || minimalValue.Height > actualScreenResolution.Height)
             {
@@ -80,9 +80,9 @@ namespace GameSettings
             if (File.Exists(App.runtime.SettingsFile))
                 settings = Decode(File.ReadAllText(App.runtime.SettingsFile));
 
-            var uiResolution = settings.ResolutionSetting.CurrentScreenResolution;
+            var screenResolution = settings.ResolutionSetting.CurrentScreenResolution;
             var fullScreen = settings.FullScreenSetting.CurrentFullScreen;
-            Screen.SetResolution(uiResolution.Width, uiResolution.Height, fullScreen, settings.FrameRateSetting.CurrentRefreshRate);
+            Screen.SetResolution(screenResolution.Width, screenResolution.Height, fullScreen, settings.FrameRateSetting.CurrentRefreshRate);
             QualitySettings.vSyncCount = settings.FrameRateSetting.VSync;
 
             LangHelper.LoadLang();
@@ -100,9 +100,9 @@ namespace GameSettings
 
             File.WriteAllText(App.runtime.SettingsFile, ToString());
 
-            var uiResolution = ResolutionSetting.CurrentScreenResolution;
+            var screenResolution = ResolutionSetting.CurrentScreenResolution;
             var fullScreen = FullScreenSetting.CurrentFullScreen;
-            Screen.SetResolution(uiResolution.Width, uiResolution.Height, fullScreen, FrameRateSetting.CurrentRefreshRate);
+            Screen.SetResolution(screenResolution.Width, screenResolution.Height, fullScreen, FrameRateSetting.CurrentRefreshRate);
 
             foreach (var audioSource in UnityEngine.Object.FindObjectsOfType<AudioSource>())
             {
