@@ -34,10 +34,10 @@ namespace CarModel
             obj.name = "CarModel";
             obj.transform.localPosition = coords;
             obj.transform.localRotation = rotate;
-            CarRuntime carHelper = obj.AddComponent<CarRuntime>();
-            carHelper.carId = model;
+            CarRuntime carRuntime = obj.AddComponent<CarRuntime>();
+            carRuntime.carId = model;
 
-            return carHelper;
+            return carRuntime;
         }
 
         /// <summary>

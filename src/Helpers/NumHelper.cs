@@ -323,11 +323,11 @@ namespace Helpers
                     return one.Reputation - two.Reputation;
                 }
 
-                var one1 = one.StaffSkills.Sum(item => (int) item.Value.Value);
-                var two2 = two.StaffSkills.Sum(item => (int) item.Value.Value);
-                if (one1 != two2)
+                var oneSkills = one.StaffSkills.Sum(item => (int) item.Value.Value);
+                var twoSkills = two.StaffSkills.Sum(item => (int) item.Value.Value);
+                if (oneSkills != twoSkills)
                 {
-                    return one1 - two2;
+                    return oneSkills - twoSkills;
                 }
 
                 return one.Age - two.Age;
