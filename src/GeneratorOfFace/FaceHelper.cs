@@ -12,8 +12,7 @@ namespace GeneratorOfFace
         public static Dictionary<string,int> GenRandFace(string nation, Professions prof, int gender)
         {
             Faces face=new Faces();
-            var faceElementIdDict = face.GetRandFace(nation, prof, gender);
-            return faceElementIdDict;
+            return face.GetRandFace(nation, prof, gender);
         }
         public static int GenRandStaffFace(string nation, int role)
         {
@@ -39,13 +38,12 @@ namespace GeneratorOfFace
         public static ProfileAvatarProps GetStaffAvatarProps(int Age, Dictionary<string,int> SetFaceID, int role,Color TeamColor)
         {
             var faces = new Faces();
-            ProfileAvatarProps avatar = role switch
+            return role switch
             {
                 1 => faces.GetAvatarByID(Age, SetFaceID, Professions.Designer, TeamColor),
                 2 => faces.GetAvatarByID(Age, SetFaceID, Professions.Engineer, TeamColor),
                 _ => faces.GetAvatarByID(Age, SetFaceID, Professions.Manager, TeamColor)
             };
-            return avatar;
         }
 
         public static string GetRandDriverUniform()

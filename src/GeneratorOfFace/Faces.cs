@@ -173,7 +173,7 @@ namespace GeneratorOfFace
 
         public Dictionary<string, string> GetPathes(Professions prof)
         {
-            Dictionary<string, string> Pathes = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
                 { "Body", $"Media/FG/Body/{prof}/Gender_{FaceId["Gender"]}/Race_{FaceId["Race"]}/Body-{FaceId["Body"]}" },
                 { "Cheeks", $"Media/FG/Cheeks/Gender_{FaceId["Gender"]}/Race_{FaceId["Race"]}/Cheeks_{FaceId["Cheeks"]}" },
@@ -182,21 +182,20 @@ namespace GeneratorOfFace
                 { "Nose", $"Media/FG/Nose/Gender_{FaceId["Gender"]}/Race_{FaceId["Race"]}/Nose_{FaceId["Nose"]}" },
                 { "Barber", $"Media/FG/Barber/Gender_{FaceId["Gender"]}/Cheeks_{FaceId["Cheeks"]}/Style_{FaceId["Style"]}" }
             };
-            return Pathes;
         }
 
         private int GetRaceID(string nation)
         {
-            Dictionary<int, int> np = new Dictionary<int, int>();
+            Dictionary<int, int> raceChances = new Dictionary<int, int>();
             var nesting = Nations.Element("Countries")?.Elements().FirstOrDefault(x => x.Attribute("Value")?.Value == nation)?.Elements().ToList();
             nesting ??= new List<XElement>();
             foreach (XElement el in nesting)
             {
                 int.TryParse(el.Attribute("Id")?.Value, out int id);
                 int.TryParse(el.Attribute("Chance")?.Value, out int chance);
-                np.Add(id, chance);
+                raceChances.Add(id, chance);
             }
-            return Helpers.FaceHairHelper.HairColorHelper.GetKeyByChance(np);
+            return Helpers.FaceHairHelper.HairColorHelper.GetKeyByChance(raceChances);
         }
     }
 }

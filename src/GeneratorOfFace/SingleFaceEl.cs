@@ -68,8 +68,7 @@ class SingleFaceEl
     {
         var face = new FacesElements[6];
         System.Enum.GetValues(typeof(FacesElements)).CopyTo(face, 0);
-        FacesElements result = face.First(x => x.ToString().StartsWith(first_part_of_path));
-        return result;
+        return face.First(x => x.ToString().StartsWith(first_part_of_path));
     }
 
 
