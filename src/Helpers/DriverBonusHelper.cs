@@ -10,19 +10,19 @@ namespace Helpers
         public static List<ContractBonus> GetBonusList(XElement contract)
         {
             List<ContractBonus> bonuses = new List<ContractBonus>();
-            IEnumerable<XElement> Bonuses = contract.Element("Bonuses")?.Elements();
-            if(Bonuses is null)
+            IEnumerable<XElement> bonusElements = contract.Element("Bonuses")?.Elements();
+            if(bonusElements is null)
             {
                 throw new ArgumentNullException();
             }
             else
             {
-                foreach (var bonus in Bonuses)
-                    if (Enum.TryParse(bonus.Attribute("Name")?.Value, out BonusType bt))
+                foreach (var bonus in bonusElements)
+                    if (Enum.TryParse(bonus.Attribute("Name")?.Value, out BonusType bonusType))
                         bonuses.Add(new ContractBonus()
                         {
                             Value = Convert.ToInt32(bonus.Value),
-                            Type = bt
+                            Type = bonusType
                         });
             }
             return bonuses;
