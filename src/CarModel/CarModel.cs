@@ -269,7 +269,7 @@ namespace CarModel
         private List<CarSponsorPlace> places;
         private IEnumerable<CarSponsorPlace> Places => places ?? (places =
             transform.FindComponentsByName<MeshRenderer>(@"ad-place-.+").Select(item => item.transform)
-                .Cast<Transform>().Select(child => child.AddComponent<CarSponsorPlace>()).ToList());
+                .Select(child => child.AddComponent<CarSponsorPlace>()).ToList());
 
         public static Dictionary<string, string> ReadColors(XElement element)
         {
