@@ -69,9 +69,9 @@ namespace Models.Suppliers.Engine
         {
             get
             {
-                var contract = App.memory.Conditions["Contract"]["Sponsorship"]
+                var coefficient = App.memory.Conditions["Contract"]["Sponsorship"]
                     [ConditionType.Coefficients]["Engine"];
-                return Convert.ToInt32(Finance * (double)contract *
+                return Convert.ToInt32(Finance * (double)coefficient *
                                        (1 - (8 - Finance) / App.runtime.MaxLevel));
             }
         }
