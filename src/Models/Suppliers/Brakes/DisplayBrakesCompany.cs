@@ -27,7 +27,7 @@ namespace Models.Suppliers.Brakes
         public IDisplaySupplierProject CurrentProject { get { return App.memory.BrakesProjects.Where(item => item.CompanyId == Id).Select(item => new DisplayBrakesProject(item.Id)).Last(); } }
         public IEnumerable<DisplayTeamBrakesOffer> Offers { get { return App.memory.TeamBrakesOffers.Where(item => item.CounterpartyId == Id).Select(item => new DisplayTeamBrakesOffer(item.Id)); } }
         public InvestigatedType InvestigatedType { get { return Obj.InvestigatedType; } set { Obj.InvestigatedType = value; } }
-        public Date LastInvestigatedDate { get { var item = Obj; return item.LastInvestigatedDate ?? (item.LastInvestigatedDate = App.memory.Date); } set { Obj.LastInvestigatedDate = value; } }
+        public Date LastInvestigatedDate { get { return Obj.LastInvestigatedDate ??= App.memory.Date; } set { Obj.LastInvestigatedDate = value; } }
         public BrakesCompany Obj { get; set; }
 
         public static T Icon<T>() where T : Object

@@ -91,14 +91,12 @@ namespace Models.Suppliers.Engine
                 item.ExternalId == Id && item.LogoType == logoType);
             if (typeof(T) == typeof(Texture))
             {
-                var textureValue = (Texture)logoItem?.Texture;
-                return textureValue as T;
+                return (Texture)logoItem?.Texture as T;
             }
 
             if (typeof(T) == typeof(Sprite))
             {
-                var spriteValue = (Sprite)logoItem?.Texture;
-                return spriteValue as T;
+                return (Sprite)logoItem?.Texture as T;
             }
 
             return null;

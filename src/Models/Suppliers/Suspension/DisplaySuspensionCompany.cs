@@ -129,8 +129,7 @@ namespace Models.Suppliers.Suspension
 		{
 			get
 			{
-				SuspensionCompany obj = this.Obj;
-				return obj.LastInvestigatedDate ?? (obj.LastInvestigatedDate = App.memory.Date);
+				return this.Obj.LastInvestigatedDate ??= App.memory.Date;
 			}
 			set
 			{
