@@ -9,7 +9,7 @@ namespace Models.Suppliers.Brakes
         public int Id { get; set; }
         public BrakesProject Obj { get; set; }
         public DisplayBrakesCompany Company { get { return new DisplayBrakesCompany(Obj.CompanyId); } }
-        public int Level { get { return Convert.ToInt32(Math.Ceiling(Convert.ToDouble(new List<int>{ Quality, Reliability }.Average()))); } }
+        public int Level { get { return Convert.ToInt32(Math.Ceiling(new List<int>{ Quality, Reliability }.Average())); } }
         public int Quality { get { return Obj.Quality; } set { Obj.Quality = value; } }
         public int Reliability { get { return Obj.Reliability; } set { Obj.Reliability = value; } }
 

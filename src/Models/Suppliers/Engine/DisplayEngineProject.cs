@@ -9,7 +9,7 @@ namespace Models.Suppliers.Engine
         public int Id { get; set; }
         public EngineProject Obj { get; set; }
         public DisplayEngineCompany Company { get { return new DisplayEngineCompany(Obj.EngineId); } }
-        public int Level { get { return Convert.ToInt32(Math.Ceiling(Convert.ToDouble(new List<int> {(int)Power, (int)Reliability, (int)Heating, (int)FuelEconomy}.Average()))); } }
+        public int Level { get { return Convert.ToInt32(Math.Ceiling(new List<int> {(int)Power, (int)Reliability, (int)Heating, (int)FuelEconomy}.Average())); } }
 
         public ParameterValue Power { get { return Obj.Power; } set { Obj.Power = value; } }
         public ParameterValue Reliability { get { return Obj.Reliability; } set { Obj.Reliability = value; } }
