@@ -104,9 +104,9 @@ namespace Models.Suppliers.Engine
 
         public void SetLogo(Texture2D texture, LogoType logoType = LogoType.Hl)
         {
-            var metaLogo = Logos.FirstOrDefault(item =>
+            var logoItem = Logos.FirstOrDefault(item =>
                 item.ExternalId == Id && item.LogoType == logoType);
-            if (metaLogo == null)
+            if (logoItem == null)
             {
                 Logos.Add(new EngineLogoResource
                 {
@@ -116,7 +116,7 @@ namespace Models.Suppliers.Engine
                 });
             }
             else
-                metaLogo.Texture = new SerializeTexture(texture);
+                logoItem.Texture = new SerializeTexture(texture);
         }
         
         
