@@ -69,9 +69,9 @@ namespace Models.Suppliers.Engine
         {
             get
             {
-                var contract = App.memory.Conditions["Contract"]["Sponsorship"]
+                var coefficient = App.memory.Conditions["Contract"]["Sponsorship"]
                     [ConditionType.Coefficients]["Engine"];
-                return Convert.ToInt32(Finance * (double)contract *
+                return Convert.ToInt32(Finance * (double)coefficient *
                                        (1 - (8 - Finance) / App.runtime.MaxLevel));
             }
         }
@@ -91,14 +91,12 @@ namespace Models.Suppliers.Engine
                 item.ExternalId == Id && item.LogoType == logoType);
             if (typeof(T) == typeof(Texture))
             {
-                var textureValue = (Texture)logoItem?.Texture;
-                return textureValue as T;
+                return (Texture)logoItem?.Texture as T;
             }
 
             if (typeof(T) == typeof(Sprite))
             {
-                var spriteValue = (Sprite)logoItem?.Texture;
-                return spriteValue as T;
+                return (Sprite)logoItem?.Texture as T;
             }
 
             return null;
@@ -106,9 +104,9 @@ namespace Models.Suppliers.Engine
 
         public void SetLogo(Texture2D texture, LogoType logoType = LogoType.Hl)
         {
-            var metaLogo = Logos.FirstOrDefault(item =>
+            var logoItem = Logos.FirstOrDefault(item =>
                 item.ExternalId == Id && item.LogoType == logoType);
-            if (metaLogo == null)
+            if (logoItem == null)
             {
                 Logos.Add(new EngineLogoResource
                 {
@@ -118,7 +116,7 @@ namespace Models.Suppliers.Engine
                 });
             }
             else
-                metaLogo.Texture = new SerializeTexture(texture);
+                logoItem.Texture = new SerializeTexture(texture);
         }
         
         
