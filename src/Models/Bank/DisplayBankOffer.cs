@@ -24,7 +24,7 @@ namespace Models.Bank
 
         public bool Active => Obj.Active;
 
-        public int WeakPayment
+        public int WeekPayment
         {
             get
             {
@@ -35,7 +35,7 @@ namespace Models.Bank
             }
         }
         
-        public string LoadType => Term switch
+        public string LoanType => Term switch
             {
                 1 => "LoanFirst",
                 2 => "LoanSecond",

@@ -73,27 +73,27 @@ namespace Models.Manager
         public ProfileAvatarProps AvatarProps => new Faces().GetAvatarByID(30,
                 Obj.SetFaceID, Professions.Manager, ManagerContract?.Team?.Color ?? Color.white);
 
-        public Helpers.SerializeTexture AvatarImage => StaffsAvatars.FirstOrDefault(item => item.ExternalId == Id)?.Texture;
+        public Helpers.SerializeTexture AvatarImage => ManagersAvatars.FirstOrDefault(item => item.ExternalId == Id)?.Texture;
 
         public void SetAvatarImage(Texture2D texture)
         {
             if (texture == null)
             {
-                StaffsAvatars.RemoveAll(item => item.ExternalId == Id);
+                ManagersAvatars.RemoveAll(item => item.ExternalId == Id);
                 return;
             }
 
-            var images = StaffsAvatars.FirstOrDefault(item => item.ExternalId == Id);
-            if (images == null)
+            var avatar = ManagersAvatars.FirstOrDefault(item => item.ExternalId == Id);
+            if (avatar == null)
             {
-                StaffsAvatars.Add(new ImageResource { ExternalId = Id, Texture = new Helpers.SerializeTexture(texture) });
+                ManagersAvatars.Add(new ImageResource { ExternalId = Id, Texture = new Helpers.SerializeTexture(texture) });
                 return;
             }
 
-            images.Texture = new Helpers.SerializeTexture(texture);
+            avatar.Texture = new Helpers.SerializeTexture(texture);
         }
 
-        private static List<ImageResource> StaffsAvatars => App.runtime.Resources.ManagersAvatars;
+        private static List<ImageResource> ManagersAvatars => App.runtime.Resources.ManagersAvatars;
 
 
         public DisplayManager(int id)
