@@ -31,10 +31,10 @@ namespace Models.Notifications
             if (Registry.ContainsKey(name))
                 return;
 
-            Registry.Add(name, (notification, scene) => new T()
+            Registry.Add(name, (states, scene) => new T()
             {
                 Scene = scene,
-                States = notification
+                States = states
             });
         }
 

@@ -54,15 +54,15 @@ namespace Models.Team
         {
             get
             {
-                int date = App.memory.Date.Year;
+                int currentYear = App.memory.Date.Year;
 
-                if (!Obj.CarModelHistories.ContainsKey(date))
-                    Obj.CarModelHistories.Add(date,
+                if (!Obj.CarModelHistories.ContainsKey(currentYear))
+                    Obj.CarModelHistories.Add(currentYear,
                         Obj.CarModelHistories.Select(item => item.Value).Last().Clone());
 
                 if (!Obj.CarModelHistories.TryGetValue(Year, out var value))
                     return Obj.CarModelHistories[
-                        Year < App.memory.ReferenceYear ? int.MinValue : date];
+                        Year < App.memory.ReferenceYear ? int.MinValue : currentYear];
 
                 return value;
             }
@@ -234,9 +234,9 @@ namespace Models.Team
         {
             get
             {
-                int? item = App.memory.TeamChampionships.FirstOrDefault(item => item.Year == Year && item.TeamId == Id)?.ChampId;
+                int? champId = App.memory.TeamChampionships.FirstOrDefault(item => item.Year == Year && item.TeamId == Id)?.ChampId;
 
-                return item == null ? null : new DisplayChampionship((int)item, Year);
+                return champId == null ? null : new DisplayChampionship((int)champId, Year);
 
             }
         }

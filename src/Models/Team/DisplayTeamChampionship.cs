@@ -18,9 +18,9 @@ namespace Models.Team
 
         public List<DisplayDriverChampionship> DriverChampionships => Championship.ChampionshipDrivers.Where(item => item.Team.Id == this.Team.Id).ToList();
 
-        public static Dictionary<int, int> CalculatePoints(int id, int champId, int year)
+        public static Dictionary<int, int> CalculatePoints(int teamId, int champId, int year)
         {
-            var driverChampionships = App.memory.DriverChampionships.FindAll(item => item.TeamId == id && item.ChampId == champId && item.Year == year);
+            var driverChampionships = App.memory.DriverChampionships.FindAll(item => item.TeamId == teamId && item.ChampId == champId && item.Year == year);
             var points = new Dictionary<int, int>();
 
             foreach(var pair in driverChampionships.SelectMany(driverChampionship => driverChampionship.Points))

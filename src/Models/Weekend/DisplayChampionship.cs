@@ -73,7 +73,7 @@ namespace Models.Weekend
 
         public void FixReputation()
         {
-            foreach (var (index, value) in ChampionshipTeams.OrderBy(item => { return item.Team.Reputation; }).Select((item, index) => { return (index, item.Team); }).ToList()) value.Reputation = new ParameterValue((index + 1) * Multiplier);
+            foreach (var (index, team) in ChampionshipTeams.OrderBy(item => { return item.Team.Reputation; }).Select((item, index) => { return (index, item.Team); }).ToList()) team.Reputation = new ParameterValue((index + 1) * Multiplier);
         }
 
         public void FixGrowthReputationDrivers() { if (Obj.GrowthReputationDrivers == null) Obj.GrowthReputationDrivers = new Dictionary<string, double> { { "Top15", 0 }, { "Top10", 0 }, { "Top3", 0 }, { "Top1", 0 }, { "Qualify1", 0 }, { "Champion", 0 } }; }

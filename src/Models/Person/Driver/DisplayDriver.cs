@@ -228,8 +228,8 @@ namespace Models.Person.Driver
         {
             get
             {
-                var bag = new DisplayDriver(Id, Year + 1);
-                var next = bag.DriverContract;
+                var nextYearDriver = new DisplayDriver(Id, Year + 1);
+                var next = nextYearDriver.DriverContract;
 
                 if (Championship?.Id != 1 ||(DriverContract == null && next == null) )
                     return new Dictionary<string, List<DriverRole>>();

@@ -207,11 +207,11 @@ namespace Models.Person.Driver.DriverTalent
             if (contract == null && contract2 == null) return 0;
 
             var team = contract?.Team;
-            var type = team?.Championship;
+            var championship = team?.Championship;
             var team2 = contract2?.Team;
-            var type2 = team2?.Championship;
+            var championship2 = team2?.Championship;
 
-            if ((type?.Id != 1 || contract?.DriverRole != DriverRole.FirstDriver) && (type2?.Id != 1 || contract2?.DriverRole != DriverRole.FirstDriver)) return 0;
+            if ((championship?.Id != 1 || contract?.DriverRole != DriverRole.FirstDriver) && (championship2?.Id != 1 || contract2?.DriverRole != DriverRole.FirstDriver)) return 0;
 
             CanBeUsed = false;
 
@@ -258,13 +258,13 @@ namespace Models.Person.Driver.DriverTalent
             if (contract == null && contract2 == null) return 0;
 
             var team = contract?.Team;
-            var type = team?.Championship;
-            string? cat = team != null ? Runtime.TeamReputations[type.Id][team.Id] : null;
+            var championship = team?.Championship;
+            string? cat = team != null ? Runtime.TeamReputations[championship.Id][team.Id] : null;
             var team2 = contract2?.Team;
-            var type2 = team2?.Championship;
-            string? cat2 = team2 != null ? Runtime.TeamReputations[type2.Id][team2.Id] : null;
+            var championship2 = team2?.Championship;
+            string? cat2 = team2 != null ? Runtime.TeamReputations[championship2.Id][team2.Id] : null;
 
-            if ((type?.Id != 1 || cat != "Top") && (type2?.Id != 1 || cat2 != "Top")) return 0;
+            if ((championship?.Id != 1 || cat != "Top") && (championship2?.Id != 1 || cat2 != "Top")) return 0;
 
             CanBeUsed = false;
 
