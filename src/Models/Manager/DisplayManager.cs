@@ -29,7 +29,6 @@ namespace Models.Manager
                 var date = Obj.Birthday;
                 if (date.Month == 2 && date.Day == 29)
                 {
-                    date = Obj.Birthday;
                     return date.AddDays(1);
                 }
 

@@ -82,7 +82,7 @@ namespace Models.Person.Driver.DriverTalent
 
         public override double Invoke(bool withoutValidate = false)
         {
-            if (!withoutValidate && Date.Week < 52) return 0;
+            if (!withoutValidate && Date.Week < Date.WeekCount) return 0;
 
             DisplayDriver driver = new DisplayDriver(DriverId);
             List<DriverStat> list = driver.DriverStats.Where(item => item.ChampionshipId == 1 && item.Position == 1 && !Years.Contains(item.Year)).ToList();
@@ -105,7 +105,7 @@ namespace Models.Person.Driver.DriverTalent
 
         public override double Invoke(bool withoutValidate = false)
         {
-            if (!withoutValidate && Date.Week < 52) return 0;
+            if (!withoutValidate && Date.Week < Date.WeekCount) return 0;
 
             DisplayDriver driver = new DisplayDriver(DriverId);
             if (driver.DriverStats.Count(item => item.ChampionshipId == 1 && item.Position == 1) == 0) return 0;

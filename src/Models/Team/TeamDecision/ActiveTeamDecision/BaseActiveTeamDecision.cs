@@ -69,14 +69,12 @@ namespace Models.Team.TeamDecision.ActiveTeamDecision
             var takeRaces = item.Duration.Value;
             var race = racesQuery.Take(takeRaces).LastOrDefault();
 
-            Date endDate = item.Duration.Key switch
+            return item.Duration.Key switch
             {
                 TeamDecisionDurationType.Week => StartDate.AddWeeks(item.Duration.Value),
                 TeamDecisionDurationType.Race => race?.Date ?? date,
                 _ => date
             };
-
-            return endDate;
         }
 
         public Date ReloadDate()
@@ -90,14 +88,12 @@ namespace Models.Team.TeamDecision.ActiveTeamDecision
 
             if (item.Type == TeamDecisionType.Temporary) return seasonStartDate;
 
-            Date reloadDate = item.Reload.Key switch
+            return item.Reload.Key switch
             {
                 TeamDecisionDurationType.Week => EndDate().AddWeeks(item.Reload.Value),
                 TeamDecisionDurationType.Season => seasonStartDate,
                 _ => date
             };
-
-            return reloadDate;
         }
     }
 }
