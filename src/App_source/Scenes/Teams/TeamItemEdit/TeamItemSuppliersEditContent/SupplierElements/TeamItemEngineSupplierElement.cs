@@ -1,3 +1,4 @@
+using Models.Suppliers;
 using Models.Suppliers.Engine;
 using UnityEngine.UIElements;
 
@@ -5,7 +6,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.SupplierElement
 {
     public class TeamItemEngineSupplierElement : TeamItemSupplierElement
     {
-        public TeamItemEngineSupplierElement(VisualElement root, VisualElement container, Models.Suppliers.IDisplayComponentContract contract) : base(root, container, contract)
+        public TeamItemEngineSupplierElement(VisualElement root, VisualElement container, IDisplayComponentContract contract) : base(root, container, contract)
         {
             var company = new DisplayEngineCompany(contract.CounterpartyId);
             var currentProject = company.CurrentProject;
