@@ -53,7 +53,7 @@ namespace Scenes.Teams
 
         private static Date Date => App.memory.Date;
 
-        private List<Tuple<int, DisplayTeam>> StaffItems => App.memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item =>
+        private List<Tuple<int, DisplayTeam>> FilteredTeams => App.memory.AllTeams.Select(item => new DisplayTeam(item.Id)).Where(item =>
         {
             var searchValue = SearchField?.value ?? "";
             return string.IsNullOrWhiteSpace(searchValue) || item.Name.ToLower().Contains(searchValue.ToLower());
@@ -71,7 +71,7 @@ namespace Scenes.Teams
 
         private readonly Func<string, string> _translate = (item) => LangHelper.GetPhrase("Team", item).LineBreaks();
 
-        private Dictionary<string, TeamItem> StaffElements { get; set; } = new Dictionary<string, TeamItem>();
+        private Dictionary<string, TeamItem> TeamItems { get; set; } = new Dictionary<string, TeamItem>();
 
         public Teams(VisualElement root, VisualElement element)
         {
@@ -172,7 +172,7 @@ namespace Scenes.Teams
                         TeamId = teamId
                     });
                 }
-                var team2 = new DisplayTeam(teamId);
+                var displayTeam = new DisplayTeam(teamId);
                 var revenue = App.memory.FinanceRevenueTypes.Select(revenueType => new FinanceRevenue
                 {
                     TypeId = revenueType.Id,
@@ -190,17 +190,17 @@ namespace Scenes.Teams
                 {
                     App.memory.Finances.AddWithAutoId(new Finance
                     {
-                        TeamId = team2.Id,
+                        TeamId = displayTeam.Id,
                         FinancePeriod = new Date { Year = d.Year, Week = d.Week },
                         Revenue = JsonConvert.DeserializeObject<List<FinanceRevenue>>(revenue),
                         Expenses = JsonConvert.DeserializeObject<List<FinanceExpenses>>(expenses)
                     });
                 }
-                TeamItemManagerEdit.AddManager(team2.Id);
-                ChassisProject(team2);
-                var teamItem = new TeamItemEdit.TeamItemEdit(root, element, team2);
-                teamItem.CancelClicked += CancelClicked;
-                teamItem.SaveClicked += SaveClicked;
+                TeamItemManagerEdit.AddManager(displayTeam.Id);
+                ChassisProject(displayTeam);
+                var teamItemEdit = new TeamItemEdit.TeamItemEdit(root, element, displayTeam);
+                teamItemEdit.CancelClicked += CancelClicked;
+                teamItemEdit.SaveClicked += SaveClicked;
             };
             
             panel.TranslateUIToolkitText();
@@ -208,32 +208,32 @@ namespace Scenes.Teams
 
         private void Initialize(VisualElement panel)
         {
-            Container.itemsSource = StaffItems;
+            Container.itemsSource = FilteredTeams;
             Container.RefreshItems();
             panel.TranslateUIToolkitText();
         }
 
         private VisualElement MakeItem()
         {
-            var staffItem = new TeamItem();
-            StaffElements.Add(staffItem.Uuid, staffItem);
-            return staffItem.Panel;
+            var teamItem = new TeamItem();
+            TeamItems.Add(teamItem.Uuid, teamItem);
+            return teamItem.Panel;
         }
 
         private void BindItem(VisualElement element, int index)
         {
-            var staffItem = StaffElements[element.name];
+            var teamItem = TeamItems[element.name];
             var (_, team) = (Tuple<int, DisplayTeam>)Container.itemsSource[index];
-            staffItem.Initialize(team, index);
-            staffItem.EditClicked = () =>
+            teamItem.Initialize(team, index);
+            teamItem.EditClicked = () =>
             {
                 CurrentMemory = App.memory.Clone<Memory>();
                 Element.Clear();
-                var teamItem = new TeamItemEdit.TeamItemEdit(Root, Element, team);
-                teamItem.CancelClicked += CancelClicked;
-                teamItem.SaveClicked += SaveClicked;
+                var teamItemEdit = new TeamItemEdit.TeamItemEdit(Root, Element, team);
+                teamItemEdit.CancelClicked += CancelClicked;
+                teamItemEdit.SaveClicked += SaveClicked;
             };
-            staffItem.RemoveClicked = () =>
+            teamItem.RemoveClicked = () =>
             {
                 var popupElement = new ActionPopupElement(Panel.Q<VisualElement>("main-screen-content-container"))
                 {
@@ -301,12 +301,12 @@ namespace Scenes.Teams
                 _ => throw new ArgumentOutOfRangeException()
             };
             var parameters = ChassisHelper.CreateChassisParameters(length, angle, clearance);
-            const int langCode = 50;
-            var greenArea = ChassisHelper.GetGreenZone(parameters, langCode);
+            const int maxWidth = 50;
+            var greenArea = ChassisHelper.GetGreenZone(parameters, maxWidth);
             var reliability = team.Obj.TeamLevel.ToRandom25(0, 100);
-            var types = TyreTypeLang.Select(_ => new ChassisTyreType
+            var types = TyreTypeLang.Select(langCode => new ChassisTyreType
             {
-                LangCode = _,
+                LangCode = langCode,
                 Quality = 1,
                 Temperatures = new List<ChassisTemperature>
                 {
