@@ -22,19 +22,19 @@ namespace Scenes.Teams.TeamItemEdit
             Team = team;
             
             Panel = TemplatePrefab.CloneTree();
-            var contractContent = Panel.Q<VisualElement>("tab-teams-suppliers__lines");
+            var projectContent = Panel.Q<VisualElement>("tab-teams-suppliers__lines");
 
-            UpdateSupplierContracts(root, contractContent);
+            UpdateAeroComponentProjects(root, projectContent);
             
             container.Add(Panel);
         }
 
-        private void UpdateSupplierContracts(VisualElement root, VisualElement contractContent)
+        private void UpdateAeroComponentProjects(VisualElement root, VisualElement projectContent)
         {
-            contractContent.Clear();
+            projectContent.Clear();
             foreach (var project in Team.AeroComponentProjects)
             {
-                new TeamItemAeroComponentsElement(root, contractContent, project);
+                new TeamItemAeroComponentsElement(root, projectContent, project);
             }
         }
 

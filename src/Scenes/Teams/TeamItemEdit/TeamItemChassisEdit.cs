@@ -25,17 +25,17 @@ namespace Scenes.Teams.TeamItemEdit
             Team = team;
 
             Panel = TemplatePrefab.CloneTree();
-            VisualElement suppliersContent = Panel.Q<VisualElement>("tab-teams-suppliers");
-            UpdateSupplierContracts(root, suppliersContent);
+            VisualElement chassisContent = Panel.Q<VisualElement>("tab-teams-suppliers");
+            UpdateChassisProject(root, chassisContent);
 
             container.Add(Panel);
         }
 
-        private void UpdateSupplierContracts(VisualElement root, VisualElement contractContent)
+        private void UpdateChassisProject(VisualElement root, VisualElement chassisContent)
         {
-            contractContent.Clear();
+            chassisContent.Clear();
             DisplayChassisProject chassisProject = Team.ChassisProjects.Last(item => item.Year == App.memory.Date.Year);
-            ChassisElement = new TeamItemChassisEditContent.TeamItemChassisElement(root, contractContent, chassisProject);
+            ChassisElement = new TeamItemChassisEditContent.TeamItemChassisElement(root, chassisContent, chassisProject);
         }
 
         public override List<Tuple<string, BaseElement, string>> Validate() => new List<Tuple<string, BaseElement, string>>();

@@ -66,7 +66,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
         private static ConditionValues ChassisCharacteristics => Memory.Conditions["Chassis"]["ChassisCharacteristics"];
         private VisualElement Panel { get; }
         private DisplayChassisProject ChassisProject { get; }
-        private static string DistanceUnity => App.Settings.DistanceUnitSetting.CurrentDistanceUnit;
+        private static string DistanceUnit => App.Settings.DistanceUnitSetting.CurrentDistanceUnit;
         private SkillLineElement LevelLineElement { get; }
         private Dictionary<string, List<Tuple<IntegerInputElement, IntegerInputElement, IntegerInputElement>>> Temperatures { get; set; } = new ();
 
@@ -301,7 +301,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
 
         private void SetRanges()
         {
-            var transform = DistanceUnity == "m" ? 25.4 : 1;
+            var transform = DistanceUnit == "m" ? 25.4 : 1;
 
             baseRange = new Pair<double, double>(0, 100);
             angleRange = ChassisCharacteristics.Ranges["Angle"];
@@ -322,20 +322,20 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
             ChassisProject.Angle = angle;
             ChassisProject.Clearance = clearance;
             ChassisProject.Length = length;
-            var dict = new Dictionary<EfficiencyItemType, Pair<string, string>>();
+            var parameters = new Dictionary<EfficiencyItemType, Pair<string, string>>();
             foreach (var parameter in ChassisProject.Obj.Parameters)
             {
                 parameter.Value = ChassisHelper.GetEffectivityByName(parameter.LangCode,
                     length, angle, clearance,
                     baseRange, baseRange, baseRange, 100);
 
-                dict.Add((EfficiencyItemType)Enum.Parse(typeof(EfficiencyItemType), parameter.LangCode), new Pair<string, string>(parameter.Name, $"{parameter.Value * 100}%"));
+                parameters.Add((EfficiencyItemType)Enum.Parse(typeof(EfficiencyItemType), parameter.LangCode), new Pair<string, string>(parameter.Name, $"{parameter.Value * 100}%"));
             }
 
             ChassisProject.Obj.GreenZone.Value = ChassisHelper.GetGreenZone(ChassisProject.Obj.Parameters, 50);
             ChassisProject.Obj.ImprovedGreenZone = (int) ChassisProject.Obj.GreenZone.Value;
 
-            UpdateParameters(dict, ChassisProject.Obj.GreenZone.Value);
+            UpdateParameters(parameters, ChassisProject.Obj.GreenZone.Value);
         }
 
         #endregion
