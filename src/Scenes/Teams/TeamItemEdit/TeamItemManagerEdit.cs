@@ -65,7 +65,7 @@ namespace Scenes.Teams.TeamItemEdit
             AvatarContainer = Panel.Q<VisualElement>("staff-avatar-container");
 
             AvatarContainer.Clear();
-            var faceCanvasContainerElement = Manager.AvatarProps.AddToContainer(AvatarContainer, 303, 301);
+            Manager.AvatarProps.AddToContainer(AvatarContainer, 303, 301);
 
             AppearanceSelectionElements = Panel.Q<VisualElement>("appearance-selection-elements");
             AppearanceSelectionElements.Clear();
@@ -89,9 +89,7 @@ namespace Scenes.Teams.TeamItemEdit
 
                 foreach (var (key, value) in list)
                 {
-                    var generatorOfFacesKeys = key;
-                    var value1 = value;
-                    Manager.FaceId[value1] = elements[generatorOfFacesKeys].Value;
+                    Manager.FaceId[value] = elements[key].Value;
                 }
                 var minMaxValues = GeneratorOfFace.Faces.MinMaxValues(Manager.FaceId, GeneratorOfFace.Professions.Manager);
                 foreach (var (key, value) in minMaxValues)
@@ -102,7 +100,7 @@ namespace Scenes.Teams.TeamItemEdit
                     }
                 }
                 
-                var faceCanvasContainerElement = Manager.AvatarProps.AddToContainer(AvatarContainer, 303, 301);
+                Manager.AvatarProps.AddToContainer(AvatarContainer, 303, 301);
             }
 
             var minMaxValuesStart = GeneratorOfFace.Faces.MinMaxValues(Manager.FaceId, GeneratorOfFace.Professions.Manager);
@@ -183,20 +181,18 @@ namespace Scenes.Teams.TeamItemEdit
             {
                 Value = _translate($"{Elements.Skills}")
             };
-            foreach (var (key, value1) in Manager.ManagerSkills)
+            foreach (var (skillType, skill) in Manager.ManagerSkills)
             {
-                var driverSkillType = key;
-                var driverSkill = value1;
-                var driverSkillLineElement = new SkillLineElement(GeneralLines, _translate($"{driverSkillType}"))
+                var skillLineElement = new SkillLineElement(GeneralLines, _translate($"{skillType}"))
                 {
-                    MinValue = 1,
+                    MinValue = App.runtime.MinLevel,
                     MaxValue = App.runtime.MaxLevel,
-                    Value = (int)driverSkill.Value
+                    Value = (int)skill.Value
                 };
-                driverSkillLineElement.ValueChange += value =>
+                skillLineElement.ValueChange += value =>
                 {
-                    driverSkill.Value = new ParameterValue(value, driverSkillLineElement.MaxValue,
-                        driverSkillLineElement.MinValue);
+                    skill.Value = new ParameterValue(value, skillLineElement.MaxValue,
+                        skillLineElement.MinValue);
                 };
             }
 
@@ -205,10 +201,9 @@ namespace Scenes.Teams.TeamItemEdit
 
         public override List<Tuple<string, BaseElement, string>> Validate()
         {
-            IList<Tuple<string, BaseElement, string>> result;
             int age = (App.memory.Date.AddWeeks(1) - new Date(BirthDateLineElement.Value)).Year;
 
-            result = new List<Tuple<string, BaseElement, string>>
+            return new List<Tuple<string, BaseElement, string>>
             {
                 new Tuple<string, BaseElement, string>("Name", NameLineElement,
                     !string.IsNullOrWhiteSpace(NameLineElement.Value) ? null : "The name cannot be empty"),
@@ -217,8 +212,6 @@ namespace Scenes.Teams.TeamItemEdit
                         ? null
                         : "The manager must be over 15 years old and under 100 years old."),
             };
-
-            return (List<Tuple<string, BaseElement, string>>)result;
         }
 
         public override void SetActiveEvent()
@@ -229,13 +222,13 @@ namespace Scenes.Teams.TeamItemEdit
         {
             var nation = Memory.Nations.First();
 
-            var driverAge = Random.Next(30, 70);
+            var age = Random.Next(30, 70);
             
             var managerId = Memory.Managers.AddWithAutoId(new Models.Manager.Manager
             {
                 Name = "New",
                 SetFaceID = new GeneratorOfFace.Faces().GetRandFace(nation.Name, GeneratorOfFace.Professions.Manager, 1),
-                Birthday = new DateTime(Date.Year, 1, 1).AddDays((Date.Week - 1) * 7).Birthday(driverAge),
+                Birthday = new DateTime(Date.Year, 1, 1).AddDays((Date.Week - 1) * 7).Birthday(age),
             });
 
             App.memory.ManagerContracts.AddWithAutoId(new ManagerContract
