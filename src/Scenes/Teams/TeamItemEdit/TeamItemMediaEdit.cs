@@ -63,9 +63,8 @@ namespace Scenes.Teams.TeamItemEdit
             
             TeamCarImage = new TeamCarImage(root, tabTeamsMedia, team);
             
-            foreach (var (_, value) in Colors)
+            foreach (var (_, colorElement) in Colors)
             {
-                var colorElement = value;
                 colorElement.ValueChange += eventValue =>
                 {
                     colorElement.SetTeamColor();
@@ -77,11 +76,7 @@ namespace Scenes.Teams.TeamItemEdit
 
         public override List<Tuple<string, BaseElement, string>> Validate()
         {
-            IList<Tuple<string, BaseElement, string>> result;
-
-            result = new List<Tuple<string, BaseElement, string>>();
-
-            return (List<Tuple<string, BaseElement, string>>)result;
+            return new List<Tuple<string, BaseElement, string>>();
         }
 
         public override void SetActiveEvent()

@@ -192,7 +192,7 @@ namespace Scenes.Teams.TeamItemEdit
 
         private List<IDisplayComponentContract> Contracts(SupplierType supplierType)
         {
-            var contracts = supplierType switch
+            return supplierType switch
             {
                 SupplierType.Engine => new List<IDisplayComponentContract>(Memory.EngineContracts
                     .Where(item => item.TeamId == Team.Id)
@@ -215,8 +215,6 @@ namespace Scenes.Teams.TeamItemEdit
 
                 _ => throw new ArgumentOutOfRangeException()
             };
-
-            return contracts;
         }
 
         private void UpdateIndicators()

@@ -42,12 +42,12 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent
             {
                 TeamItemSupplierElement element = supplierType switch
                 {
-                    SupplierType.Engine => new TeamItemEngineSupplierElement(root, contentElement, contract as IDisplayComponentContract),
-                    SupplierType.Hydraulics => new TeamItemHydraulicsSupplierElement(root, contentElement, contract as IDisplayComponentContract),
-                    SupplierType.Suspension => new TeamItemSuspensionSupplierElement(root, contentElement, contract as IDisplayComponentContract),
-                    SupplierType.Gearbox => new TeamItemGearboxSupplierElement(root, contentElement, contract as IDisplayComponentContract),
-                    SupplierType.Brakes => new TeamItemBrakesSupplierElement(root, contentElement, contract as IDisplayComponentContract),
-                    SupplierType.Tyre => new TeamItemTyreSupplierElement(root, contentElement, contract as IDisplayComponentContract),
+                    SupplierType.Engine => new TeamItemEngineSupplierElement(root, contentElement, contract),
+                    SupplierType.Hydraulics => new TeamItemHydraulicsSupplierElement(root, contentElement, contract),
+                    SupplierType.Suspension => new TeamItemSuspensionSupplierElement(root, contentElement, contract),
+                    SupplierType.Gearbox => new TeamItemGearboxSupplierElement(root, contentElement, contract),
+                    SupplierType.Brakes => new TeamItemBrakesSupplierElement(root, contentElement, contract),
+                    SupplierType.Tyre => new TeamItemTyreSupplierElement(root, contentElement, contract),
 
                     _ => throw new ArgumentOutOfRangeException(nameof(supplierType), supplierType, null)
                 };

@@ -59,10 +59,8 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent
 
 
 
-            foreach (var supplier in supplierCounts)
+            foreach (var (index, _, elementContractCount) in supplierCounts)
             {
-                var (index, _, elementContractCount)     = supplier;
-
                 var indicator = Panel.Q<VisualElement>($"indicator-{index}");
 
                 indicator.EnableInClassList("filled-green", elementContractCount == 1);

@@ -95,7 +95,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemDriversEditContent.Popups
             foreach (var driver in App.memory.Drivers.Select(item => new DisplayDriver(item.Id)).Where(item => item.Name.ToLower().Contains(SearchFiled.value.ToLower())).ToList())
             {
                 var lineElement = new RadioLineElement(ScrollContainer, driver.Name);
-                lineElement.Selected += (value) => SelectedId = value ? (int?)driver.Id : null;
+                lineElement.Selected += (value) => SelectedId = value ? driver.Id : null;
             }
 
         }
