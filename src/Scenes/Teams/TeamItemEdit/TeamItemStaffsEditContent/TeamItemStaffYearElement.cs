@@ -36,13 +36,13 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemStaffsEditContent
 
     public void Update()
     {
-      var dd = Team.StaffContracts.GroupBy(item => item.Staff.StaffRole.Id).ToDictionary(item => item.Key, item => item.Select(it => it).ToList());
+      var groups = Team.StaffContracts.GroupBy(item => item.Staff.StaffRole.Id).ToDictionary(item => item.Key, item => item.Select(it => it).ToList());
 
       foreach (var (id , role) in Memory.StaffRoles.ToDictionary(item => item.Id , item => item.Id))
       {
         var positionIndicator = Panel.Q<VisualElement>($"indicator-{id}");
-        var hasStaff = dd.TryGetValue(role, out var item);
-        var staffChecked = CheckContract(item);
+        var hasStaff = groups.TryGetValue(role, out var contracts);
+        var staffChecked = CheckContract(contracts);
         positionIndicator.EnableInClassList("filled-green", hasStaff && staffChecked);
         positionIndicator.EnableInClassList("filled-red", hasStaff && !staffChecked);
       }       

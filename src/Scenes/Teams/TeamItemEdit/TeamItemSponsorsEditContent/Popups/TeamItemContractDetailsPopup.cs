@@ -173,11 +173,11 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSponsorsEditContent.Popups
                     
                     Places.Clear();
                     
-                    foreach (var (sponsorPlace, _) in items)
+                    foreach (var (placeId, _) in items)
                     {
-                        var place = new DisplaySponsorPlace(sponsorPlace);
+                        var place = new DisplaySponsorPlace(placeId);
                         
-                        Places.Add(sponsorPlace, PlacePrice(place.Name));
+                        Places.Add(placeId, PlacePrice(place.Name));
                     }
                 }
 
