@@ -139,11 +139,11 @@ namespace Scenes.Teams.TeamItemEdit
                     {
                         string file = paths.FirstOrDefault();
                         if (file == null) return;
-                        using var bit = System.Drawing.Image.FromFile(file);
-                        using var bitm = bit.Resize(300, 300);
-                        var tex = new UnityEngine.Texture2D(0, 0);
-                        tex.LoadImage(bitm.ToBytes());
-                        PhotoElement.image = tex;
+                        using var image = System.Drawing.Image.FromFile(file);
+                        using var resizedImage = image.Resize(300, 300);
+                        var texture = new UnityEngine.Texture2D(0, 0);
+                        texture.LoadImage(resizedImage.ToBytes());
+                        PhotoElement.image = texture;
                         UploadElements.EnableInClassList("hide__display",
                             PhotoElement.image != null);
                         RemoveUploadButton.EnableInClassList("hide__display",

@@ -152,7 +152,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
                     TransformRange(lengthSliderValue, baseRange, lengthRange));
             });
             
-            var tempslevels = new List<Pair<bool, bool>>
+            var editableTemperatures = new List<Pair<bool, bool>>
             {
                 new (false, false),
                 new (true, true),
@@ -194,7 +194,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
                             return;
                         Temperatures[chassisTyreType.LangCode][index - 1].Item2.SetValueWithoutNotify(value - 1);
                     };
-                    startTemperatureInput.IsReadOnly = !tempslevels[index].First;
+                    startTemperatureInput.IsReadOnly = !editableTemperatures[index].First;
                     var endTemperature = new Label() { text = "End (°C) ", style = { marginLeft = 10, marginRight = 10 } };
                     endTemperature.AddToClassList("text-main");
                     temperatureContainer.Add(endTemperature);
@@ -211,7 +211,7 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
                             return;
                         Temperatures[chassisTyreType.LangCode][index + 1].Item1.SetValueWithoutNotify(value + 1);
                     };
-                    endTemperatureInput.IsReadOnly = !tempslevels[index].Second;
+                    endTemperatureInput.IsReadOnly = !editableTemperatures[index].Second;
 
                     var effectiveness = new Label() { text = "Effectiveness ", style = { marginLeft = 10, marginRight = 10 } };
                     effectiveness.AddToClassList("text-main");
@@ -237,11 +237,11 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemChassisEditContent
 
         private void UpdateParameters(Dictionary<EfficiencyItemType, Pair<string, string>> parameters, double greenZone)
         {
-            var isPair = false;
+            var isDark = false;
             foreach (var (key, value) in parameters)
             {
                 if (!effectivenessParameters.ContainsKey(key))
-                    effectivenessParameters.Add(key, new EffectivenessParameterLine(effectivenessContainer, isPair = !isPair));
+                    effectivenessParameters.Add(key, new EffectivenessParameterLine(effectivenessContainer, isDark = !isDark));
 
                 effectivenessParameters[key].Update(value.First, value.Second);
             }

@@ -11,9 +11,9 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.SupplierElement
         {
             var supplier = new DisplaySuspensionCompany(contract.CounterpartyId);
 
-            var params_ = supplier.CurrentProject;
+            var currentProject = supplier.CurrentProject;
 
-            AdditionElement.text = string.Join("/", new List<int> { params_.Quality, params_.Reliability });
+            AdditionElement.text = string.Join("/", new List<int> { currentProject.Quality, currentProject.Reliability });
 
             RemoveClick += () =>
             {

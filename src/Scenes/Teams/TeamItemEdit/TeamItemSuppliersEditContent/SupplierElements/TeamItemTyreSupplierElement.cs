@@ -26,13 +26,9 @@ namespace Scenes.Teams.TeamItemEdit.TeamItemSuppliersEditContent.SupplierElement
                 {"Wet", "4"}
             };
 
-            foreach (var (key, value) in project?.Parameters ?? new())
+            foreach (var (type, parameters) in project?.Parameters ?? new())
             {
-                var type = key;
-
-                var params_ = value;
-
-                Panel.Q<Label>($"line-teams-suppliers__tyre-value-{map[type]}").text = string.Join("/", new List<int> { (int)params_.Performance, (int)params_.WearResistance });
+                Panel.Q<Label>($"line-teams-suppliers__tyre-value-{map[type]}").text = string.Join("/", new List<int> { (int)parameters.Performance, (int)parameters.WearResistance });
             }
 
             AdditionElement.text = contract.YearEnd == int.MaxValue ? LangHelper.GetPhrase("TeamSupplierEditElement", "Indefinite").LineBreaks() : new Pair<int, int>(contract.YearStart, contract.YearEnd).FormatInterval();
