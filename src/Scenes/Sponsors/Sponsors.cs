@@ -97,9 +97,9 @@ namespace Scenes.Sponsors
                 CurrentMemory = App.memory.Clone();
                 element.Clear();
                 var id = App.memory.Sponsors.AddWithAutoId(new Models.Sponsor.Sponsor() { Name = "New", Finance = 1, Reputation = 1});
-                var sponsorItemEvent = new Scenes.Sponsors.SponsorItemEdit.SponsorItemEdit(root, element, new Models.Sponsor.DisplaySponsor(id));
-                sponsorItemEvent.CancelClicked += this.CancelClicked;
-                sponsorItemEvent.SaveClicked += this.SaveClicked;
+                var sponsorItemEdit = new Scenes.Sponsors.SponsorItemEdit.SponsorItemEdit(root, element, new Models.Sponsor.DisplaySponsor(id));
+                sponsorItemEdit.CancelClicked += this.CancelClicked;
+                sponsorItemEdit.SaveClicked += this.SaveClicked;
             };
             LangHelper.TranslateUIToolkitText(panel);
         }
@@ -127,9 +127,9 @@ namespace Scenes.Sponsors
             {
                 CurrentMemory = App.memory.Clone();
                 this.Element.Clear();
-                var sponsorItemEvent = new Scenes.Sponsors.SponsorItemEdit.SponsorItemEdit(Root, Element, sponsor);
-                sponsorItemEvent.CancelClicked += this.CancelClicked;
-                sponsorItemEvent.SaveClicked += this.SaveClicked;
+                var sponsorItemEdit = new Scenes.Sponsors.SponsorItemEdit.SponsorItemEdit(Root, Element, sponsor);
+                sponsorItemEdit.CancelClicked += this.CancelClicked;
+                sponsorItemEdit.SaveClicked += this.SaveClicked;
             };
             sponsorItem.RemoveClicked = () =>
             {

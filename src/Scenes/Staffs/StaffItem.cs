@@ -27,8 +27,8 @@ namespace Scenes.Staffs {
             Panel = TemplatePrefab.CloneTree();
             Panel.name = Uuid;
 
-            var workerSettingButton = Panel.Q<Button>("EditButton");
-            workerSettingButton.clicked += () => {
+            var editButton = Panel.Q<Button>("EditButton");
+            editButton.clicked += () => {
                 EditClicked?.Invoke();
             };
 

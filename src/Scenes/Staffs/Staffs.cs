@@ -120,9 +120,9 @@ namespace Scenes.Staffs {
                     });
                 }
 
-                var staffItem = new StaffItemEdit.StaffItemEdit(root, element, new DisplayStaff(staffId));
-                staffItem.CancelClicked += CancelClicked;
-                staffItem.SaveClicked += SaveClicked;
+                var staffItemEdit = new StaffItemEdit.StaffItemEdit(root, element, new DisplayStaff(staffId));
+                staffItemEdit.CancelClicked += CancelClicked;
+                staffItemEdit.SaveClicked += SaveClicked;
             };
 
             panel.TranslateUIToolkitText();
@@ -149,9 +149,9 @@ namespace Scenes.Staffs {
             elementItem.EditClicked = () => {
                 CurrentMemory = App.memory.Clone();
                 Element.Clear();
-                var staffItem = new StaffItemEdit.StaffItemEdit(Root, Element, staff);
-                staffItem.CancelClicked += CancelClicked;
-                staffItem.SaveClicked += SaveClicked;
+                var staffItemEdit = new StaffItemEdit.StaffItemEdit(Root, Element, staff);
+                staffItemEdit.CancelClicked += CancelClicked;
+                staffItemEdit.SaveClicked += SaveClicked;
             };
             elementItem.RemoveClicked = () => {
                 var popup = new ActionPopupElement(Panel.Q<VisualElement>("main-screen-content-container")) {

@@ -33,15 +33,15 @@ namespace Scenes.Drivers.DriverItemEdit
         /// <inheritdoc />
         public DriverItemEdit(VisualElement root, VisualElement container, DisplayDriver driver)
         {
-            var commandTypes = Enum.GetValues(typeof(TabTypes)).Cast<TabTypes>();
+            var tabTypes = Enum.GetValues(typeof(TabTypes)).Cast<TabTypes>();
 
             var tabContainer = new TabContainer(container);
             var tabs = new List<DriverItemBaseEdit>();
             
             // ReSharper disable once InconsistentNaming
-            foreach (var commandType in commandTypes)
+            foreach (var tabType in tabTypes)
             {
-                DriverItemBaseEdit tab = commandType switch
+                DriverItemBaseEdit tab = tabType switch
                 {
                     TabTypes.General => new DriverItemGeneralEdit(root, container, driver),
                     TabTypes.Skills => new DriverItemSkillsEdit(root, container, driver),
@@ -52,7 +52,7 @@ namespace Scenes.Drivers.DriverItemEdit
                 };
                 tabs.Add(tab);
                 tab.Panel.TranslateUIToolkitText();
-                tabContainer.AddTab(translate($"{commandType}"), tab.Panel);
+                tabContainer.AddTab(translate($"{tabType}"), tab.Panel);
             }
 
             var bottomButtons = new TabBottomButtons(container);
@@ -60,8 +60,8 @@ namespace Scenes.Drivers.DriverItemEdit
             {
                 var validator = tabs.SelectMany(item => item.Validate()).ToList();
 
-                foreach (var (errorText, element, errorParentText) in validator)
-                    element.SetError(errorText, errorParentText);
+                foreach (var (elementName, element, error) in validator)
+                    element.SetError(elementName, error);
 
                 if (!validator.All(item => string.IsNullOrWhiteSpace(item.Item3))) return;
 

@@ -88,9 +88,9 @@ namespace Scenes.Drivers.DriverItemEdit
                 {
                     Driver.FaceId[value] = elements[key].Value;
                 }
-                var min = Faces.MinMaxValues(Driver.FaceId, Professions.Driver, 1);
+                var minMaxValues = Faces.MinMaxValues(Driver.FaceId, Professions.Driver, 1);
                 foreach (var (element, (minValue, maxValue)) in
-                         min.Where(item => !elements[item.Key].Value.IsBetween(item.Value.Item1, item.Value.Item2, true)))
+                         minMaxValues.Where(item => !elements[item.Key].Value.IsBetween(item.Value.Item1, item.Value.Item2, true)))
                 {
                     elements[element].Value = elements[element].Value.MinMax(minValue, maxValue);
                 }

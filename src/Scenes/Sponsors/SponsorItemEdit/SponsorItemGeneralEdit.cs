@@ -96,8 +96,8 @@ namespace Scenes.Sponsors.SponsorItemEdit
     {
       Sponsor.Name = NameLineElement.Value;
       Sponsor.Finance = FinancesLineElement.Value;
-      SponsorLogoLight.SetTeamLogo();
-      SponsorLogoDark.SetTeamLogo();
+      SponsorLogoLight.SetSponsorLogo();
+      SponsorLogoDark.SetSponsorLogo();
     }
   }
   
@@ -147,7 +147,7 @@ namespace Scenes.Sponsors.SponsorItemEdit
       return Logo.image != null;
     }
     
-    public void SetTeamLogo()
+    public void SetSponsorLogo()
     {
       if(!Logo.image) return;
       

@@ -38,8 +38,8 @@ namespace Scenes.Staffs.StaffItemEdit {
             buttons.SaveClicked += () => {
                 var fields = tabs.SelectMany(item => item.Validate()).ToList();
 
-                foreach (var (message, field, error) in fields) {
-                    field.SetError(message, error);
+                foreach (var (elementName, field, error) in fields) {
+                    field.SetError(elementName, error);
                 }
 
                 if (!fields.All(item => string.IsNullOrWhiteSpace(item.Item3))) {

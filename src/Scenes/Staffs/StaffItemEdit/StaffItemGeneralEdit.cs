@@ -92,10 +92,10 @@ namespace Scenes.Staffs.StaffItemEdit
                         foreach (var (key, value) in list)
                             this.Staff.FaceId[value] = elements[key].Value;
 
-                        foreach (var (key, (item1, item2)) in GeneratorOfFace.Faces.MinMaxValues(this.Staff.FaceId, profession))
+                        foreach (var (key, (minValue, maxValue)) in GeneratorOfFace.Faces.MinMaxValues(this.Staff.FaceId, profession))
                         {
-                            if (elements[key].Value.IsBetween(item1, item2)) continue;
-                            elements[key].Value = elements[key].Value.MinMax(item1, item2);
+                            if (elements[key].Value.IsBetween(minValue, maxValue)) continue;
+                            elements[key].Value = elements[key].Value.MinMax(minValue, maxValue);
                         }
 
                         this.Staff.AvatarProps.AddToContainer(this.AvatarContainer);

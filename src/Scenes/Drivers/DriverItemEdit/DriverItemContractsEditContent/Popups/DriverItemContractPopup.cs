@@ -98,13 +98,13 @@ namespace Scenes.Drivers.DriverItemEdit.DriverItemContractsEditContent.Popups
                 return;
             }
 
-            foreach (var driver in 
+            foreach (var team in 
                      App.memory.AllTeams.Select(item => new DisplayTeam(item.Id))
                              .Where(item => item.Name.ToLower().Contains(SearchFiled.value.ToLower())).ToList())
             {
-                var Line = new RadioLineElement(ScrollContainer, driver.Name);
+                var Line = new RadioLineElement(ScrollContainer, team.Name);
                 
-                Line.Selected += value => SelectedId = value ? driver.Id : null;
+                Line.Selected += value => SelectedId = value ? team.Id : null;
             }
         }
 

@@ -117,9 +117,9 @@ namespace Scenes.Staffs.StaffItemEdit.StaffItemContractsEditContent.Popups
             this.SalaryLineElement
                 .AddValues(Enumerable.Range(1, salaryMax / salaryStep).Select(item => item * salaryStep));
 
-            var teamYear = Convert.ToInt32((double)ContractCondition["Staff"][ConditionType.Terms]["Duration"]);
+            var durationYears = Convert.ToInt32((double)ContractCondition["Staff"][ConditionType.Terms]["Duration"]);
             this.StartYearLineElement = new DropdownLineElement<int>(parentElement, this.translate(Elements.YearStart.ToString()));
-            this.StartYearLineElement.AddValues(Enumerable.Range(Date.Year, teamYear)
+            this.StartYearLineElement.AddValues(Enumerable.Range(Date.Year, durationYears)
                 .Select(item => new Tuple<int, string>(item, item.ToString())).ToList());
             this.StartYearLineElement.Value = Date.Year;
             this.StartYearLineElement.ValueChange += () =>
@@ -128,7 +128,7 @@ namespace Scenes.Staffs.StaffItemEdit.StaffItemContractsEditContent.Popups
             };
 
             this.EndYearLineElement = new DropdownLineElement<int>(parentElement, this.translate(Elements.YearEnd.ToString()));
-            this.EndYearLineElement.AddValues(Enumerable.Range(Date.Year, teamYear)
+            this.EndYearLineElement.AddValues(Enumerable.Range(Date.Year, durationYears)
                     .Select(item => new Tuple<int, string>(item, item.ToString())).ToList());
             this.EndYearLineElement.Value = Date.Year;
             this.EndYearLineElement.ValueChange += () =>
