@@ -54,7 +54,7 @@ namespace Scenes.Sponsors
 
         public Action SaveClicked { get; set; }
 
-        readonly Func<string, string> _translate = (Func<string, string>)(item => LangHelper.GetPhrase("Sponsor", item).LineBreaks());
+        readonly Func<string, string> _translate = item => LangHelper.GetPhrase("Sponsor", item).LineBreaks();
 
         private enum Elements
         {

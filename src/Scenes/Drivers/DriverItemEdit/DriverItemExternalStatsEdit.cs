@@ -65,7 +65,7 @@ namespace Scenes.Drivers.DriverItemEdit
 
             var heading = Panel.Q<VisualElement>("tab-driver-statistics-heading");
 
-            var titleElements = ((TitleElements[])Enum.GetValues(typeof(TitleElements))).Cast<TitleElements>().ToList();
+            var titleElements = Enum.GetValues(typeof(TitleElements)).Cast<TitleElements>().ToList();
             foreach (var item in  Enumerable.Range(1,titleElements.Count).Select((item, key) => new Tuple<int, Label>(key, heading.Q<Label>($"tab-driver-statistics-heading-text-{item}"))).ToList())
             {
                 var (index, element) = item;
@@ -150,9 +150,7 @@ namespace Scenes.Drivers.DriverItemEdit
 
         public override List<Tuple<string, BaseElement, string>> Validate()
         {
-            var returnDictionary = new List<Tuple<string, BaseElement, string>>();
-            
-            return returnDictionary;
+            return new List<Tuple<string, BaseElement, string>>();
         }
 
         public override void Save()

@@ -173,12 +173,11 @@ namespace Scenes.Drivers.DriverItemEdit
         public override List<Tuple<string, BaseElement, string>> Validate()
         {
             var age = (App.memory.Date.AddWeeks(1) - new Date(BirthDateLineElement.Value)).Year;
-            var returnDictionary = new List<Tuple<string, BaseElement, string>>
+            return new List<Tuple<string, BaseElement, string>>
             {
                 new("Name", NameLineElement, string.IsNullOrWhiteSpace(NameLineElement.Value) ? "The name cannot be empty" : null),
                 new("Age", BirthDateLineElement, age >=16 ? null : "The driver must be over 15 years old.")
             };
-            return returnDictionary;
         }
 
         public override void Save()

@@ -66,9 +66,7 @@ namespace Scenes.Drivers.DriverItemEdit
 
         public override List<Tuple<string, BaseElement, string>> Validate()
         {
-            var returnDictionary = new List<Tuple<string, BaseElement, string>>();
-            
-            return returnDictionary;
+            return new List<Tuple<string, BaseElement, string>>();
         }
 
         public override void Save()

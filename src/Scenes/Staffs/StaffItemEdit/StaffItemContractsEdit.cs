@@ -87,8 +87,7 @@ namespace Scenes.Staffs.StaffItemEdit {
         }
 
         public override List<Tuple<string, Scenes.Elements.BaseElement, string>> Validate() {
-            var fields = new List<Tuple<string, Scenes.Elements.BaseElement, string>>();
-            return fields;
+            return new List<Tuple<string, Scenes.Elements.BaseElement, string>>();
         }
 
         public override void Save() {

@@ -52,11 +52,8 @@ namespace Scenes.Drivers.DriverItemEdit.DriverItemContractsEditContent
                     {3, DriverRole.ReserveDriver},
                 };
 
-            foreach (var (key, value) in roleMap)
+            foreach (var (index, role) in roleMap)
             {
-                int index = key;
-                DriverRole role = value;
-
                 var element = Panel.Q<VisualElement>($"indicator-{index}");
 
                 var hasAny = roles.TryGetValue(role, out var contracts);

@@ -39,7 +39,7 @@ namespace Scenes.Staffs.StaffItemEdit.StaffItemContractsEditContent.Popups
 
         public Action CancelButtonClicked { get; set; }
 
-        readonly Func<string, string> translate = (Func<string, string>)(item => Helpers.LangHelper.GetPhrase("StaffContractDetailsPopup", item).LineBreaks());
+        readonly Func<string, string> translate = item => Helpers.LangHelper.GetPhrase("StaffContractDetailsPopup", item).LineBreaks();
         private enum Elements
         {
             Salary,

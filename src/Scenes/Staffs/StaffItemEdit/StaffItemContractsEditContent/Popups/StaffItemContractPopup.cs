@@ -32,7 +32,7 @@ namespace Scenes.Staffs.StaffItemEdit.StaffItemContractsEditContent.Popups
 
         public int? SelectedId { get; set; }
 
-        readonly Func<string, string> translate = (Func<string, string>)(item => Helpers.LangHelper.GetPhrase("StaffContractPopup", item).LineBreaks());
+        readonly Func<string, string> translate = item => Helpers.LangHelper.GetPhrase("StaffContractPopup", item).LineBreaks();
 
         private enum Elements
         {
