@@ -41,7 +41,7 @@ namespace Scenes.Drivers.DriverItemEdit
             {
                 var skillLineElement = new SkillLineElement(ContainerSkillsElement, skill.Name)
                 {
-                    MinValue = 1,
+                    MinValue = App.runtime.MinLevel,
                     MaxValue = App.runtime.MaxLevel,
                     Value = (int)skill.Value
                 };

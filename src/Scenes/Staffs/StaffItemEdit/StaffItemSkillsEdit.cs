@@ -27,7 +27,7 @@ namespace Scenes.Staffs.StaffItemEdit
                 foreach (var (name, skill) in staff.StaffSkills)
                 {
                     var skillLineElement = new SkillLineElement(this.ContainerSkillsElement, skill.Name)
-                        { MinValue = 1, MaxValue = App.runtime.MaxLevel, Value = (int)skill.Value };
+                        { MinValue = App.runtime.MinLevel, MaxValue = App.runtime.MaxLevel, Value = (int)skill.Value };
                     skillLineElement.ValueChange += value => skill.Value =
                         new ParameterValue(value, skillLineElement.MaxValue, skillLineElement.MinValue);
                 }
