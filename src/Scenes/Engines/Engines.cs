@@ -49,7 +49,7 @@ namespace Scenes.Engines
             CancelButton
         }
 
-        private readonly Func<String, String> translate = item => item.LineBreaks(LangHelper.GetPhrase("Engine", item));
+        private readonly Func<String, String> translate = item => LangHelper.GetPhrase("Engine", item).LineBreaks();
 
         public Engines(VisualElement root, VisualElement element)
         {

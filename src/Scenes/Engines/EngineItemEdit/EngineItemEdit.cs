@@ -22,7 +22,7 @@ namespace Scenes.Engines.EngineItemEdit
 
         public Action SaveClicked { get; set; }
 
-        private readonly Func<String, String> translate = item => item.LineBreaks(LangHelper.GetPhrase("EngineEdit", item)); 
+        private readonly Func<String, String> translate = item => LangHelper.GetPhrase("EngineEdit", item).LineBreaks(); 
 
         public EngineItemEdit(VisualElement root, VisualElement container, DisplayEngineCompany engine)
         {

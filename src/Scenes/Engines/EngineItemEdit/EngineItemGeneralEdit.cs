@@ -43,7 +43,7 @@ namespace Scenes.Engines.EngineItemEdit
         
         private VisualElement GeneralLines { get; set; }
         
-        private readonly Func<string, string> translate = item => item.LineBreaks(LangHelper.GetPhrase("EngineGeneralEdit", item));
+        private readonly Func<string, string> translate = item => LangHelper.GetPhrase("EngineGeneralEdit", item).LineBreaks();
         
         private InputLineElement NameLineElement { get; set; }
 

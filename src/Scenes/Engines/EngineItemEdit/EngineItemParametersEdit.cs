@@ -26,7 +26,7 @@ namespace Scenes.Engines.EngineItemEdit
 
         private VisualElement ContainerParametersElement { get; set; }
         
-        private readonly Func<string, string> translate = item => item.LineBreaks(LangHelper.GetPhrase("EngineParametersEdit", item));
+        private readonly Func<string, string> translate = item => LangHelper.GetPhrase("EngineParametersEdit", item).LineBreaks();
 
         public EngineItemParametersEdit(VisualElement root, VisualElement container, DisplayEngineCompany engine)
         {

@@ -34,7 +34,7 @@ namespace Scenes.Engines.EngineItemEdit.EngineItemGeneralEditContent
         
         private int? Property { get; set; }
         
-        private readonly Func<string, string> translate = item => item.LineBreaks(LangHelper.GetPhrase("EngineColorEdit", item));
+        private readonly Func<string, string> translate = item => LangHelper.GetPhrase("EngineColorEdit", item).LineBreaks();
 
         public EngineColorSelection(VisualElement root, VisualElement container, Models.Suppliers.Engine.DisplayEngineCompany engine, string key, int? property = null)
         {
