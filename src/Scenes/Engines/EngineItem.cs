@@ -30,14 +30,14 @@ namespace Scenes.Engines
 
             name.text = engine.Name;
             
-            var ce = engine.CurrentProject;
+            var project = engine.CurrentProject;
 
             var items = new List<ParameterValue>()
             {
-                ce.Power,
-                ce.Reliability,
-                ce.Heating,
-                ce.FuelEconomy,
+                project.Power,
+                project.Reliability,
+                project.Heating,
+                project.FuelEconomy,
             };
             
             foreach (var item in Enumerable.Range(2, items.Count).Select((item, key) => new Tuple<int, Label>(key, Panel.Q<Label>($"line-engines-list-value-{item}"))).ToList())

@@ -102,12 +102,12 @@ namespace Scenes.Engines
                 .Where(item => string.IsNullOrWhiteSpace(name) || item.Name.ToLower().Contains(name.ToLower()))
                 .Select((item, index) => new Tuple<int, DisplayEngineCompany>(index, new DisplayEngineCompany(item.Id))).ToList();
             var mainScreenContentContainer = panel.Q<VisualElement>("main-screen-content-container");
-            var leagueDetailsBlockRight = panel.Q<VisualElement>("main-screen-content-scroll");
-            leagueDetailsBlockRight.Clear();
-            foreach (var (id, engine) in engines)
+            var mainScreenContentScroll = panel.Q<VisualElement>("main-screen-content-scroll");
+            mainScreenContentScroll.Clear();
+            foreach (var (index, engine) in engines)
             {
-                var driverItem = new EngineItem(leagueDetailsBlockRight, engine, id);
-                driverItem.EditClicked += () =>
+                var engineItem = new EngineItem(mainScreenContentScroll, engine, index);
+                engineItem.EditClicked += () =>
                 {
                     CurrentMemory = App.memory.Clone();
                     element.Clear();
@@ -115,7 +115,7 @@ namespace Scenes.Engines
                     edit.CancelClicked += CancelClicked;
                     edit.SaveClicked += SaveClicked;
                 };
-                driverItem.RemoveClicked += () =>
+                engineItem.RemoveClicked += () =>
                 {
                     var popup = new ActionPopupElement(mainScreenContentContainer)
                     {

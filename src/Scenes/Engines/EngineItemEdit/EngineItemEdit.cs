@@ -26,12 +26,12 @@ namespace Scenes.Engines.EngineItemEdit
 
         public EngineItemEdit(VisualElement root, VisualElement container, DisplayEngineCompany engine)
         {
-            var tapVariables = Enum.GetValues(typeof(TabTypes)).Cast<TabTypes>();
+            var tabTypes = Enum.GetValues(typeof(TabTypes)).Cast<TabTypes>();
             var tabsContainer = new TabContainer(container);
             var tabs = new List<EngineItemBaseEdit>();
-            foreach (var tabVar in tapVariables)
+            foreach (var tabType in tabTypes)
             {
-                var tab = tabVar switch
+                var tab = tabType switch
                 {
                     TabTypes.General => (EngineItemBaseEdit)new EngineItemGeneralEdit(root, container, engine),
                     TabTypes.Parameters => new EngineItemParametersEdit(root, container, engine),
@@ -39,7 +39,7 @@ namespace Scenes.Engines.EngineItemEdit
                 };
                 tabs.Add(tab);
                 tab.Panel.TranslateUIToolkitText();
-                tabsContainer.AddTab(translate($"{tabVar}"), tab.Panel);
+                tabsContainer.AddTab(translate($"{tabType}"), tab.Panel);
             }
             var tabButtons = new TabBottomButtons(container);
             tabButtons.SaveClicked += () =>

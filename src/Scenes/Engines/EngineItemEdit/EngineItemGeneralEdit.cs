@@ -104,7 +104,7 @@ namespace Scenes.Engines.EngineItemEdit
             Engine.SetLogo(PhotoElement.image as Texture2D, LogoType.Hl);
             foreach (var (_, engineColorSelection) in Colors)
             {
-                engineColorSelection.SetTeamColor();
+                engineColorSelection.SetEngineColor();
             }
         }
     }

@@ -71,7 +71,7 @@ namespace Scenes.Engines.EngineItemEdit.EngineItemGeneralEditContent
             container.Add(Panel);
         }
 
-        public void SetTeamColor()
+        public void SetEngineColor()
         {
             var color = Color.style.backgroundColor.value;
             if (Property is null)
