@@ -33,9 +33,9 @@ namespace Scenes.Suppliers
             var project = supplier.CurrentProject;
 
             var items = new List<int>() { project.Quality, project.Reliability };
-            foreach (var (item, element) in Enumerable.Range(3, items.Count).Select((item, key) => (key, Panel.Q<Label>($"line-suppliers-list-value-{item}"))).ToList())
+            foreach (var (key, element) in Enumerable.Range(3, items.Count).Select((item, key) => (key, Panel.Q<Label>($"line-suppliers-list-value-{item}"))).ToList())
             {
-                var value = items[item];
+                var value = items[key];
                 element.text = $"{value}";
             }
 

@@ -75,10 +75,10 @@ namespace Scenes.Suppliers
                     Quality = (int)new ParameterValue(1, App.runtime.MaxLevel, App.runtime.MinLevel),
                     Reliability = (int)new ParameterValue(1, App.runtime.MaxLevel, App.runtime.MinLevel)
                 });
-                var menu = new SupplierItemEdit.SupplierItemEdit(root, element,
+                var edit = new SupplierItemEdit.SupplierItemEdit(root, element,
                     new DisplayBrakesCompany(id), SupplierType.Brakes);
-                menu.CancelClicked += CancelClicked;
-                menu.SaveClicked += SaveClicked;
+                edit.CancelClicked += CancelClicked;
+                edit.SaveClicked += SaveClicked;
             };
 
             panel.TranslateUIToolkitText();
@@ -125,9 +125,9 @@ namespace Scenes.Suppliers
                     {
                         CurrentMemory = App.memory.Clone();
                         element.Clear();
-                        var menu = new SupplierItemEdit.SupplierItemEdit(root, element, supplier, type);
-                        menu.CancelClicked += CancelClicked;
-                        menu.SaveClicked += SaveClicked;
+                        var edit = new SupplierItemEdit.SupplierItemEdit(root, element, supplier, type);
+                        edit.CancelClicked += CancelClicked;
+                        edit.SaveClicked += SaveClicked;
                     };
                     item.RemoveClicked += () =>
                     {

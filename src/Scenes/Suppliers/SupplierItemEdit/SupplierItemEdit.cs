@@ -24,23 +24,23 @@ namespace Scenes.Suppliers.SupplierItemEdit
 
         public SupplierItemEdit(VisualElement root, VisualElement container, IDisplaySupplier supplier, SupplierType type)
         {
-            var tabEnums = Enum.GetValues(typeof(TabTypes)).Cast<TabTypes>();
+            var tabTypes = Enum.GetValues(typeof(TabTypes)).Cast<TabTypes>();
 
             var tabContainer = new TabContainer(container);
 
             var tabs = new List<SupplierItemBaseEdit>();
 
-            foreach (var tab in tabEnums)
+            foreach (var tabType in tabTypes)
             {
-                SupplierItemBaseEdit panel = tab switch
+                SupplierItemBaseEdit tab = tabType switch
                 {
                     TabTypes.General => new SupplierItemGeneralEdit(root, container, supplier, type),
                     TabTypes.Parameters => new SupplierItemParametersEdit(root, container, supplier),
                     _ => throw new ArgumentOutOfRangeException()
                 };
-                tabs.Add(panel);
-                panel.Panel.TranslateUIToolkitText();
-                tabContainer.AddTab(translate($"{tab}"), panel.Panel);
+                tabs.Add(tab);
+                tab.Panel.TranslateUIToolkitText();
+                tabContainer.AddTab(translate($"{tabType}"), tab.Panel);
             }
 
             var tabBottomButtons = new TabBottomButtons(container);
@@ -49,8 +49,8 @@ namespace Scenes.Suppliers.SupplierItemEdit
                 var validationResults = tabs.SelectMany(item => item.Validate()).ToList();
                 foreach (var item in validationResults)
                 {
-                    var (value, tab, errorMessage) = item;
-                    tab.SetError(value, errorMessage);
+                    var (key, element, errorMessage) = item;
+                    element.SetError(key, errorMessage);
                 }
 
                 if (!validationResults.All(item => string.IsNullOrWhiteSpace(item.Item3))) return;
