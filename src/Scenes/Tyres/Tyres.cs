@@ -85,9 +85,9 @@ namespace Scenes.Tyres
                         })
                 });
 
-                var tabContainer = new TyreItemEdit.TyreItemEdit(root, element, new DisplayTyreCompany(id));
-                tabContainer.CancelClicked += CancelClicked;
-                tabContainer.SaveClicked += SaveClicked;
+                var edit = new TyreItemEdit.TyreItemEdit(root, element, new DisplayTyreCompany(id));
+                edit.CancelClicked += CancelClicked;
+                edit.SaveClicked += SaveClicked;
             };
 
             panel.TranslateUIToolkitText();
@@ -112,9 +112,9 @@ namespace Scenes.Tyres
                     CurrentMemory = App.memory.Clone();
                     element.Clear();
                     
-                    var tabContainer = new TyreItemEdit.TyreItemEdit(root, element, tyre);
-                    tabContainer.CancelClicked += CancelClicked;
-                    tabContainer.SaveClicked += SaveClicked;
+                    var edit = new TyreItemEdit.TyreItemEdit(root, element, tyre);
+                    edit.CancelClicked += CancelClicked;
+                    edit.SaveClicked += SaveClicked;
                 };
                 item.RemoveClicked += () =>
                 {

@@ -26,10 +26,10 @@ namespace Scenes.Tyres.TyreItemEdit
             Tyre = tyre;
             var linesContainer = Panel.Q<VisualElement>("tab-settings-engines-contracts-limit-content");
             linesContainer.Clear();
-            foreach (var (rank, param) in Tyre.CurrentProject?.Parameters ?? new())
+            foreach (var (compound, param) in Tyre.CurrentProject?.Parameters ?? new())
             {
-                var line = new TyreItemParametersLineEdit(root, linesContainer, rank, param);
-                Items.Add(rank, line);
+                var line = new TyreItemParametersLineEdit(root, linesContainer, compound, param);
+                Items.Add(compound, line);
             }
 
             container.Add(Panel);
@@ -42,10 +42,10 @@ namespace Scenes.Tyres.TyreItemEdit
 
         public override void Save()
         {
-            var selected = Tyre.CurrentProject;
-            foreach (var (rank, element) in Items)
+            var project = Tyre.CurrentProject;
+            foreach (var (compound, element) in Items)
             {
-                selected!.Parameters[rank] = new TyreParam
+                project!.Parameters[compound] = new TyreParam
                 {
                     Performance = new ParameterValue(element.Value["Performance"], App.runtime.MaxLevel,
                         App.runtime.MinLevel),

@@ -27,10 +27,10 @@ namespace Scenes.Tyres.TyreItemEdit
 
         private readonly Func<string, string> translate = item => LangHelper.GetPhrase("TyreParametersEdit", item).LineBreaks();
 
-        public TyreItemParametersLineEdit(VisualElement root, VisualElement container, string rank, TyreParam param)
+        public TyreItemParametersLineEdit(VisualElement root, VisualElement container, string compound, TyreParam param)
         {
             Panel = TemplatePrefab.CloneTree();
-            Panel.Q<Label>("line-label-input-value").text = translate($"{rank}");
+            Panel.Q<Label>("line-label-input-value").text = translate($"{compound}");
 
             var data = new Dictionary<string, ParameterValue>();
             data.Add("Performance", param.Performance);
