@@ -48,8 +48,8 @@ namespace Scenes.Tracks.TrackItemEdit
                 List<Tuple<string, BaseElement, string>> errors = tabs.SelectMany(item => item.Validate()).ToList();
                 foreach (Tuple<string, BaseElement, string> tuple in errors)
                 {
-                    tuple.Deconstruct(out string error, out BaseElement element, out string name);
-                    element.SetError(error, name);
+                    tuple.Deconstruct(out string key, out BaseElement element, out string message);
+                    element.SetError(key, message);
                 }
 
                 bool isValid = errors.All(item => string.IsNullOrWhiteSpace(item.Item3));

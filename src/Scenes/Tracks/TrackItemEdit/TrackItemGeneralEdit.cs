@@ -46,7 +46,7 @@ namespace Scenes.Tracks.TrackItemEdit
         private SkillLineElement StraightsElement { get; set; }
         private SkillLineElement FastCornersElement { get; set; }
         private SkillLineElement SlowCornersElement { get; set; }
-        private ValueLineElement ValueLineElement { get; set; }
+        private ValueLineElement SumLineElement { get; set; }
 
         public TrackItemGeneralEdit(VisualElement root, VisualElement container, DisplayTrack track)
         {
@@ -94,7 +94,7 @@ namespace Scenes.Tracks.TrackItemEdit
             FastCornersElement.ValueChange += ValueChange;
             StraightsElement = new SkillLineElement(TrackTypeLines, translate($"{Elements.Straights}")) {Value = track.Straights};
             StraightsElement.ValueChange += ValueChange;
-            ValueLineElement = new ValueLineElement(TrackTypeLines, translate($"{Elements.Sum}")) {Value = $"{SlowCornersElement.Value + FastCornersElement.Value + StraightsElement.Value}"};
+            SumLineElement = new ValueLineElement(TrackTypeLines, translate($"{Elements.Sum}")) {Value = $"{SlowCornersElement.Value + FastCornersElement.Value + StraightsElement.Value}"};
             
             container.Add(Panel);
         }
@@ -103,18 +103,18 @@ namespace Scenes.Tracks.TrackItemEdit
         {
             int sum = FastCornersElement.Value + SlowCornersElement.Value + StraightsElement.Value;
             
-            ValueLineElement.Value = $"{sum}";
-            ValueLineElement.SetError("Value", sum == 10 ? null : "The sum of fast corners, slow corners and straights should be equal to 10");
+            SumLineElement.Value = $"{sum}";
+            SumLineElement.SetError("Value", sum == 10 ? null : "The sum of fast corners, slow corners and straights should be equal to 10");
         }
         
         public override List<Tuple<string, BaseElement, string>> Validate()
         {
-            int temp = FastCornersElement.Value + SlowCornersElement.Value + StraightsElement.Value;
+            int sum = FastCornersElement.Value + SlowCornersElement.Value + StraightsElement.Value;
             
             return new List<Tuple<string, BaseElement, string>>
             {
                 new("Name", NameLineElement, !string.IsNullOrWhiteSpace(NameLineElement.Value) ? null : "The name cannot be empty"),
-                new("Value", ValueLineElement, temp == 10 ? null : "The sum of fast corners, slow corners and straights should be equal to 10."),
+                new("Value", SumLineElement, sum == 10 ? null : "The sum of fast corners, slow corners and straights should be equal to 10."),
             };
         }
 
