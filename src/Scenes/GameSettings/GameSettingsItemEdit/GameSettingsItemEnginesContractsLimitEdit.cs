@@ -46,18 +46,13 @@ namespace Scenes.GameSettings.GameSettingsItemEdit
 
         public override void Save()
         {
-            foreach (var (key, value) in Items)
+            foreach (var (rank, value) in Items)
             {
-                var rank = key;
                 var dictionary = value.Value;
                 
-                foreach (var (column, val) in dictionary)
+                foreach (var (column, newValue) in dictionary)
                 {
-                    var columnValue = column;
-                    
-                    var newValue = val;
-
-                    Memory.Conditions["AIChoosingEngineSupplier"][rank][ConditionType.Values][columnValue] = new ConditionValue()
+                    Memory.Conditions["AIChoosingEngineSupplier"][rank][ConditionType.Values][column] = new ConditionValue()
                         { Value = newValue, Values = new() };
                 }
             }

@@ -53,7 +53,7 @@ namespace Scenes.GameSettings.GameSettingsItemEdit
             
             foreach (var key in keys)
             {
-                var ints =
+                var input =
                     new IntegerInputElement(Panel, Panel.Q<IntegerField>(key))
                     {
                         MinValue = 0,
@@ -61,7 +61,7 @@ namespace Scenes.GameSettings.GameSettingsItemEdit
                         Value = Convert.ToInt32((double)Memory.Conditions["AIChoosingEngineSupplier"][rank][ConditionType.Values][key])
                     };
                 
-                Elements.Add(key, ints);
+                Elements.Add(key, input);
             }
 
             container.Add(Panel);

@@ -54,17 +54,17 @@ namespace Scenes.GameSettings.GameSettingsItemEdit
             
             foreach (var key in keys)
             {
-                var forApply = key != "BestLap" ? Memory.PointsSystem[key].Positions : Memory.PointsSystem["Race"].Bestlap;
+                var points = key != "BestLap" ? Memory.PointsSystem[key].Positions : Memory.PointsSystem["Race"].Bestlap;
                 
-                var ints =
+                var input =
                     new IntegerInputElement(Panel, Panel.Q<IntegerField>(key))
                     {
                         MinValue = 0,
                         MaxValue = int.MaxValue,
-                        Value = forApply.TryGetValue($"{position}", out var value) ? value : 0
+                        Value = points.TryGetValue($"{position}", out var value) ? value : 0
                     };
                 
-                Elements.Add(key, ints);
+                Elements.Add(key, input);
             }
 
             container.Add(Panel);

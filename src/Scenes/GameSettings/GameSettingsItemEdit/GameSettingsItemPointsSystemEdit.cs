@@ -41,25 +41,20 @@ namespace Scenes.GameSettings.GameSettingsItemEdit
 
         public override void Save()
         {
-            foreach (var (key, value) in Items)
+            foreach (var (position, value) in Items)
             {
-                var position = key;
                 var dictionary = value.Value;
                 
-                foreach (var (column, val) in dictionary)
+                foreach (var (column, newValue) in dictionary)
                 {
-                    var columnValue = column;
-                    
-                    var newValue = val;
-
-                    if (columnValue != "BestLap")
+                    if (column != "BestLap")
                     {
-                        if (!Memory.PointsSystem[columnValue].Positions.ContainsKey($"{position}"))
+                        if (!Memory.PointsSystem[column].Positions.ContainsKey($"{position}"))
                         {
-                            Memory.PointsSystem[columnValue].Positions.Add($"{position}", 0);
+                            Memory.PointsSystem[column].Positions.Add($"{position}", 0);
                         }
                     
-                        Memory.PointsSystem[columnValue].Positions[$"{position}"] = newValue;
+                        Memory.PointsSystem[column].Positions[$"{position}"] = newValue;
                     }
                     else
                     {
