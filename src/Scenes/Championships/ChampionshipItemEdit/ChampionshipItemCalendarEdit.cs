@@ -84,9 +84,9 @@ namespace Scenes.Championships.ChampionshipItemEdit
             Lines.Remove(SelectedId.Value);
             SelectedId = null;
             
-            foreach (var (path, item, message) in Validate())
+            foreach (var (key, element, message) in Validate())
             {
-                item.SetError(path, message);
+                element.SetError(key, message);
             }
         }
 
@@ -121,9 +121,9 @@ namespace Scenes.Championships.ChampionshipItemEdit
                 Lines.Add(id, new ChampionshipItemCalendarRaceWeekend(content, evt, item != null ? content.IndexOf(Lines[item.Id].Panel) : null));
                 Lines[id].Selected += Select;
                 
-                foreach (var (path, itemElement, message) in Validate())
+                foreach (var (key, element, message) in Validate())
                 {
-                    itemElement.SetError(path, message);
+                    element.SetError(key, message);
                 }
             };
             

@@ -170,9 +170,9 @@ namespace Scenes.Championships.ChampionshipItemEdit
                     _ => throw new ArgumentOutOfRangeException()
                 };
                 tabs.Add(tab);
-                foreach (var (message, element, value) in tab.Validate())
+                foreach (var (key, element, message) in tab.Validate())
                 {
-                    element?.SetError(message, value);
+                    element?.SetError(key, message);
                 }
                 tab.Panel.TranslateUIToolkitText();
                 tabContainer.AddTab(translate($"{item}"), tab.Panel);
@@ -181,9 +181,9 @@ namespace Scenes.Championships.ChampionshipItemEdit
             buttons.SaveClicked += () =>
             {
                 var results = tabs.SelectMany(item => item.Validate()).ToList();
-                foreach (var (message, element, value) in results)
+                foreach (var (key, element, message) in results)
                 {
-                    element.SetError(message, value);
+                    element.SetError(key, message);
                 }
                 if (!results.All(item => string.IsNullOrWhiteSpace(item.Item3)))
                 {
@@ -688,9 +688,9 @@ namespace Scenes.Championships.ChampionshipItemEdit
                     ReputationChange = (id, index) => ReputationChange(content, id, index)
                 });
             }
-            foreach (var (message, element, value) in Validate())
+            foreach (var (key, element, message) in Validate())
             {
-                element.SetError(message, value);
+                element.SetError(key, message);
             }
         }
         
