@@ -47,9 +47,9 @@ namespace Scenes.Elements
                 container.Add(Panel);
         }
 
-        public void Hide(bool item)
+        public void Hide(bool value)
         {
-            Panel.EnableInClassList("hide__display", item);
+            Panel.EnableInClassList("hide__display", value);
         }
     }
 }
