@@ -57,8 +57,6 @@ namespace ExtUI
             Regex.Replace(template, @"\{(\w+)\}", match => values.TryGetValue(match.Groups[1].Value, out var value) ? $"{value}" : match.Value);
 
         public static string LineBreaks(this string value) => value?.Replace("\\n", "\n");
-
-        public static string LineBreaks(this string key, string phrase) => phrase.LineBreaks();
     }
 
     public static class ObjectExtensions
